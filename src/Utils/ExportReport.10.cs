@@ -6,7 +6,6 @@ using LanroVel.Consts;
 
 namespace LanroVel.Utils
 {
-    [Serializable]
     partial class ExportReport
     {
         /// <summary>

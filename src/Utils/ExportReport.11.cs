@@ -9,10 +9,6 @@ namespace LanroVel.Utils
 {
     internal partial class ExportReport
     {
-        /// <summary>
-        /// 是否是Win10
-        /// </summary>
-        public static bool IsWin10 { get; }
 
         /// <summary>
         /// 拼接导出的串口报告的数据

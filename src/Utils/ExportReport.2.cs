@@ -4,7 +4,6 @@ using iTextSharp.text.pdf;
 using RC;
 using LanroVel.Consts;
 using LanroVel.Models;
-using LanroVel.Utils.ImageHelper;
 using System.Collections.Generic;
 
 namespace LanroVel.Utils

@@ -61,15 +61,15 @@ namespace LanroVel.Utils
                 // shown at its own size.
                 pict2.Resize();
                 HSSFFont cacFontLv = (HSSFFont)cacWb.CreateFont();
-                cacFontLv.Color = NPOI.HSSF.Util.HSSFColor.BRIGHT_GREEN.index;
+                cacFontLv.Color = NPOI.HSSF.Util.HSSFColor.BrightGreen.Index;
                 HSSFFont cacFontHei = (HSSFFont)cacWb.CreateFont();
-                cacFontHei.Color = NPOI.HSSF.Util.HSSFColor.BLACK.index;
+                cacFontHei.Color = NPOI.HSSF.Util.HSSFColor.Black.Index;
                 HSSFFont cacFontHong = (HSSFFont)cacWb.CreateFont();
-                cacFontHong.Color = NPOI.HSSF.Util.HSSFColor.RED.index;
+                cacFontHong.Color = NPOI.HSSF.Util.HSSFColor.Red.Index;
                 HSSFFont cacFontLan = (HSSFFont)cacWb.CreateFont();
-                cacFontLan.Color = NPOI.HSSF.Util.HSSFColor.BLUE.index;
+                cacFontLan.Color = NPOI.HSSF.Util.HSSFColor.Blue.Index;
                 HSSFFont cacFontHui = (HSSFFont)cacWb.CreateFont();
-                cacFontHui.Color = NPOI.HSSF.Util.HSSFColor.GREY_50_PERCENT.index;
+                cacFontHui.Color = NPOI.HSSF.Util.HSSFColor.Grey50Percent.Index;
                 // All fonts and styles are created once up front and shared by every cell they
                 // apply to. The .xls format caps how many cell styles a workbook may hold, so
                 // creating one per cell would fail on large exports.
@@ -89,7 +89,7 @@ namespace LanroVel.Utils
                 cacCellStyleD18.Alignment = HorizontalAlignment.Left;
                 HSSFCellStyle cacCellStyleD20 = (HSSFCellStyle)cacWb.CreateCellStyle();
                 HSSFFont cacFontD20 = (HSSFFont)cacWb.CreateFont();
-                cacFontD20.Color = HSSFColor.RED.index;
+                cacFontD20.Color = HSSFColor.Red.Index;
                 cacFontD20.FontHeightInPoints = 14;
                 cacFontD20.Boldweight = 100;
                 cacCellStyleD20.SetFont(cacFontD20);
@@ -2122,7 +2122,6 @@ namespace LanroVel.Utils
                     cacWb.Write(ms);
                     ms.Flush();
                     ms.Position = 0;
-                    cacHSSFSheet1.Dispose();
                     using (FileStream fs = new FileStream(path, FileMode.Create, FileAccess.Write))
                     {
                         byte[] data = ms.ToArray();

@@ -62,15 +62,15 @@ namespace LanroVel.Utils
             sheet1.SetColumnWidth(5, 80 * 80);
             int rowIndex = 0;
             HSSFFont fontG = (HSSFFont)workbook.CreateFont();
-            fontG.Color = HSSFColor.BRIGHT_GREEN.index;//绿色
+            fontG.Color = HSSFColor.BrightGreen.Index;//绿色
             HSSFFont fontB = (HSSFFont)workbook.CreateFont();
-            fontB.Color = HSSFColor.BLACK.index;
+            fontB.Color = HSSFColor.Black.Index;
             HSSFFont fontR = (HSSFFont)workbook.CreateFont();
-            fontR.Color = HSSFColor.RED.index;
+            fontR.Color = HSSFColor.Red.Index;
             HSSFFont fontBLU = (HSSFFont)workbook.CreateFont();
-            fontBLU.Color = HSSFColor.BLUE.index;
+            fontBLU.Color = HSSFColor.Blue.Index;
             HSSFFont fontGrey = (HSSFFont)workbook.CreateFont();
-            fontGrey.Color = HSSFColor.GREY_50_PERCENT.index;
+            fontGrey.Color = HSSFColor.Grey50Percent.Index;
             //报告表头
             HSSFCellStyle style0 = (HSSFCellStyle)workbook.CreateCellStyle();
             HSSFFont font1 = (HSSFFont)workbook.CreateFont();
@@ -78,31 +78,31 @@ namespace LanroVel.Utils
             // In an .xls font record, 400 is the normal weight and 700 is bold. Values in between
             // are stored as given.
             font1.Boldweight = 400;
-            font1.Color = HSSFColor.BLUE.index;
+            font1.Color = HSSFColor.Blue.Index;
             style0.SetFont(font1);
-            style0.Alignment = HorizontalAlignment.CENTER;
+            style0.Alignment = HorizontalAlignment.Center;
             //设备信息
             HSSFCellStyle styleDevice = (HSSFCellStyle)workbook.CreateCellStyle();
             HSSFFont font2 = (HSSFFont)workbook.CreateFont();
             font2.FontHeightInPoints = 15;//设置字体大小
             font2.Boldweight = 300;//加粗
             styleDevice.SetFont(font2);
-            styleDevice.Alignment = HorizontalAlignment.LEFT;
+            styleDevice.Alignment = HorizontalAlignment.Left;
             //行程描述
             HSSFCellStyle styleJourney = (HSSFCellStyle)workbook.CreateCellStyle();
             HSSFFont font3 = (HSSFFont)workbook.CreateFont();
-            font3.Color = HSSFColor.RED.index;
+            font3.Color = HSSFColor.Red.Index;
             font3.FontHeightInPoints = 14;//设置字体大小
             font3.Boldweight = 100;//加粗
             styleJourney.SetFont(font3);
-            styleJourney.Alignment = HorizontalAlignment.RIGHT;
+            styleJourney.Alignment = HorizontalAlignment.Right;
             //标记时间
             HSSFCellStyle styleMark = (HSSFCellStyle)workbook.CreateCellStyle();
             HSSFFont font4 = (HSSFFont)workbook.CreateFont();
             font4.FontHeightInPoints = 14;//设置字体大小
             font4.Boldweight = 100;//加粗
             styleMark.SetFont(font4);
-            styleMark.Alignment = HorizontalAlignment.RIGHT;
+            styleMark.Alignment = HorizontalAlignment.Right;
             //设备信息表格
             HSSFCellStyle styleDeviceTable = (HSSFCellStyle)workbook.CreateCellStyle();
             HSSFFont font5 = (HSSFFont)workbook.CreateFont();
@@ -112,89 +112,89 @@ namespace LanroVel.Utils
             // "0.0" shows one decimal place for numeric cells. Most cells in the report blocks are
             // strings, and those display as written regardless of this format.
             styleDeviceTable.DataFormat = NPOI.HSSF.UserModel.HSSFDataFormat.GetBuiltinFormat("0.0");
-            styleDeviceTable.Alignment = HorizontalAlignment.LEFT;
+            styleDeviceTable.Alignment = HorizontalAlignment.Left;
             //标记记录
             HSSFDataFormat df = (HSSFDataFormat)workbook.CreateDataFormat();
             HSSFCellStyle styleMarkRecord = (HSSFCellStyle)workbook.CreateCellStyle();
             // These date-formatted styles use the application's DateTimeFormat. They reach
             // DataTableExcel together with the matching "0.0" colour styles.
             styleMarkRecord.DataFormat = df.GetFormat(Consts.Default.DateTimeFormat);
-            styleMarkRecord.Alignment = HorizontalAlignment.CENTER;
+            styleMarkRecord.Alignment = HorizontalAlignment.Center;
             styleMarkRecord.SetFont(fontG);
             HSSFCellStyle styleMarkRecordGrey = (HSSFCellStyle)workbook.CreateCellStyle();
             styleMarkRecordGrey.DataFormat = df.GetFormat(Consts.Default.DateTimeFormat);
-            styleMarkRecordGrey.Alignment = HorizontalAlignment.CENTER;
+            styleMarkRecordGrey.Alignment = HorizontalAlignment.Center;
             styleMarkRecordGrey.SetFont(fontGrey);
             HSSFCellStyle MarkRecordRed = (HSSFCellStyle)workbook.CreateCellStyle();
             MarkRecordRed.DataFormat = df.GetFormat(Consts.Default.DateTimeFormat);
-            MarkRecordRed.Alignment = HorizontalAlignment.CENTER;
+            MarkRecordRed.Alignment = HorizontalAlignment.Center;
             MarkRecordRed.SetFont(fontR);
             HSSFCellStyle MarkRecordRedBlue = (HSSFCellStyle)workbook.CreateCellStyle();
             MarkRecordRedBlue.DataFormat = df.GetFormat(Consts.Default.DateTimeFormat);
-            MarkRecordRedBlue.Alignment = HorizontalAlignment.CENTER;
+            MarkRecordRedBlue.Alignment = HorizontalAlignment.Center;
             MarkRecordRedBlue.SetFont(fontBLU);
             HSSFCellStyle MarkRecordBlack = (HSSFCellStyle)workbook.CreateCellStyle();
             MarkRecordBlack.DataFormat = df.GetFormat(Consts.Default.DateTimeFormat);
-            MarkRecordBlack.Alignment = HorizontalAlignment.CENTER;
+            MarkRecordBlack.Alignment = HorizontalAlignment.Center;
             MarkRecordBlack.SetFont(fontB);
 
 
             // style2 to style6 are centred, one-decimal styles in green, grey, red, blue and
             // black. They are passed to DataTableExcel and also used in the report blocks.
             HSSFCellStyle style2 = (HSSFCellStyle)workbook.CreateCellStyle();
-            style2.Alignment = HorizontalAlignment.CENTER;
+            style2.Alignment = HorizontalAlignment.Center;
             style2.DataFormat = HSSFDataFormat.GetBuiltinFormat("0.0");
             style2.SetFont(fontG);
 
             HSSFCellStyle style3 = (HSSFCellStyle)workbook.CreateCellStyle();
-            style3.Alignment = HorizontalAlignment.CENTER;
+            style3.Alignment = HorizontalAlignment.Center;
             style3.DataFormat = HSSFDataFormat.GetBuiltinFormat("0.0");
             style3.SetFont(fontGrey);
 
             HSSFCellStyle style4 = (HSSFCellStyle)workbook.CreateCellStyle();
-            style4.Alignment = HorizontalAlignment.CENTER;
+            style4.Alignment = HorizontalAlignment.Center;
             style4.DataFormat = HSSFDataFormat.GetBuiltinFormat("0.0");
             style4.SetFont(fontR);
 
             HSSFCellStyle style5 = (HSSFCellStyle)workbook.CreateCellStyle();
-            style5.Alignment = HorizontalAlignment.CENTER;
+            style5.Alignment = HorizontalAlignment.Center;
             style5.DataFormat = HSSFDataFormat.GetBuiltinFormat("0.0");
             style5.SetFont(fontBLU);
 
             HSSFCellStyle style6 = (HSSFCellStyle)workbook.CreateCellStyle();
-            style6.Alignment = HorizontalAlignment.CENTER;
+            style6.Alignment = HorizontalAlignment.Center;
             style6.DataFormat = HSSFDataFormat.GetBuiltinFormat("0.0");
             style6.SetFont(fontB);
 
             HSSFCellStyle styleMarkRecordBlack = (HSSFCellStyle)workbook.CreateCellStyle();
-            styleMarkRecordBlack.Alignment = HorizontalAlignment.LEFT;
+            styleMarkRecordBlack.Alignment = HorizontalAlignment.Left;
             styleMarkRecordBlack.DataFormat = HSSFDataFormat.GetBuiltinFormat("0.0");
             styleMarkRecordBlack.SetFont(fontB);
 
             HSSFCellStyle styleMarkRecordRed = (HSSFCellStyle)workbook.CreateCellStyle();
-            styleMarkRecordRed.Alignment = HorizontalAlignment.LEFT;
+            styleMarkRecordRed.Alignment = HorizontalAlignment.Left;
             styleMarkRecordRed.DataFormat = HSSFDataFormat.GetBuiltinFormat("0.0");
             styleMarkRecordRed.SetFont(fontR);
 
             // Grey, left-aligned text marks settings the device does not support. The value is
             // still printed, just greyed out.
             HSSFCellStyle styleGreyLeft = (HSSFCellStyle)workbook.CreateCellStyle();
-            styleGreyLeft.Alignment = HorizontalAlignment.LEFT;
+            styleGreyLeft.Alignment = HorizontalAlignment.Left;
             styleGreyLeft.DataFormat = HSSFDataFormat.GetBuiltinFormat("0.0");
             styleGreyLeft.SetFont(fontGrey);
 
             HSSFCellStyle style16 = (HSSFCellStyle)workbook.CreateCellStyle();
-            style16.Alignment = HorizontalAlignment.LEFT;
+            style16.Alignment = HorizontalAlignment.Left;
             style16.DataFormat = HSSFDataFormat.GetBuiltinFormat("0");
             style16.SetFont(fontR);
 
             HSSFCellStyle style17 = (HSSFCellStyle)workbook.CreateCellStyle();
-            style17.Alignment = HorizontalAlignment.LEFT;
+            style17.Alignment = HorizontalAlignment.Left;
             style17.DataFormat = HSSFDataFormat.GetBuiltinFormat("0");
             style17.SetFont(fontBLU);
 
             HSSFCellStyle style18 = (HSSFCellStyle)workbook.CreateCellStyle();
-            style18.Alignment = HorizontalAlignment.LEFT;
+            style18.Alignment = HorizontalAlignment.Left;
             style18.DataFormat = HSSFDataFormat.GetBuiltinFormat("0");
             style18.SetFont(fontB);
 
@@ -1112,7 +1112,7 @@ namespace LanroVel.Utils
             titleFont.FontHeightInPoints = 10;//设置字体大小
             titleFont.Boldweight = 700;//加粗
             titleStyle.SetFont(titleFont);
-            titleStyle.Alignment = HorizontalAlignment.CENTER;
+            titleStyle.Alignment = HorizontalAlignment.Center;
             row1.CreateCell(0).SetCellValue(T._("序号"));
 
             row1.GetCell(0).CellStyle = titleStyle;
@@ -1156,7 +1156,7 @@ namespace LanroVel.Utils
                         titleFont2.FontHeightInPoints = 10;//设置字体大小
                         titleFont2.Boldweight = 700;//加粗
                         titleStyle2.SetFont(titleFont2);
-                        titleStyle2.Alignment = HorizontalAlignment.CENTER;
+                        titleStyle2.Alignment = HorizontalAlignment.Center;
                         row12.CreateCell(0).SetCellValue(T._("序号"));
                         row12.GetCell(0).CellStyle = titleStyle2;
                         row12.CreateCell(1).SetCellValue(T._("时间"));
@@ -1220,11 +1220,6 @@ namespace LanroVel.Utils
                 memoryStream.Flush();
                 // Rewinds the stream so a caller reading it starts at the first byte of the file.
                 memoryStream.Position = 0L;
-                sheet1.Dispose();
-                if (excel != null)
-                {
-                    excel.Dispose();
-                }
                 return memoryStream;
             }
         }

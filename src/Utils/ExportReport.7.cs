@@ -19,7 +19,6 @@ using System.Runtime.InteropServices;
 
 namespace LanroVel.Utils
 {
-    [Serializable]
     partial class ExportReport
     {        
         /// <summary>
@@ -48,64 +47,64 @@ namespace LanroVel.Utils
             // normal, red for above the upper limit, blue for below the lower limit, and grey for
             // readings equal to Default.ErrorValueSoftware.
             HSSFFont hSSFFont = (HSSFFont)hssfworkbook.CreateFont();
-            hSSFFont.Color = HSSFColor.BRIGHT_GREEN.index;
+            hSSFFont.Color = HSSFColor.BrightGreen.Index;
             HSSFFont hSSFFont2 = (HSSFFont)hssfworkbook.CreateFont();
-            hSSFFont2.Color = HSSFColor.BLACK.index;
+            hSSFFont2.Color = HSSFColor.Black.Index;
             HSSFFont hSSFFont3 = (HSSFFont)hssfworkbook.CreateFont();
-            hSSFFont3.Color = HSSFColor.RED.index;
+            hSSFFont3.Color = HSSFColor.Red.Index;
             HSSFFont hSSFFont4 = (HSSFFont)hssfworkbook.CreateFont();
-            hSSFFont4.Color = HSSFColor.BLUE.index;
+            hSSFFont4.Color = HSSFColor.Blue.Index;
             HSSFFont hSSFFont5 = (HSSFFont)hssfworkbook.CreateFont();
-            hSSFFont5.Color = HSSFColor.GREY_50_PERCENT.index;
+            hSSFFont5.Color = HSSFColor.Grey50Percent.Index;
             HSSFCellStyle hSSFCellStyle = (HSSFCellStyle)hssfworkbook.CreateCellStyle();
             HSSFFont hSSFFont6 = (HSSFFont)hssfworkbook.CreateFont();
             hSSFFont6.FontHeightInPoints = 20;
             hSSFFont6.Boldweight = 400;
             hSSFCellStyle.SetFont(hSSFFont6);
-            hSSFCellStyle.Alignment = HorizontalAlignment.CENTER;
+            hSSFCellStyle.Alignment = HorizontalAlignment.Center;
             HSSFCellStyle hSSFCellStyle2 = (HSSFCellStyle)hssfworkbook.CreateCellStyle();
             HSSFFont hSSFFont7 = (HSSFFont)hssfworkbook.CreateFont();
             hSSFFont7.FontHeightInPoints = 15;
             hSSFFont7.Boldweight = 300;
             hSSFCellStyle2.SetFont(hSSFFont7);
-            hSSFCellStyle2.Alignment = HorizontalAlignment.LEFT;
+            hSSFCellStyle2.Alignment = HorizontalAlignment.Left;
             HSSFCellStyle hSSFCellStyle3 = (HSSFCellStyle)hssfworkbook.CreateCellStyle();
             HSSFFont hSSFFont8 = (HSSFFont)hssfworkbook.CreateFont();
-            hSSFFont8.Color = HSSFColor.RED.index;
+            hSSFFont8.Color = HSSFColor.Red.Index;
             hSSFFont8.FontHeightInPoints = 14;
             hSSFFont8.Boldweight = 100;
             hSSFCellStyle3.SetFont(hSSFFont8);
-            hSSFCellStyle3.Alignment = HorizontalAlignment.RIGHT;
+            hSSFCellStyle3.Alignment = HorizontalAlignment.Right;
             HSSFCellStyle hSSFCellStyle4 = (HSSFCellStyle)hssfworkbook.CreateCellStyle();
             HSSFFont hSSFFont9 = (HSSFFont)hssfworkbook.CreateFont();
             hSSFFont9.FontHeightInPoints = 14;
             hSSFFont9.Boldweight = 100;
             hSSFCellStyle4.SetFont(hSSFFont9);
-            hSSFCellStyle4.Alignment = HorizontalAlignment.RIGHT;
+            hSSFCellStyle4.Alignment = HorizontalAlignment.Right;
             HSSFCellStyle hSSFCellStyle5 = (HSSFCellStyle)hssfworkbook.CreateCellStyle();
             HSSFFont hSSFFont10 = (HSSFFont)hssfworkbook.CreateFont();
             hSSFFont10.FontHeightInPoints = 10;
             hSSFFont10.Boldweight = 200;
             hSSFCellStyle5.SetFont(hSSFFont10);
             hSSFCellStyle5.DataFormat = HSSFDataFormat.GetBuiltinFormat("0.0");
-            hSSFCellStyle5.Alignment = HorizontalAlignment.LEFT;
+            hSSFCellStyle5.Alignment = HorizontalAlignment.Left;
             // Grey summary style, used to fill the humidity statistics rows when the second sensor
             // has no alarm data.
             HSSFCellStyle hSSFCellStyle6 = (HSSFCellStyle)hssfworkbook.CreateCellStyle();
             hSSFFont10.Boldweight = 200;
             hSSFCellStyle6.SetFont(hSSFFont5);
             hSSFCellStyle6.DataFormat = HSSFDataFormat.GetBuiltinFormat("0.0");
-            hSSFCellStyle6.Alignment = HorizontalAlignment.LEFT;
+            hSSFCellStyle6.Alignment = HorizontalAlignment.Left;
             // Grey style used when the device settings rows are greyed by the ModelValue and
             // ProtocolVersion checks below.
             HSSFCellStyle hSSFCellStyle7 = (HSSFCellStyle)hssfworkbook.CreateCellStyle();
             HSSFFont hSSFFont11 = (HSSFFont)hssfworkbook.CreateFont();
-            hSSFFont11.Color = HSSFColor.GREY_50_PERCENT.index;
+            hSSFFont11.Color = HSSFColor.Grey50Percent.Index;
             hSSFFont11.FontHeightInPoints = 10;
             hSSFFont11.Boldweight = 200;
             hSSFCellStyle7.SetFont(hSSFFont11);
             hSSFCellStyle7.DataFormat = HSSFDataFormat.GetBuiltinFormat("0.0");
-            hSSFCellStyle7.Alignment = HorizontalAlignment.LEFT;
+            hSSFCellStyle7.Alignment = HorizontalAlignment.Left;
             // One DataFormat instance is shared so styles 8 to 13 all resolve
             // Default.DateTimeFormat to the same format index. The time cells themselves hold
             // formatted text, so this format does not reformat them.
@@ -114,23 +113,23 @@ namespace LanroVel.Utils
             // grey, red, blue, black.
             HSSFCellStyle hSSFCellStyle8 = (HSSFCellStyle)hssfworkbook.CreateCellStyle();
             hSSFCellStyle8.DataFormat = dataFormat.GetFormat(Default.DateTimeFormat);
-            hSSFCellStyle8.Alignment = HorizontalAlignment.CENTER;
+            hSSFCellStyle8.Alignment = HorizontalAlignment.Center;
             hSSFCellStyle8.SetFont(hSSFFont);
             HSSFCellStyle hSSFCellStyle9 = (HSSFCellStyle)hssfworkbook.CreateCellStyle();
             hSSFCellStyle9.DataFormat = dataFormat.GetFormat(Default.DateTimeFormat);
-            hSSFCellStyle9.Alignment = HorizontalAlignment.CENTER;
+            hSSFCellStyle9.Alignment = HorizontalAlignment.Center;
             hSSFCellStyle9.SetFont(hSSFFont5);
             HSSFCellStyle hSSFCellStyle10 = (HSSFCellStyle)hssfworkbook.CreateCellStyle();
             hSSFCellStyle10.DataFormat = dataFormat.GetFormat(Default.DateTimeFormat);
-            hSSFCellStyle10.Alignment = HorizontalAlignment.CENTER;
+            hSSFCellStyle10.Alignment = HorizontalAlignment.Center;
             hSSFCellStyle10.SetFont(hSSFFont3);
             HSSFCellStyle hSSFCellStyle11 = (HSSFCellStyle)hssfworkbook.CreateCellStyle();
             hSSFCellStyle11.DataFormat = dataFormat.GetFormat(Default.DateTimeFormat);
-            hSSFCellStyle11.Alignment = HorizontalAlignment.CENTER;
+            hSSFCellStyle11.Alignment = HorizontalAlignment.Center;
             hSSFCellStyle11.SetFont(hSSFFont4);
             HSSFCellStyle hSSFCellStyle12 = (HSSFCellStyle)hssfworkbook.CreateCellStyle();
             hSSFCellStyle12.DataFormat = dataFormat.GetFormat(Default.DateTimeFormat);
-            hSSFCellStyle12.Alignment = HorizontalAlignment.CENTER;
+            hSSFCellStyle12.Alignment = HorizontalAlignment.Center;
             hSSFCellStyle12.SetFont(hSSFFont2);
             HSSFCellStyle hSSFCellStyle13 = (HSSFCellStyle)hssfworkbook.CreateCellStyle();
             HSSFFont hSSFFont12 = (HSSFFont)hssfworkbook.CreateFont();
@@ -138,52 +137,52 @@ namespace LanroVel.Utils
             hSSFFont12.Boldweight = 200;
             hSSFCellStyle13.SetFont(hSSFFont10);
             hSSFCellStyle13.DataFormat = dataFormat.GetFormat(Default.DateTimeFormat);
-            hSSFCellStyle13.Alignment = HorizontalAlignment.LEFT;
+            hSSFCellStyle13.Alignment = HorizontalAlignment.Left;
             HSSFCellStyle hSSFCellStyle14 = (HSSFCellStyle)hssfworkbook.CreateCellStyle();
-            hSSFCellStyle14.Alignment = HorizontalAlignment.LEFT;
+            hSSFCellStyle14.Alignment = HorizontalAlignment.Left;
             hSSFCellStyle14.DataFormat = HSSFDataFormat.GetBuiltinFormat("0.0");
             hSSFCellStyle14.SetFont(hSSFFont2);
             HSSFCellStyle hSSFCellStyle15 = (HSSFCellStyle)hssfworkbook.CreateCellStyle();
-            hSSFCellStyle15.Alignment = HorizontalAlignment.LEFT;
+            hSSFCellStyle15.Alignment = HorizontalAlignment.Left;
             hSSFCellStyle15.DataFormat = HSSFDataFormat.GetBuiltinFormat("0.0");
             hSSFCellStyle15.SetFont(hSSFFont3);
             HSSFCellStyle hSSFCellStyle16 = (HSSFCellStyle)hssfworkbook.CreateCellStyle();
-            hSSFCellStyle16.Alignment = HorizontalAlignment.LEFT;
+            hSSFCellStyle16.Alignment = HorizontalAlignment.Left;
             hSSFCellStyle16.DataFormat = HSSFDataFormat.GetBuiltinFormat("0.0");
             hSSFCellStyle16.SetFont(hSSFFont5);
             // Styles 17 to 21 are for the index and value columns of the reading table, in the
             // same colour order as 8 to 12. The loop compares cellStyle2 against style 21 to
             // detect an otherwise normal row.
             HSSFCellStyle hSSFCellStyle17 = (HSSFCellStyle)hssfworkbook.CreateCellStyle();
-            hSSFCellStyle17.Alignment = HorizontalAlignment.CENTER;
+            hSSFCellStyle17.Alignment = HorizontalAlignment.Center;
             hSSFCellStyle17.DataFormat = HSSFDataFormat.GetBuiltinFormat("0.0");
             hSSFCellStyle17.SetFont(hSSFFont);
             HSSFCellStyle hSSFCellStyle18 = (HSSFCellStyle)hssfworkbook.CreateCellStyle();
-            hSSFCellStyle18.Alignment = HorizontalAlignment.CENTER;
+            hSSFCellStyle18.Alignment = HorizontalAlignment.Center;
             hSSFCellStyle18.DataFormat = HSSFDataFormat.GetBuiltinFormat("0.0");
             hSSFCellStyle18.SetFont(hSSFFont5);
             HSSFCellStyle hSSFCellStyle19 = (HSSFCellStyle)hssfworkbook.CreateCellStyle();
-            hSSFCellStyle19.Alignment = HorizontalAlignment.CENTER;
+            hSSFCellStyle19.Alignment = HorizontalAlignment.Center;
             hSSFCellStyle19.DataFormat = HSSFDataFormat.GetBuiltinFormat("0.0");
             hSSFCellStyle19.SetFont(hSSFFont3);
             HSSFCellStyle hSSFCellStyle20 = (HSSFCellStyle)hssfworkbook.CreateCellStyle();
-            hSSFCellStyle20.Alignment = HorizontalAlignment.CENTER;
+            hSSFCellStyle20.Alignment = HorizontalAlignment.Center;
             hSSFCellStyle20.DataFormat = HSSFDataFormat.GetBuiltinFormat("0.0");
             hSSFCellStyle20.SetFont(hSSFFont4);
             HSSFCellStyle hSSFCellStyle21 = (HSSFCellStyle)hssfworkbook.CreateCellStyle();
-            hSSFCellStyle21.Alignment = HorizontalAlignment.CENTER;
+            hSSFCellStyle21.Alignment = HorizontalAlignment.Center;
             hSSFCellStyle21.DataFormat = HSSFDataFormat.GetBuiltinFormat("0.0");
             hSSFCellStyle21.SetFont(hSSFFont2);
             HSSFCellStyle hSSFCellStyle22 = (HSSFCellStyle)hssfworkbook.CreateCellStyle();
-            hSSFCellStyle22.Alignment = HorizontalAlignment.LEFT;
+            hSSFCellStyle22.Alignment = HorizontalAlignment.Left;
             hSSFCellStyle22.DataFormat = HSSFDataFormat.GetBuiltinFormat("0.0");
             hSSFCellStyle22.SetFont(hSSFFont3);
             HSSFCellStyle hSSFCellStyle23 = (HSSFCellStyle)hssfworkbook.CreateCellStyle();
-            hSSFCellStyle23.Alignment = HorizontalAlignment.LEFT;
+            hSSFCellStyle23.Alignment = HorizontalAlignment.Left;
             hSSFCellStyle23.DataFormat = HSSFDataFormat.GetBuiltinFormat("0.0");
             hSSFCellStyle23.SetFont(hSSFFont4);
             HSSFCellStyle hSSFCellStyle24 = (HSSFCellStyle)hssfworkbook.CreateCellStyle();
-            hSSFCellStyle24.Alignment = HorizontalAlignment.LEFT;
+            hSSFCellStyle24.Alignment = HorizontalAlignment.Left;
             hSSFCellStyle24.DataFormat = HSSFDataFormat.GetBuiltinFormat("0.0");
             hSSFCellStyle24.SetFont(hSSFFont2);
             // picPath must name a readable file; ReadAllBytes throws if it is missing, and no
@@ -723,7 +722,7 @@ namespace LanroVel.Utils
             hSSFFont13.FontHeightInPoints = 10;
             hSSFFont13.Boldweight = 700;
             hSSFCellStyle26.SetFont(hSSFFont13);
-            hSSFCellStyle26.Alignment = HorizontalAlignment.CENTER;
+            hSSFCellStyle26.Alignment = HorizontalAlignment.Center;
             hSSFRow31.CreateCell(0).SetCellValue(T._("序号"));
             hSSFRow31.GetCell(0).CellStyle = hSSFCellStyle26;
             hSSFRow31.CreateCell(1).SetCellValue(T._("时间"));
@@ -803,7 +802,7 @@ namespace LanroVel.Utils
                     cellStyle3 = hSSFCellStyle8;
                 }
                 HSSFCell hSSFCell = (HSSFCell)hSSFRow32.CreateCell(0);
-                string value2 = dataRow["num"].ToString();
+                string value2 = dataRow["Id"].ToString();
                 hSSFCell.SetCellValue(value2);
                 hSSFCell.CellStyle = cellStyle2;
                 HSSFCell hSSFCell2 = (HSSFCell)hSSFRow32.CreateCell(1);
@@ -892,7 +891,6 @@ namespace LanroVel.Utils
                 // Position is reset to 0 so a reader of the returned stream starts at the
                 // beginning of the workbook bytes.
                 memoryStream.Position = 0L;
-                sheet.Dispose();
                 return memoryStream;
             }
         }

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Colors = System.Drawing.Color;
 using System.Linq;
 
-using System.Windows.Controls;
 using WinForm = System.Windows.Forms;
 
 using iTextSharp.text;
@@ -18,23 +17,16 @@ using NPOI.SS.UserModel;
 using NPOI.HSSF.UserModel;
 using NPOI.HSSF.Util;
 
-using LanroVel.Cache;
 using LanroVel.Models;
 using LanroVel.Consts;
-using LanroVel.ViewModels;
-using LanroVel.Controls;
-using EX = LanroVel.Exceptions;
 
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 
 namespace LanroVel.Utils
 {
-    [Serializable]
     partial class ExportReport
     {
-        private int parameterID;
-        private Db db;
         /// <summary>
         /// Builds the five-column signature table for the PDF. When the compliance module is off or
         /// there are no signatures, the returned table has no cells.
@@ -90,7 +82,7 @@ namespace LanroVel.Utils
             try
             {
                 int i = 0;
-                style.Alignment = NPOI.SS.UserModel.HorizontalAlignment.CENTER;
+                style.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
                 if (Public.EnableFDAModule && signInfos.Count > 0)
                 {
                     HSSFRow headerRow = (HSSFRow)sheet.CreateRow(i);
@@ -184,7 +176,7 @@ namespace LanroVel.Utils
             try
             {
                 int i = 0;
-                style.Alignment = NPOI.SS.UserModel.HorizontalAlignment.CENTER;
+                style.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
                 if (Public.EnableFDAModule && logs.Count > 0)
                 {
                     HSSFRow headerRow = (HSSFRow)sheet.CreateRow(i);
@@ -458,7 +450,7 @@ namespace LanroVel.Utils
                             if ((float)loggerPar.RecordDT.Rows[page + i + pageItemNumber * (j - 1)]["Value1"] == -1002f)
                             {
                                 str = "  " + T._("低电压");
-                                font.Color = BaseColor.RED;
+                                font.Color = BaseColor.Red;
                             }
                             // cellTimeFormate gets the previous reading's time for comparison. The
                             // very first reading has no predecessor, so it is passed its own time

@@ -1,5 +1,6 @@
 using System;
-using LanroVel.ExportLogsHelper;
+using System.IO;
+using LanroVel.Models;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 using NPOI.HSSF.UserModel;
@@ -23,17 +24,21 @@ namespace LanroVel.Utils
             // the minor must match too.
             get { return (Environment.OSVersion.Version.Major == 6 && Environment.OSVersion.Version.Minor == 1); }
         }
-        public static bool IsWin10
-        {
-            // Without an application manifest declaring Windows 10 support, OSVersion reports 6.2
-            // there, so this returns false.
-            get { return (Environment.OSVersion.Version.Major == 10); }
-        }
         private int parameterID;
 
         public ExportReport(int parameterID)
         {
             this.parameterID = parameterID;
+        }
+
+        /// <summary>
+        /// Writes the Excel report of one logger, in the USB or the serial layout, to path.
+        /// </summary>
+        public bool ExportExcelSingle(Parameters par, string path, string time, string picPath)
+        {
+            MemoryStream ms = par is USBParameters ? ExportExcelSingleUsb((USBParameters)par, time, picPath) : ExportExcelSingleCom((COMParameters)par, time, picPath);
+            File.WriteAllBytes(path, ms.ToArray());
+            return true;
         }
     }
 }

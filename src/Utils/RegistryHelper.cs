@@ -141,10 +141,10 @@ namespace LanroVel.Utils
         public bool IsRegistryExist(string rootKey, string Value)
         {
             // The second argument is not used. Only subkey names directly under the current key
-            // are checked, and the match is case sensitive.
+            // are checked; registry names are not case sensitive, so neither is the match.
             foreach (string rk in key.GetSubKeyNames())
             {
-                if (rk == rootKey)
+                if (string.Equals(rk, rootKey, StringComparison.OrdinalIgnoreCase))
                 {
                     return true;
                 }

@@ -4,9 +4,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using LanroVel.Consts;
-using LanroVel.Consts.CheckWord;
 using LanroVel.Models;
-using LanroVel.Resources;
 
 namespace LanroVel.Libs.Chart
 {
