@@ -27,6 +27,7 @@ namespace LanroVel.Consts
         public static bool EnableFDAModule;
         public static bool IsDownloadShadowData;
         public static UploadConf uploadConf = new UploadConf();
+        public static Email generalEmail = new Email();
         public static bool EnableUploadCloud
         {
             get { return uploadConf != null && uploadConf.Enable; }
