@@ -35,6 +35,7 @@ namespace LanroVel.Tests
                 server.WaitForExit();
             }
             Public.uploadConf = new UploadConf();
+            if (Directory.Exists(folder)) Directory.Delete(folder, true);
         }
 
         private static int FreePort()
