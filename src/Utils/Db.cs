@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SQLite;
 using System.IO;
+using System.Security.Cryptography;
+using System.Text;
 using LanroVel.Conf;
 using LanroVel.Consts;
 using LanroVel.Models;
@@ -112,6 +114,16 @@ namespace LanroVel.Utils
         {
             GetDb().SaveConfig("General", conf);
         }
+
+        public static SecurityPolicy ReadSecurityPolicy()
+        {
+            return JsonConvert.DeserializeObject<SecurityPolicy>(GetDb().ReadConfig("SecurityPolicy"));
+        }
+
+        public static void SaveSecurityPolicy(SecurityPolicy policy)
+        {
+            GetDb().SaveConfig("SecurityPolicy", policy);
+        }
         #endregion
 
         #region data
@@ -181,6 +193,65 @@ namespace LanroVel.Utils
             return Query("SELECT id, username, fullname, type, permissions, changed_pwd, pwd_changed_at FROM users ORDER BY id");
         }
 
+        /// <summary>
+        /// Adds a user; the password is kept only as a salted SHA-256 hash.
+        /// </summary>
+        public void AddUser(Account account, string password)
+        {
+            Execute("INSERT INTO users (username, fullname, password, type, permissions, changed_pwd, pwd_changed_at, created_at) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7)",
+                account.Username, account.Fullname, hashPassword(password, null), account.Type, JsonConvert.SerializeObject(account.Permissions),
+                account.ChangedPwd, Misc.GetDBDateTime(account.PwdChangedAt), Misc.GetDBCurrDateTime());
+        }
+
+        /// <summary>
+        /// The user with this name and password, or null.
+        /// </summary>
+        public Account CheckLogin(string username, string password)
+        {
+            DataTable dt = Query("SELECT id, username, fullname, password, type, permissions, changed_pwd, pwd_changed_at FROM users WHERE username = @p0", username);
+            if (dt.Rows.Count == 0) return null;
+            DataRow r = dt.Rows[0];
+            string stored = r["password"].ToString();
+            if (hashPassword(password, stored.Split(':')[0]) != stored) return null;
+            return new Account
+            {
+                Id = Convert.ToInt32(r["id"]), Username = r["username"].ToString(), Fullname = r["fullname"].ToString(), Type = r["type"].ToString(),
+                Permissions = JsonConvert.DeserializeObject<List<string>>(r["permissions"].ToString()),
+                ChangedPwd = Convert.ToBoolean(r["changed_pwd"]), PwdChangedAt = Convert.ToDateTime(r["pwd_changed_at"])
+            };
+        }
+
+        /// <summary>
+        /// Sets a user's new password; it counts as changed from now.
+        /// </summary>
+        public void ChangePassword(Account account, string password)
+        {
+            account.ChangedPwd = true;
+            account.PwdChangedAt = Misc.GetDBCurrDateTime();
+            Execute("UPDATE users SET password = @p0, changed_pwd = 1, pwd_changed_at = @p1 WHERE id = @p2", hashPassword(password, null), account.PwdChangedAt, account.Id);
+        }
+
+        /// <summary>
+        /// "salt:hash", the hash being SHA-256 of the salt and the password; a new random salt
+        /// when none is given.
+        /// </summary>
+        private static string hashPassword(string password, string salt)
+        {
+            if (salt == null)
+            {
+                byte[] bytes = new byte[16];
+                using (var rng = RandomNumberGenerator.Create())
+                {
+                    rng.GetBytes(bytes);
+                }
+                salt = Convert.ToBase64String(bytes);
+            }
+            using (var sha = SHA256.Create())
+            {
+                return salt + ":" + Convert.ToBase64String(sha.ComputeHash(Encoding.UTF8.GetBytes(salt + password)));
+            }
+        }
+
         public List<SignInfo> GetAllSignInfos(int parameterID)
         {
             var signs = new List<SignInfo>();
@@ -208,6 +279,16 @@ namespace LanroVel.Utils
                 logs.Add(new UserLog { CreatedAt = Convert.ToDateTime(r["created_at"]), Username = r["username"].ToString(), Action = r["action"].ToString(), Details = r["details"].ToString() });
             }
             return logs;
+        }
+
+        /// <summary>
+        /// The audit rows written in [from, to], of one user when it is given: created_at,
+        /// username, action, details.
+        /// </summary>
+        public DataTable QueryLogs(DateTime from, DateTime to, string username)
+        {
+            return Query("SELECT created_at, username, action, details FROM logs WHERE created_at >= @p0 AND created_at <= @p1 AND (@p2 = '' OR username = @p2) ORDER BY id",
+                Misc.GetDBDateTime(from), Misc.GetDBDateTime(to), username ?? "");
         }
         #endregion
     }

@@ -1,0 +1,24 @@
+using System;
+using System.Windows.Forms;
+using LanroVel.Forms.FDA.User;
+
+namespace LanroVel
+{
+    static class Program
+    {
+        private static Timer inactivityTimer;
+
+        /// <summary>
+        /// Watches keyboard and mouse input for the compliance module: after the security
+        /// policy's minutes without any, the program locks behind the Login dialog.
+        /// </summary>
+        public static void AddMessageFilter()
+        {
+            var inactivityLock = new InactivityLock();
+            Application.AddMessageFilter(inactivityLock);
+            inactivityTimer = new Timer { Interval = 1000 };
+            inactivityTimer.Tick += (sender, e) => inactivityLock.Check(DateTime.Now);
+            inactivityTimer.Start();
+        }
+    }
+}
