@@ -117,7 +117,6 @@ namespace LanroVel.Controls
             using (Graphics g = Graphics.FromImage(bmp))
             {
                 g.Clear(curvePar.BackGroundColor);
-                g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
                 DrawFrame(g, plot, twoSensors);
                 Pen[] pens = { curvePar.CurvePen1, curvePar.CurvePen2, curvePar.CurvePen3, curvePar.CurvePen4, curvePar.CurvePen5,
                     curvePar.CurvePen6, curvePar.CurvePen7, curvePar.CurvePen8, curvePar.CurvePen9, curvePar.CurvePen10 };
@@ -224,8 +223,13 @@ namespace LanroVel.Controls
                     float hum = curvePar.DownRangeHum + (curvePar.UpRangeHum - curvePar.DownRangeHum) * i / n;
                     g.DrawString(hum.ToString(Default.OneDecimalPoint), curvePar.FrameFont, Brushes.Green, plot.Right + 5, y - 6);
                 }
-                DateTime time = curvePar.Dt_beginTime.AddSeconds((curvePar.Dt_endTime - curvePar.Dt_beginTime).TotalSeconds * i / n);
-                float x = plot.Left + plot.Width * i / (float)n;
+            }
+            // 时间刻度按宽度取数目，免得文字重叠
+            int columns = Math.Max(1, plot.Width / 120);
+            for (int i = 0; i <= columns; i++)
+            {
+                DateTime time = curvePar.Dt_beginTime.AddSeconds((curvePar.Dt_endTime - curvePar.Dt_beginTime).TotalSeconds * i / columns);
+                float x = plot.Left + plot.Width * i / (float)columns;
                 g.DrawString(time.ToString(curvePar.DateFormat) + "\n" + time.ToString(curvePar.TimeFormat), curvePar.FrameFont, Brushes.Black, x - 30, plot.Bottom + 4);
             }
             g.DrawString(Public.Sensor1Name + "(" + Public.Sensor1Unit + ")", curvePar.FrameFont, Brushes.Black, 5, 8);
