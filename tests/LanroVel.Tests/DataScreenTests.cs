@@ -109,7 +109,11 @@ namespace LanroVel.Tests
         [Fact]
         public void EltFileReadsBackAsTheSameParametersAndRecords()
         {
-            var view = SavedDataView(TestData.Logger<USBParameters>("V5009", ModelType.ET8TH, "ET8TH"));
+            Db db = Db.GetDb();
+            int id = db.SaveData(TestData.Logger<USBParameters>("V5009", ModelType.ET8TH, "ET8TH"));
+            db.Execute("INSERT INTO signs (parameter_id, idx, username, fullname, meaning, time) VALUES (@p0, 1, 'qa', 'Q A', 'reviewed', @p1)", id, Misc.GetDBCurrDateTime());
+            db.AddLog("qa", "SAVE_DATA", "saved", id);
+            var view = Show(new Forms.DataView.Base(new List<Parameters> { db.LoadData(id) }, id));
             string elt = ExportTests.Temp(".elt");
             Assert.True(view.Export(elt));
             Parameters saved = view.shown[0], read;
@@ -122,11 +126,48 @@ namespace LanroVel.Tests
             Assert.Equal(saved.SerialNum, read.SerialNum);
             Assert.Equal(saved.UpperLimitTempValue, read.UpperLimitTempValue);
             Assert.Equal(saved.MarkRecord, read.MarkRecord);
+            Assert.Equal("reviewed", Assert.Single(read.Signs).Meaning);
+            Assert.Equal("saved", Assert.Single(read.Logs).Details);
             Assert.Equal(saved.RecordDT.Rows.Count, read.RecordDT.Rows.Count);
             for (int i = 0; i < saved.RecordDT.Rows.Count; i++)
             {
                 Assert.Equal(saved.RecordDT.Rows[i].ItemArray, read.RecordDT.Rows[i].ItemArray);
             }
+
+            // an imported file written again keeps the signatures it came with
+            var again = Show(new Forms.DataView.Base(new List<Parameters> { read }, 0));
+            string copy = ExportTests.Temp(".elt");
+            Assert.True(again.Export(copy));
+            using (var stream = File.OpenRead(copy))
+            {
+                Assert.Equal("reviewed", Assert.Single(((Parameters)new BinaryFormatter().Deserialize(stream)).Signs).Meaning);
+            }
+        }
+
+        [Fact]
+        public void FailedReadingsShowAsSuchWithoutAlarm()
+        {
+            var logger = TestData.Logger<COMParameters>("V5010", ModelType.RC4HA, "RC-4HA");
+            logger.RecordDT.Rows[1]["Value1"] = Default.ErrorValueSoftware;
+            logger.RecordDT.Rows[2]["Value1"] = -1002f;
+            var view = SavedDataView(logger);
+            List<string> values = Column(view, Public.Sensor1Name + "(" + Public.Sensor1Unit + ")");
+            Assert.Equal("NC", values[1]);
+            Assert.Equal("低电压", values[2]);
+            Assert.Equal("", Column(view, "报警")[2]);
+        }
+
+        [Fact]
+        public void ChartShowsOnlyTheLoggersTicked()
+        {
+            var loggers = new List<Parameters> { TestData.Logger<USBParameters>("V5011", ModelType.ET8T, "ET8T"), TestData.Logger<USBParameters>("V5012", ModelType.ET8T, "ET8T") };
+            loggers[1].RecordDT.Rows[0]["Value1"] = 1f;
+            var view = Show(new Forms.DataView.Base(loggers, 0));
+            Color second = Color.Green;
+            Assert.True(HasColour(view, second));
+            view.chart.lstLoggers.SetItemChecked(1, false);
+            Assert.Equal(new List<bool> { true, false }, view.chart.curve.CurveDisplayState);
+            Assert.False(HasColour(view, second));
         }
 
         [Fact]
