@@ -103,7 +103,7 @@ namespace LanroVel.Forms.DataView
         /// </summary>
         private void ShowData()
         {
-            if (chart != null) chart.Close();
+            if (chart != null) chart.Dispose();
             chart = new Chart.Base(shown);
             split.Panel1.Controls.Add(chart);
             chart.Show();
@@ -119,10 +119,9 @@ namespace LanroVel.Forms.DataView
             table.Columns.Add(T._("报警"));
             foreach (Parameters p in shown)
             {
-                int index = 0;
                 foreach (DataRow row in p.RecordDT.Rows)
                 {
-                    List<object> cells = new List<object> { ++index, p.SerialNum, ((DateTime)row["Time"]).ToString(Default.DateTimeFormat), ValueText(row["Value1"]) };
+                    List<object> cells = new List<object> { row["Id"], p.SerialNum, ((DateTime)row["Time"]).ToString(Default.DateTimeFormat), ValueText(row["Value1"]) };
                     if (second) cells.Add(HasSecondSensor(p) ? ValueText(row["Value2"]) : "");
                     cells.Add((bool)row["Mark"] ? T._("标记") : (bool)row["Pause"] ? T._("暂停") : "");
                     string alarm = Alarm(row["Value1"], p.AlarmModeTempValue != 0, p.UpperLimitTempValue[0], p.LowerLimitTempValue[0], T._("高温报警"), T._("低温报警"));
