@@ -61,7 +61,7 @@ namespace LanroVel.Forms.Setting
             Font = Default.EnFont;
             grid.Dock = DockStyle.Fill;
             grid.AutoScroll = true;
-            grid.ColumnCount = 2;
+            grid.ColumnCount = 4;
             var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 40 };
             var btnSave = new Button { Name = "btnSave", Text = T._("保存设置"), AutoSize = true };
             btnSave.Click += Save;
@@ -107,23 +107,29 @@ namespace LanroVel.Forms.Setting
             txtTravelDesc.MaxLength = MaxTravelDesc;
             txtSerialNum = Box("txtSerialNum", T._("序列号"), p.SerialNum);
             txtSerialNum.ReadOnly = !serialNumSettable;
+            txtPassword = Box("txtPassword", T._("设备密码"), p.Password, false);
             chkPassword = new CheckBox { Name = "chkPassword", Text = T._("启用设备密码"), AutoSize = true, Checked = p.PasswordAllowValue == 1 };
-            Row("", chkPassword);
-            txtPassword = Box("txtPassword", T._("设备密码"), p.Password);
+            grid.Controls.Add(chkPassword);
+            grid.SetColumnSpan(chkPassword, 2);
+            txtPassword.UseSystemPasswordChar = true;
             txtPassword.Enabled = chkPassword.Checked;
             chkPassword.CheckedChanged += (s, e) => txtPassword.Enabled = chkPassword.Checked;
         }
 
-        private void Row(string label, Control control)
+        /// <summary>
+        /// A label and its entry; an entry spanning the row's rest, or two to a row.
+        /// </summary>
+        private void Row(string label, Control control, bool wholeRow = true)
         {
-            grid.Controls.Add(new Label { Text = label, AutoSize = true, Anchor = AnchorStyles.Left });
+            grid.Controls.Add(new Label { Text = label, AutoSize = true, Padding = new Padding(0, 4, 0, 0) });
             grid.Controls.Add(control);
+            if (wholeRow) grid.SetColumnSpan(control, 3);
         }
 
-        private TextBox Box(string name, string label, string text)
+        private TextBox Box(string name, string label, string text, bool wholeRow = true)
         {
             var box = new TextBox { Name = name, Text = text, Width = 160 };
-            Row(label, box);
+            Row(label, box, wholeRow);
             return box;
         }
 
@@ -140,8 +146,8 @@ namespace LanroVel.Forms.Setting
         {
             string unit = sensor2 ? Public.Sensor2Unit : Public.Sensor1Unit;
             var limit = new Limit { Values = values, Delays = delays, Index = index, Label = label + "(" + unit + ")", Optional = index > 0, Sensor2 = sensor2, Unused = unused };
-            limit.Value = Box("txt" + name + index, limit.Label, values[index] == unused ? "" : values[index].ToString(Default.OneDecimalPoint, CultureInfo.InvariantCulture));
-            limit.Delay = Box("txtDelay" + name + index, label + " " + T._("报警延迟(分钟)"), delays[index].ToString());
+            limit.Value = Box("txt" + name + index, limit.Label, values[index] == unused ? "" : values[index].ToString(Default.OneDecimalPoint, CultureInfo.InvariantCulture), false);
+            limit.Delay = Box("txtDelay" + name + index, T._("报警延迟(分钟)"), delays[index].ToString(), false);
             limits.Add(limit);
         }
 

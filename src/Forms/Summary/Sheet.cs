@@ -140,6 +140,7 @@ namespace LanroVel.Forms.Summary
 
         private void Alarm(string name, string label, float limit, string unit, string delay, string status, string totalTime, int events)
         {
+            NewRow();
             Field(name, label, limit.ToString(Default.OneDecimalPoint) + unit + "  " + T._("报警延迟") + ": " + delay);
             Field(name + "Status", T._("报警状态"), status + "  " + T._("超限时长") + ": " + totalTime + "  " + T._("超限次数") + ": " + events);
         }
@@ -178,9 +179,14 @@ namespace LanroVel.Forms.Summary
 
         private int column;
 
-        private void Section(string title)
+        private void NewRow()
         {
             if (column != 0) Field(null, "", "");
+        }
+
+        private void Section(string title)
+        {
+            NewRow();
             var label = new Label { Text = title, AutoSize = true, Font = new System.Drawing.Font(Font, System.Drawing.FontStyle.Bold), Padding = new Padding(0, 8, 0, 2) };
             grid.Controls.Add(label);
             grid.SetColumnSpan(label, 4);
@@ -192,7 +198,7 @@ namespace LanroVel.Forms.Summary
         private void Field(string name, string label, string value)
         {
             grid.Controls.Add(new Label { Text = label == "" ? "" : label + ":", AutoSize = true });
-            grid.Controls.Add(new Label { Name = "lbl" + name, Text = value, AutoSize = true });
+            grid.Controls.Add(new Label { Name = "lbl" + name, Text = value, AutoSize = true, UseMnemonic = false });
             column = 2 - column;
         }
     }
