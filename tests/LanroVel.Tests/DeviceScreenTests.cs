@@ -113,6 +113,7 @@ namespace LanroVel.Tests
                 Click(form, "btnShadowData");
             }
             Assert.Equal(new[] { "set U3003", "stop U3003", "format 1", "shadow True" }, raised);
+            Public.IsDownloadShadowData = false;
 
             com.CanSet = false;
             using (var comForm = new Forms.Summary.COM.Rc5(com))
