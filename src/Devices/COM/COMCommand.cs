@@ -235,7 +235,9 @@ namespace LanroVel.Devices.COM
             CurrentNumber = 0;
             DataRecordsTotal = ComItem.RecordsNumberActual;
             ComItem.RecordDT = Public.CreateTable();
-            new Thread(ReadRecords) { IsBackground = true }.Start();
+            DownLoadSuccessFlag = DownLoadFinishFlag = DataRecordsTotal == 0;
+            if (DataRecordsTotal > 0)
+                new Thread(ReadRecords) { IsBackground = true }.Start();
         }
 
         private void ReadRecords()
@@ -439,9 +441,9 @@ namespace LanroVel.Devices.COM
         }
 
         /// <summary>
-        /// Opens a port. Mono 6.8 sets DTR on every open and fails where Linux 5.13 and later
-        /// answer ENOTTY for the modem lines of a pseudo-terminal, a port that has none; such a port
-        /// is opened as SerialPort.Open does but without setting them.
+        /// Opens a port. Under Mono 6.8 SerialPort.Open sets DTR, which a pseudo-terminal (no modem
+        /// lines) refuses on current Linux ("Inappropriate ioctl for device"), and fails; such a
+        /// port is opened as SerialPort.Open does, without setting the modem lines.
         /// </summary>
         private static SerialPort Open(string name)
         {
