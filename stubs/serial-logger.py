@@ -109,7 +109,8 @@ def main(path):
     libc = ctypes.CDLL(None)
     socat = subprocess.Popen(["socat", "pty,raw,echo=0,link=" + DEVICE, "pty,raw,echo=0,link=" + END],
                              preexec_fn=lambda: libc.prctl(1, signal.SIGTERM))  # PR_SET_PDEATHSIG
-    signal.signal(signal.SIGTERM, lambda *_: sys.exit(0))
+    for stop in (signal.SIGTERM, signal.SIGINT):
+        signal.signal(stop, lambda *_: sys.exit(0))
     while not (os.path.exists(DEVICE) and os.path.exists(END)):
         time.sleep(0.05)
     fd = os.open(END, os.O_RDWR | os.O_NOCTTY)

@@ -26,6 +26,7 @@ namespace LanroVel.Tests
         readonly string file = Path.Combine(Path.GetTempPath(), "lanrovel-serial-logger.json");
         readonly Process logger;
         readonly COMParameters parameters;
+        readonly string dsn;
 
         public ComTests()
         {
@@ -48,11 +49,18 @@ namespace LanroVel.Tests
             stubs = Path.Combine(stubs, "stubs");
             File.Copy(Path.Combine(stubs, "serial-logger.json"), file, true);
             logger = Process.Start(new ProcessStartInfo("python3", "\"" + Path.Combine(stubs, "serial-logger.py") + "\" \"" + file + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
-            Assert.Equal("ready", logger.StandardOutput.ReadLine());
-            var first = Take(loaded);
-            parameters = first.Item1;
-            Assert.Equal("RC4HC", parameters.ModelDesc);
-            Assert.Equal("COM:/dev/ttyUSB0:A000000015", first.Item2);
+            try
+            {
+                Assert.Equal("ready", logger.StandardOutput.ReadLine());
+                var first = Take(loaded);
+                parameters = first.Item1;
+                dsn = first.Item2;
+            }
+            catch (Exception)
+            {
+                logger.Kill();
+                throw;
+            }
         }
 
         public void Dispose()
@@ -84,6 +92,8 @@ namespace LanroVel.Tests
         [Fact]
         public void ConnectReadsTheLoggersParameters()
         {
+            Assert.Equal("RC4HC", parameters.ModelDesc);
+            Assert.Equal("COM:/dev/ttyUSB0:A000000015", dsn);
             Assert.Equal(15, parameters.RecordsNumberActual);
             Assert.True(parameters.Sensor2AlarmAviable);
             Assert.Equal(60, parameters.IntervalValue);
