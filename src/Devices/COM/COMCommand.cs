@@ -44,7 +44,6 @@ namespace LanroVel.Devices.COM
         static readonly string[] ModelNames = { "", "EC4A", "EC4C", "GSP06", "RC4", "RC4HA", "RC4HC", "RC4HD", "RC4HE", "RC5", "RC61", "RC61S", "GSP08" };
 
         private SerialPort port;
-        private byte[] block;
         private DateTime startTime;
 
         public COMParameters ComItem;
@@ -92,6 +91,9 @@ namespace LanroVel.Devices.COM
             return false;
         }
 
+        /// <summary>
+        /// Whether the logger on the open port answers.
+        /// </summary>
         public bool ShakeHands()
         {
             return Request(HANDSHAKE) != null;
@@ -111,7 +113,6 @@ namespace LanroVel.Devices.COM
                 Message = T._("不支持的设备型号") + " " + model;
                 return false;
             }
-            block = b;
             var p = new COMParameters { ModelValue = model, ModelDesc = ModelNames[model] };
             p.SensorNumberValue = b[SENSORS];
             p.Sensor2AlarmAviable = p.SensorNumberValue > 1;
@@ -159,11 +160,17 @@ namespace LanroVel.Devices.COM
             return true;
         }
 
+        /// <summary>
+        /// Sets the logger's clock to this computer's.
+        /// </summary>
         public bool SetDeviceTime()
         {
             return Write(CLOCK, Int32Bytes((int)(DateTime.Now - Epoch).TotalSeconds));
         }
 
+        /// <summary>
+        /// Sets the description (at most 32 bytes in UTF-8; false, writing nothing, if longer).
+        /// </summary>
         public bool SetTravelDSC(string description)
         {
             byte[] text = Encoding.UTF8.GetBytes(description ?? "");
@@ -198,11 +205,6 @@ namespace LanroVel.Devices.COM
         /// </summary>
         public bool SetParameterCommand(COMParameters p)
         {
-            if (block == null)
-            {
-                Message = T._("未读取设备参数");
-                return false;
-            }
             byte[] b = new byte[BLOCK_SIZE];
             Array.Copy(Int32Bytes(p.IntervalValue), 0, b, INTERVAL, 4);
             b[START_MODE] = (byte)(p.StartModelDesc == T._("立即启动") ? 1 : 0);
@@ -262,6 +264,9 @@ namespace LanroVel.Devices.COM
             DownLoadFinishFlag = true;
         }
 
+        /// <summary>
+        /// Stops the recording; the logger refuses when it is not recording.
+        /// </summary>
         public bool stopLogger()
         {
             return Request(STOP) != null;
