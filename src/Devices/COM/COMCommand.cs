@@ -129,6 +129,7 @@ namespace LanroVel.Devices.COM
             p.IntervalDesc = Public.TimeToString(p.IntervalValue, true);
             p.StartModelAvailable = p.StroageModelAvailable = p.ButtonStopAllowAvailable = true;
             p.AlarmToneAllowAvailable = p.KeyToneAllowAvailable = p.IntervalShortenedAvailable = true;
+            p.StartModelValue = b[START_MODE];
             p.StartModelDesc = b[START_MODE] == 1 ? T._("立即启动") : T._("按键启动");
             p.StroageModelDesc = b[STORAGE] == 1 ? T._("循环存储") : T._("存满停止");
             p.ButtonStopAllowDesc = Allow(b[BUTTON_STOP]);
@@ -207,7 +208,7 @@ namespace LanroVel.Devices.COM
         {
             byte[] b = new byte[BLOCK_SIZE];
             Array.Copy(Int32Bytes(p.IntervalValue), 0, b, INTERVAL, 4);
-            b[START_MODE] = (byte)(p.StartModelDesc == T._("立即启动") ? 1 : 0);
+            b[START_MODE] = (byte)(p.StartModelValue == 1 ? 1 : 0);
             b[STORAGE] = (byte)(p.StroageModelDesc == T._("循环存储") ? 1 : 0);
             b[BUTTON_STOP] = (byte)(p.ButtonStopAllowDesc == T._("允许") ? 1 : 0);
             b[ALARM_TONE] = (byte)(p.AlarmToneAllowDesc == T._("允许") ? 1 : 0);
