@@ -172,6 +172,7 @@ namespace LanroVel.Monitor
                     currCmd = cmd;
                     deviceConnected = true;
                     currDsn = getDsn(cmd.RcItem);
+                    lastConnections = cmd.GetDeviceCount();
                     EParametersLoaded(cmd.RcItem, currDsn);
                 }
             }

@@ -369,6 +369,7 @@ namespace LanroVel.Devices.Usb
         public void StopDeviceWork(USBParameters item)
         {
             // Stopping is allowed only in device state 7; any other state reports "disable Stop".
+            Flag = false;
             if (item.DeviceStateValue == 7)
             {
                 //检查设备是否断开
