@@ -25,14 +25,20 @@ namespace LanroVel.Tests
         public readonly BlockingCollection<USBParameters> Completed = new BlockingCollection<USBParameters>();
         public readonly BlockingCollection<Tuple<bool, string>> Notified = new BlockingCollection<Tuple<bool, string>>();
         public readonly ConcurrentQueue<int[]> Progress = new ConcurrentQueue<int[]>();
-        public bool CancelOnProgress;
+        public bool CancelOnProgress, UnplugOnLoaded;
         private bool connected;
 
         public UsbMonitor()
         {
             File.Delete(LoggerFile);
             Environment.SetEnvironmentVariable(hid.LoggerFileVariable, LoggerFile);
-            Usb.EParametersLoaded += (p, dsn) => { connected = true; Loaded.Add(Tuple.Create(p, dsn)); };
+            Usb.EParametersLoaded += (p, dsn) =>
+            {
+                connected = true;
+                if (UnplugOnLoaded)
+                    File.Delete(LoggerFile);
+                Loaded.Add(Tuple.Create(p, dsn));
+            };
             Usb.EDeviceDisconnected += dsn => { connected = false; Disconnected.Add(dsn); };
             Usb.EDownloadComplete += p => Completed.Add(p);
             Usb.ENotify += (error, text) => Notified.Add(Tuple.Create(error, text));
@@ -231,8 +237,17 @@ namespace LanroVel.Tests
         [Fact]
         public void RemovingTheLoggerReportsItDisconnected()
         {
-            monitor.Plug();
-            Assert.Equal("USB:TH26030001", monitor.Unplug());
+            // removed while the program takes in its arrival (MainForm's handler runs on CUSB's thread)
+            monitor.UnplugOnLoaded = true;
+            try
+            {
+                monitor.Plug();
+            }
+            finally
+            {
+                monitor.UnplugOnLoaded = false;
+            }
+            Assert.Equal("USB:TH26030001", UsbMonitor.Take(monitor.Disconnected));
         }
 
         [Fact]
