@@ -274,7 +274,7 @@ namespace LanroVel.Tests
         }
 
         [Fact]
-        public void OneShortReplyHoldsAllRecords()
+        public void FewerThanSixRecordsAreReadInOneReply()
         {
             monitor.Plug(logger => { logger["Readings"] = UsbMonitor.Readings(3); logger["Marks"] = new JArray(); });
             var cmd = new UsbCommand(new DeviceID(USB.VendorId, ModelType.ET8TH));
@@ -328,6 +328,30 @@ namespace LanroVel.Tests
             Assert.Equal(6, DataFactory.GetListForSet(p).Item1.Count);
             p.DeviceNameSetAvailable = true;
             Assert.Equal(7, DataFactory.GetListForSet(p).Item1.Count);
+        }
+
+        [Fact]
+        public void AlarmNeedsItsDelayInOneStretchOrInAll()
+        {
+            var p = new USBParameters { IntervalValue = 60, AlarmModeTempValue = 1 };
+            p.UpperLimitTempValue = new[] { 8f, Public.UnsedUpperSensor1(p), Public.UnsedUpperSensor1(p) };
+            p.AlarmDelayUpperTempDesc[0] = Public.TimeToString(120, true);
+            float[] temps = { 9f, 4f, 9f, 4f };
+            for (int i = 0; i < temps.Length; i++)
+                p.RecordDT.Rows.Add(TestData.Start.AddMinutes(i), temps[i], 50f, false, false, "0");
+
+            p.AlarmTypeUpperTempDesc[0] = T._("单次");
+            p.CalculateParameters();
+            Assert.Equal(2, p.AlarmEventUpTemp[0]);
+            Assert.Equal(Public.TimeToString(120, true), p.TotalTimeUpTempDesc[0]);
+            Assert.Equal(T._("正常"), p.AlarmStatusUpTempDesc[0]);
+            Assert.Equal(0, p.DeviceAlarmStatusValue);
+
+            p.AlarmTypeUpperTempDesc[0] = T._("累计");
+            p.CalculateParameters();
+            Assert.Equal(T._("报警"), p.AlarmStatusUpTempDesc[0]);
+            Assert.Equal(TestData.Start.AddMinutes(2).ToString(Default.DateTimeFormat), p.FirstTiggeredTempDSC);
+            Assert.Equal(1, p.DeviceAlarmStatusValue);
         }
 
         private static void Wait(Func<bool> done)

@@ -78,6 +78,13 @@ namespace LanroVel.Devices.Usb
             p.FirmwareVersionDesc = "V" + p.FirmwareVersionValue / 10 + "." + p.FirmwareVersionValue % 10;
             p.IntervalDesc = Public.TimeToString(p.IntervalValue, true);
             p.AlarmModeTempDesc = p.AlarmModeTempValue < AlarmModes.Length ? AlarmModes[p.AlarmModeTempValue] : "";
+            for (int k = 0; k < 3; k++)
+            {
+                p.UpperLimitTempDSC[k] = p.UpperLimitTempValue[k].ToString(Default.OneDecimalPoint);
+                p.LowerLimitTempDSC[k] = p.LowerLimitTempValue[k].ToString(Default.OneDecimalPoint);
+                p.UpperLimitHumiDSC[k] = p.UpperLimitHumiValue[k].ToString(Default.OneDecimalPoint);
+                p.LowerLimitHumiDSC[k] = p.LowerLimitHumiValue[k].ToString(Default.OneDecimalPoint);
+            }
             p.RecordCount = p.RecordsNumberActual;
             p.IsCompatible = p.ProtocolVersion <= ProtocolVersionMax;
             p.DescribeStatistics();
