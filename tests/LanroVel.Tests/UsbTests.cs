@@ -18,7 +18,7 @@ namespace LanroVel.Tests
     /// </summary>
     public class UsbMonitor : IDisposable
     {
-        public readonly string LoggerFile = Path.Combine(Path.GetTempPath(), "lanrovel-usb-logger.json");
+        public readonly string LoggerFile = Path.Combine(Path.GetTempPath(), "lanrovel-usb-logger-" + System.Diagnostics.Process.GetCurrentProcess().Id + ".json");
         public readonly CUSB Usb = CUSB.GetInstance();
         public readonly BlockingCollection<Tuple<USBParameters, string>> Loaded = new BlockingCollection<Tuple<USBParameters, string>>();
         public readonly BlockingCollection<string> Disconnected = new BlockingCollection<string>();
@@ -114,6 +114,7 @@ namespace LanroVel.Tests
         public void Dispose()
         {
             Unplug();
+            Environment.SetEnvironmentVariable(hid.LoggerFileVariable, null);
         }
     }
 
