@@ -108,7 +108,7 @@ namespace LanroVel.Models
         // Settable values the setting forms edit and the protocols write (texts above are
         // what the logger reports back). StartModelValue: 0 按键启动, 1 立即启动, 2 定时启动 at
         // StartTimeValue; DelayTimeValue: start delay in minutes; TimeZoneValue: minutes east of
-        // UTC; StopModeSetValue: 0 存满停止, 1 按键停止, 2 软件停止; alarm delays in minutes,
+        // UTC; StopModeSetValue: 0 记满停止, 1 按键停止, 2 软件停止; alarm delays in minutes,
         // one per limit as the limit arrays.
         public int StartModelValue;
         public DateTime StartTimeValue;

@@ -100,10 +100,10 @@ namespace LanroVel.Models
             int tempLevels = AlarmModeTempValue == 2 ? 3 : AlarmModeTempValue;
             int humiLevels = !Sensor2AlarmAviable ? 0 : AlarmModeHumiValue == 2 ? 3 : AlarmModeHumiValue;
             DateTime firstTemp = DateTime.MaxValue, firstHumi = DateTime.MaxValue;
-            Alarms(rows, "Value1", tempLevels, UpperLimitTempValue, Public.UnsedUpperSensor1(this), true, AlarmDelayUpperTempDesc, AlarmTypeUpperTempDesc, AlarmEventUpTemp, TotalTimeUpTempDesc, AlarmStatusUpTempDesc, ref firstTemp);
-            Alarms(rows, "Value1", tempLevels, LowerLimitTempValue, Public.UnsedLowerSensor1(this), false, AlarmDelayLowerTempDesc, AlarmTypeLowerTempDesc, AlarmEventDownTemp, TotalTimeDownTempDesc, AlarmStatusDownTempDesc, ref firstTemp);
-            Alarms(rows, "Value2", humiLevels, UpperLimitHumiValue, Public.UnsedUpperSensor2(this), true, AlarmDelayUpperHumiDesc, AlarmTypeUpperHumiDesc, AlarmEventUpHumi, TotalTimeUpHumiDesc, AlarmStatusUpHumiDesc, ref firstHumi);
-            Alarms(rows, "Value2", humiLevels, LowerLimitHumiValue, Public.UnsedLowerSensor2(this), false, AlarmDelayLowerHumiDesc, AlarmTypeLowerHumiDesc, AlarmEventDwonHumi, TotalTimeDownHumiDesc, AlarmStatusDownHumiDesc, ref firstHumi);
+            Alarms(rows, "Value1", tempLevels, UpperLimitTempValue, Public.UnsedUpperSensor1(this), true, AlarmDelayUpperTempValue, AlarmTypeUpperTempDesc, AlarmEventUpTemp, TotalTimeUpTempDesc, AlarmStatusUpTempDesc, ref firstTemp);
+            Alarms(rows, "Value1", tempLevels, LowerLimitTempValue, Public.UnsedLowerSensor1(this), false, AlarmDelayLowerTempValue, AlarmTypeLowerTempDesc, AlarmEventDownTemp, TotalTimeDownTempDesc, AlarmStatusDownTempDesc, ref firstTemp);
+            Alarms(rows, "Value2", humiLevels, UpperLimitHumiValue, Public.UnsedUpperSensor2(this), true, AlarmDelayUpperHumiValue, AlarmTypeUpperHumiDesc, AlarmEventUpHumi, TotalTimeUpHumiDesc, AlarmStatusUpHumiDesc, ref firstHumi);
+            Alarms(rows, "Value2", humiLevels, LowerLimitHumiValue, Public.UnsedLowerSensor2(this), false, AlarmDelayLowerHumiValue, AlarmTypeLowerHumiDesc, AlarmEventDwonHumi, TotalTimeDownHumiDesc, AlarmStatusDownHumiDesc, ref firstHumi);
             FirstTiggeredTempDSC = firstTemp == DateTime.MaxValue ? Default.NotApplicable : firstTemp.ToString(Default.DateTimeFormat);
             FirstTiggeredHumiDSC = firstHumi == DateTime.MaxValue ? Default.NotApplicable : firstHumi.ToString(Default.DateTimeFormat);
             DeviceAlarmStatusValue = firstTemp != DateTime.MaxValue || firstHumi != DateTime.MaxValue ? 1 : 0;
@@ -116,14 +116,14 @@ namespace LanroVel.Models
         /// One side of a sensor's alarm levels (the upper or the lower limits); first becomes the
         /// time of the earliest alarm if it is earlier.
         /// </summary>
-        private void Alarms(List<DataRow> rows, string column, int levels, float[] limits, float unused, bool upper, string[] delays, string[] types, int[] events, string[] totals, string[] states, ref DateTime first)
+        private void Alarms(List<DataRow> rows, string column, int levels, float[] limits, float unused, bool upper, int[] delays, string[] types, int[] events, string[] totals, string[] states, ref DateTime first)
         {
             for (int k = 0; k < 3; k++)
             {
                 int stretch = 0, total = 0;
                 bool alarm = false;
                 events[k] = 0;
-                long delay = DataFactory.Seconds(delays[k]);
+                long delay = delays[k] * 60L;
                 bool cumulative = types[k] == DataFactory.AlarmTypes[1];
                 foreach (DataRow row in rows)
                 {

@@ -309,15 +309,15 @@ namespace LanroVel.Tests
             cmd.GetParameter();
             Wait(() => cmd.Flag);
             USBParameters p = cmd.RcItem;
-            p.StartModelDesc = T._("定时启动");
-            p.LoggerStartTimeDSC = DateTime.Now.AddHours(1).ToString(Default.DateTimeFormat);
+            p.StartModelValue = 2;
+            p.StartTimeValue = DateTime.Now.AddHours(1);
             Assert.Equal(0, DataFactory.GetListForSet(p).Item2);
-            p.LoggerStartTimeDSC = DateTime.Now.AddHours(-1).ToString(Default.DateTimeFormat);
+            p.StartTimeValue = DateTime.Now.AddHours(-1);
             cmd.SetParameter(p);
 
             Assert.Equal(2, cmd.setParResult);
             Thread.Sleep(200);
-            Assert.Equal(T._("按键启动"), (string)monitor.Logger()["StartModelDesc"]);
+            Assert.Equal(0, (int)monitor.Logger()["StartModelValue"]);
         }
 
         [Fact]
@@ -336,7 +336,7 @@ namespace LanroVel.Tests
         {
             var p = new USBParameters { IntervalValue = 60, AlarmModeTempValue = 1 };
             p.UpperLimitTempValue = new[] { 8f, Public.UnsedUpperSensor1(p), Public.UnsedUpperSensor1(p) };
-            p.AlarmDelayUpperTempDesc[0] = Public.TimeToString(120, true);
+            p.AlarmDelayUpperTempValue[0] = 2;
             float[] temps = { 9f, 4f, 9f, 4f };
             for (int i = 0; i < temps.Length; i++)
                 p.RecordDT.Rows.Add(TestData.Start.AddMinutes(i), temps[i], 50f, false, false, "0");

@@ -44,7 +44,7 @@ namespace LanroVel.Devices.Usb
         public static readonly DateTime TimeBase = new DateTime(2000, 1, 1);
 
         public static readonly string[] StartModes = { T._("按键启动"), T._("立即启动"), T._("定时启动") };
-        public static readonly string[] StopModes = { T._("按键停止"), T._("软件停止"), T._("记满停止") };
+        public static readonly string[] StopModes = { T._("记满停止"), T._("按键停止"), T._("软件停止") };
         public static readonly string[] StopModesActual = { T._("未停止"), T._("按键停止"), T._("软件停止"), T._("记满停止") };
         public static readonly string[] StorageModes = { T._("记满停止"), T._("循环存储") };
         public static readonly string[] Allowed = { T._("禁止"), T._("允许") };
@@ -77,9 +77,19 @@ namespace LanroVel.Devices.Usb
             p.ModelDesc = typeof(ModelType).GetFields().FirstOrDefault(f => (int)f.GetValue(null) == p.ModelValue)?.Name ?? p.ModelValue.ToString();
             p.FirmwareVersionDesc = "V" + p.FirmwareVersionValue / 10 + "." + p.FirmwareVersionValue % 10;
             p.IntervalDesc = Public.TimeToString(p.IntervalValue, true);
+            p.DelayTimeDSC = Public.TimeToString(p.DelayTimeValue * 60L, true);
+            p.StartModelDesc = p.StartModelValue < StartModes.Length ? StartModes[p.StartModelValue] : "";
+            p.LoggerStartTimeDSC = p.StartTimeValue == DateTime.MinValue ? Default.NotApplicable : p.StartTimeValue.ToString(Default.DateTimeFormat);
+            p.StopModeSetDesc = p.StopModeSetValue < StopModes.Length ? StopModes[p.StopModeSetValue] : "";
+            int zone = Math.Abs(p.TimeZoneValue);
+            p.TimeZoneDesc = "UTC" + (p.TimeZoneValue < 0 ? "-" : "+") + (zone / 60).ToString("00") + ":" + (zone % 60).ToString("00");
             p.AlarmModeTempDesc = p.AlarmModeTempValue < AlarmModes.Length ? AlarmModes[p.AlarmModeTempValue] : "";
             for (int k = 0; k < 3; k++)
             {
+                p.AlarmDelayUpperTempDesc[k] = Public.TimeToString(p.AlarmDelayUpperTempValue[k] * 60L, true);
+                p.AlarmDelayLowerTempDesc[k] = Public.TimeToString(p.AlarmDelayLowerTempValue[k] * 60L, true);
+                p.AlarmDelayUpperHumiDesc[k] = Public.TimeToString(p.AlarmDelayUpperHumiValue[k] * 60L, true);
+                p.AlarmDelayLowerHumiDesc[k] = Public.TimeToString(p.AlarmDelayLowerHumiValue[k] * 60L, true);
                 p.UpperLimitTempDSC[k] = p.UpperLimitTempValue[k].ToString(Default.OneDecimalPoint);
                 p.LowerLimitTempDSC[k] = p.LowerLimitTempValue[k].ToString(Default.OneDecimalPoint);
                 p.UpperLimitHumiDSC[k] = p.UpperLimitHumiValue[k].ToString(Default.OneDecimalPoint);
@@ -161,7 +171,7 @@ namespace LanroVel.Devices.Usb
         public static Tuple<List<byte[]>, int> GetListForSet(USBParameters p)
         {
             int count = p.DeviceNameSetAvailable ? 7 : p.ProtocolVersion >= 22 ? 6 : 5;
-            bool startRejected = p.StartModelDesc == StartModes[2] && ParseTime(p.LoggerStartTimeDSC) <= DateTime.Now;
+            bool startRejected = p.StartModelValue == 2 && p.StartTimeValue <= DateTime.Now;
             return Tuple.Create(Frames(p, CmdSetParameter).GetRange(0, count), startRejected ? 2 : 0);
         }
 
@@ -266,10 +276,10 @@ namespace LanroVel.Devices.Usb
         {
             b.Frame(0);
             b.Int(ref p.IntervalValue, 4);
-            b.Duration(ref p.DelayTimeDSC);
-            b.Code(ref p.StartModelDesc, StartModes);
-            b.TimeText(ref p.LoggerStartTimeDSC);
-            b.Code(ref p.StopModeSetDesc, StopModes);
+            b.Int(ref p.DelayTimeValue, 4);
+            b.Int(ref p.StartModelValue, 1);
+            b.Time(ref p.StartTimeValue);
+            b.Int(ref p.StopModeSetValue, 1);
             b.Code(ref p.RepeatedlyStartDesc, Allowed);
             b.Code(ref p.PauseAllowDesc, Allowed);
             b.Code(ref p.ButtonStopAllowDesc, Allowed);
@@ -282,10 +292,10 @@ namespace LanroVel.Devices.Usb
             b.Int(ref p.PasswordAllowValue, 1);
             b.Text(ref p.Password, 8);
             b.Text(ref p.TravelNum, 16);
-            b.Zone(ref p.TimeZoneDesc);
+            b.Zone(ref p.TimeZoneValue);
 
             float[][] limits = { p.UpperLimitTempValue, p.LowerLimitTempValue, p.UpperLimitHumiValue, p.LowerLimitHumiValue };
-            string[][] delays = { p.AlarmDelayUpperTempDesc, p.AlarmDelayLowerTempDesc, p.AlarmDelayUpperHumiDesc, p.AlarmDelayLowerHumiDesc };
+            int[][] delays = { p.AlarmDelayUpperTempValue, p.AlarmDelayLowerTempValue, p.AlarmDelayUpperHumiValue, p.AlarmDelayLowerHumiValue };
             string[][] types = { p.AlarmTypeUpperTempDesc, p.AlarmTypeLowerTempDesc, p.AlarmTypeUpperHumiDesc, p.AlarmTypeLowerHumiDesc };
             for (int side = 0; side < 4; side++)
             {
@@ -293,7 +303,7 @@ namespace LanroVel.Devices.Usb
                 for (int k = 0; k < 3; k++)
                 {
                     b.Tenths(ref limits[side][k]);
-                    b.Duration(ref delays[side][k]);
+                    b.Int(ref delays[side][k], 4);
                     b.Code(ref types[side][k], AlarmTypes);
                 }
             }
@@ -458,15 +468,13 @@ namespace LanroVel.Devices.Usb
             }
 
             /// <summary>
-            /// A time zone as minutes east of UTC, written "UTC+08:00".
+            /// A time zone as minutes east of UTC.
             /// </summary>
-            public void Zone(ref string value)
+            public void Zone(ref int minutes)
             {
-                Match m = Regex.Match(value ?? "", @"UTC([+-])(\d+):(\d+)");
-                int minutes = m.Success ? (m.Groups[1].Value == "-" ? -1 : 1) * (int.Parse(m.Groups[2].Value) * 60 + int.Parse(m.Groups[3].Value)) : 0;
-                minutes = (short)Raw(minutes, 2);
+                long v = Raw(minutes, 2);
                 if (reading)
-                    value = "UTC" + (minutes < 0 ? "-" : "+") + (Math.Abs(minutes) / 60).ToString("00") + ":" + (Math.Abs(minutes) % 60).ToString("00");
+                    minutes = (short)v;
             }
 
             private long Raw(long value, int size)

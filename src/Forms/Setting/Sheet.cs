@@ -100,7 +100,7 @@ namespace LanroVel.Forms.Setting
                 cboTimeZone = Choice("cboTimeZone", T._("时区"), zones.ToArray(), (p.TimeZoneValue + 720) / 30);
             }
             if (p.StopModeSetAvailable)
-                cboStopMode = Choice("cboStopMode", T._("停止模式"), new[] { T._("存满停止"), T._("按键停止"), T._("软件停止") }, p.StopModeSetValue);
+                cboStopMode = Choice("cboStopMode", T._("停止模式"), new[] { T._("记满停止"), T._("按键停止"), T._("软件停止") }, p.StopModeSetValue);
             if (p.TravelNumAvailable)
                 txtTravelNum = Box("txtTravelNum", T._("行程编码"), p.TravelNum);
             txtTravelDesc = Box("txtTravelDesc", T._("行程描述"), p.TravelDesc);
