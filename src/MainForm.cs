@@ -160,6 +160,7 @@ namespace LanroVel
             this.Text = $"{Public.companyName} {Public.softwareVersion}";
             Public.generalEmail = Newtonsoft.Json.JsonConvert.DeserializeObject<Email>(user.ReadConfig("GeneralEmail"));
             Public.uploadConf = Db.ReadUploadConf();
+            sbtnCloud.Visible = Public.EnableUploadCloud;
             //加上载入日期格式设置
             CheckDateTimeFormat();
             //云平台自动登陆
@@ -984,7 +985,7 @@ namespace LanroVel
 
         private void ClearContainer()
         {
-            foreach (Form frm in pnlContainer.Controls)
+            foreach (Form frm in new System.Collections.ArrayList(pnlContainer.Controls))
             {
                 if (frm is LanroVel.Forms.Query.Base || frm is LanroVel.Forms.FDA.AuditTrail.Manage)
                 {

@@ -9,6 +9,17 @@ namespace LanroVel
         private static Timer inactivityTimer;
 
         /// <summary>
+        /// 应用程序的主入口点。
+        /// </summary>
+        [STAThread]
+        static void Main()
+        {
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+            Application.Run(new MainForm());
+        }
+
+        /// <summary>
         /// Watches keyboard and mouse input for the compliance module: after the security
         /// policy's minutes without any, the program locks behind the Login dialog.
         /// </summary>

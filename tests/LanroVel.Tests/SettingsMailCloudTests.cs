@@ -38,7 +38,7 @@ namespace LanroVel.Tests
             if (Directory.Exists(folder)) Directory.Delete(folder, true);
         }
 
-        private static int FreePort()
+        internal static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -53,12 +53,18 @@ namespace LanroVel.Tests
         private int Start(Func<int, string> arguments)
         {
             int port = FreePort();
-            servers.Add(Process.Start(new ProcessStartInfo("/usr/bin/python3", arguments(port)) { UseShellExecute = false }));
+            servers.Add(StartServer(port, arguments(port)));
+            return port;
+        }
+
+        internal static Process StartServer(int port, string arguments)
+        {
+            Process server = Process.Start(new ProcessStartInfo("/usr/bin/python3", arguments) { UseShellExecute = false });
             for (int i = 0; i < 100; i++)
             {
                 try
                 {
-                    using (new TcpClient("127.0.0.1", port)) return port;
+                    using (new TcpClient("127.0.0.1", port)) return server;
                 }
                 catch (SocketException)
                 {
