@@ -15,7 +15,7 @@ namespace LanroVel.Tests
 
         public static T Logger<T>(string serial, int model, string modelDesc, int records = 8) where T : Parameters, new()
         {
-            var p = new T { SerialNum = serial, ModelValue = model, ModelDesc = modelDesc, TravelNum = "7", TravelDesc = "trip", IntervalValue = 60, SensorNumberValue = 2, Sensor2AlarmAviable = true, AlarmModeTempValue = 1 };
+            var p = new T { SerialNum = serial, ModelValue = model, ModelDesc = modelDesc, TravelNum = "7", TravelDesc = "trip", IntervalValue = 60, SensorNumberValue = 0, Sensor2AlarmAviable = true, AlarmModeTempValue = 1 };
             p.UpperLimitTempValue = new[] { 8f, Public.UnsedUpperSensor1(p), Public.UnsedUpperSensor1(p) };
             p.LowerLimitTempValue = new[] { 2f, Public.UnsedLowerSensor1(p), Public.UnsedLowerSensor1(p) };
             p.UpperLimitHumiValue = new[] { 80f, 0, 0 };

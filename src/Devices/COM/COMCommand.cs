@@ -24,7 +24,8 @@ namespace LanroVel.Devices.COM
     public class COMCommand
     {
         const byte HEAD = 0x55, HANDSHAKE = 1, READ = 2, WRITE = 3, RECORDS = 4, STOP = 5;
-        // the parameter block: model (2), sensors, firmware (tenths of a version), capacity (4),
+        // the parameter block: model (2), sensors (0 or 3 temperature and humidity, 1 or 2
+        // temperature, as the reports read SensorNumberValue), firmware (tenths of a version), capacity (4),
         // state (0 waiting, 1 recording, 2 stopped), records (4), clock and start time (4 each,
         // seconds from 2000-01-01), serial number (10 ASCII), description (32 UTF-8), then the
         // settings: interval in seconds (4), start mode (0 key, 1 at once), storage (0 stop when
@@ -115,7 +116,7 @@ namespace LanroVel.Devices.COM
             }
             var p = new COMParameters { ModelValue = model, ModelDesc = ModelNames[model] };
             p.SensorNumberValue = b[SENSORS];
-            p.Sensor2AlarmAviable = p.SensorNumberValue > 1;
+            p.Sensor2AlarmAviable = p.SensorNumberValue == 0 || p.SensorNumberValue == 3;
             p.FirmwareVersionDesc = "V" + (b[FIRMWARE] / 10) + "." + (b[FIRMWARE] % 10);
             p.SensorTypeTempDesc = T._("内置");
             p.DevicerCapacityMax = ParseUtil.ToInt32(b, CAPACITY);
