@@ -94,9 +94,8 @@ namespace LanroVel.Consts
             string text = "";
             for (int i = 0; i < parts.Length; i++)
             {
-                if (parts[i] == 0 && (skipZero || text == "") && i < parts.Length - 1)
-                    continue;
-                if (parts[i] == 0 && skipZero && text != "")
+                bool onlySeconds = i == parts.Length - 1 && text == "";
+                if (parts[i] == 0 && (skipZero || text == "") && !onlySeconds)
                     continue;
                 text += parts[i] + units[i];
             }
