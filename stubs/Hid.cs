@@ -6,7 +6,9 @@
 // reading 2] per IntervalValue seconds in "Readings" and after them in "Shadow"), the indexes of
 // marked and paused readings ("Marks", "Paused"). Every command of DataFactory's protocol is
 // answered from the file, each reply raised through DataReceived from the handle's own thread;
-// a set, format or stop is written back to the file. See stubs/usb-logger.json.
+// a set, format or stop is written back to the file. The file is read again, and the parameter
+// block worked out again, only when it has changed, so a full logger answers as fast as a device
+// does. See stubs/usb-logger.json.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -43,6 +45,10 @@ namespace LanroVel.Devices.Usb
         public event EventHandler DataReceived;
 
         private static readonly object fileLock = new object();
+        // the file as last read (with its path, write time and length) and its parameter frames
+        private static Tuple<string, DateTime, long> readStamp;
+        private static JObject readFile;
+        private static List<byte[]> readFrames;
         private readonly DeviceID device;
         private readonly BlockingCollection<byte[]> commands = new BlockingCollection<byte[]>();
         private Thread logger;
@@ -109,8 +115,15 @@ namespace LanroVel.Devices.Usb
                     string path = Environment.GetEnvironmentVariable(LoggerFileVariable);
                     if (string.IsNullOrEmpty(path) || !File.Exists(path))
                         return null;
-                    JObject file = JObject.Parse(File.ReadAllText(path));
-                    return (int)file["ModelValue"] == device.ProductId ? file : null;
+                    FileInfo info = new FileInfo(path);
+                    var stamp = Tuple.Create(path, info.LastWriteTimeUtc, info.Length);
+                    if (!stamp.Equals(readStamp))
+                    {
+                        readFile = JObject.Parse(File.ReadAllText(path));
+                        readFrames = null;
+                        readStamp = stamp;
+                    }
+                    return (int)readFile["ModelValue"] == device.ProductId ? readFile : null;
                 }
                 catch (Exception e) when (e is IOException || e is JsonException)
                 {
@@ -143,9 +156,11 @@ namespace LanroVel.Devices.Usb
             switch (command[0])
             {
                 case DataFactory.CmdReadParameter:
-                    return DataFactory.Frames(Parameters(file), DataFactory.CmdReadParameter)[command[1]];
+                    if (readFrames == null)
+                        readFrames = DataFactory.Frames(Parameters(file), DataFactory.CmdReadParameter);
+                    return readFrames[command[1]];
                 case DataFactory.CmdReadRecord:
-                    return Records(file, ParseUtil.ToInt32(command, 1), command[5]);
+                    return Records(file, ParseUtil.ToInt32(command, 1), command[5])[0];
                 case DataFactory.CmdSetParameter:
                     // what the frame changes, as the logger reads its block back
                     List<byte[]> frames = DataFactory.Frames(Parameters(file), DataFactory.CmdReadParameter);
@@ -174,6 +189,7 @@ namespace LanroVel.Devices.Usb
                     break;
             }
             File.WriteAllText(Environment.GetEnvironmentVariable(LoggerFileVariable), file.ToString());
+            readStamp = null;
             return new byte[] { command[0], command[1] };
         }
 
@@ -185,43 +201,48 @@ namespace LanroVel.Devices.Usb
             USBParameters p = file.ToObject<USBParameters>();
             p.RecordsNumberActual = List(file, "Readings").Count;
             p.ShadowNumber = List(file, "Shadow").Count;
-            List<byte[]> replies = new List<byte[]>();
-            for (int start = 0; start < p.RecordsNumberActual; start += DataFactory.RecordsPerReply)
-            {
-                replies.Add(Records(file, start, DataFactory.RecordsPerReply));
-            }
-            p.RecordDT = DataFactory.ListToDataTable(replies, p.RecordsNumberActual, p);
+            p.RecordDT = DataFactory.ListToDataTable(Records(file, 0, p.RecordsNumberActual), p.RecordsNumberActual, p);
             p.CalculateParameters();
             return p;
         }
 
         /// <summary>
-        /// The reply to a record request: up to count records (six at most) from start on.
+        /// The replies to record requests from start on: count records, six at most to a reply (one
+        /// reply, empty where there are none). The mark and pause lists are built once for all of
+        /// them; a reading is taken from the file's lists by its index.
         /// </summary>
-        private static byte[] Records(JObject file, int start, int count)
+        private static List<byte[]> Records(JObject file, int start, int count)
         {
-            List<JToken> readings = List(file, "Readings").Concat(List(file, "Shadow")).ToList();
-            List<int> marks = List(file, "Marks").Select(m => (int)m).ToList();
-            List<int> paused = List(file, "Paused").Select(m => (int)m).ToList();
-            byte[] reply = new byte[DataFactory.FrameLength];
-            reply[0] = DataFactory.CmdReadRecord;
-            int n = Math.Max(0, Math.Min(Math.Min(count, DataFactory.RecordsPerReply), readings.Count - start));
-            reply[1] = (byte)n;
-            for (int i = 0; i < n; i++)
+            IList<JToken> readings = List(file, "Readings"), shadow = List(file, "Shadow");
+            HashSet<int> marks = new HashSet<int>(List(file, "Marks").Select(m => (int)m));
+            HashSet<int> paused = new HashSet<int>(List(file, "Paused").Select(m => (int)m));
+            List<byte[]> replies = new List<byte[]>();
+            do
             {
-                int index = start + i, at = 2 + i * DataFactory.RecordSize;
-                DateTime time = ((DateTime)file["FirstRecord"]).AddSeconds((double)index * (int)file["IntervalValue"]);
-                DataFactory.Put(reply, at, (long)(time - DataFactory.TimeBase).TotalSeconds, 4);
-                DataFactory.Put(reply, at + 4, (long)Math.Round((float)readings[index][0] * 10), 2);
-                DataFactory.Put(reply, at + 6, (long)Math.Round((float)readings[index][1] * 10), 2);
-                reply[at + 8] = (byte)((paused.Contains(index) ? DataFactory.FlagPause : 0) | (marks.Contains(index) ? DataFactory.FlagMark : 0));
-            }
-            return reply;
+                byte[] reply = new byte[DataFactory.FrameLength];
+                reply[0] = DataFactory.CmdReadRecord;
+                int n = Math.Max(0, Math.Min(Math.Min(count, DataFactory.RecordsPerReply), readings.Count + shadow.Count - start));
+                reply[1] = (byte)n;
+                for (int i = 0; i < n; i++)
+                {
+                    int index = start + i, at = 2 + i * DataFactory.RecordSize;
+                    JToken reading = index < readings.Count ? readings[index] : shadow[index - readings.Count];
+                    DateTime time = ((DateTime)file["FirstRecord"]).AddSeconds((double)index * (int)file["IntervalValue"]);
+                    DataFactory.Put(reply, at, (long)(time - DataFactory.TimeBase).TotalSeconds, 4);
+                    DataFactory.Put(reply, at + 4, (long)Math.Round((float)reading[0] * 10), 2);
+                    DataFactory.Put(reply, at + 6, (long)Math.Round((float)reading[1] * 10), 2);
+                    reply[at + 8] = (byte)((paused.Contains(index) ? DataFactory.FlagPause : 0) | (marks.Contains(index) ? DataFactory.FlagMark : 0));
+                }
+                replies.Add(reply);
+                start += n;
+                count -= n;
+            } while (count > 0 && start < readings.Count + shadow.Count);
+            return replies;
         }
 
-        private static List<JToken> List(JObject file, string name)
+        private static IList<JToken> List(JObject file, string name)
         {
-            return (file[name] as JArray ?? new JArray()).ToList();
+            return file[name] as JArray ?? new JArray();
         }
     }
 }

@@ -165,6 +165,24 @@ namespace LanroVel.Tests
         }
 
         [Fact]
+        public void FullLoggerConnectsAndIsReadWhole()
+        {
+            USBParameters p = monitor.Plug(logger => logger["Readings"] = UsbMonitor.Readings(20000));
+            Assert.Equal(20000, p.RecordsNumberActual);
+            monitor.Usb.Download(p);
+            Assert.Equal(20000, UsbMonitor.Take(monitor.Completed).RecordDT.Rows.Count);
+        }
+
+        [Fact]
+        public void MarkedLowVoltageHumidityIsNamed()
+        {
+            USBParameters p = monitor.Plug(logger => logger["Readings"][5][1] = -1110f);
+            monitor.Usb.Download(p);
+            string time = new DateTime(2026, 3, 1, 8, 5, 0).ToString(Default.DateTimeFormat);
+            Assert.Equal(new[] { "1:" + time + " 4.5" + Public.Sensor1Unit + " " + T._("低电压") }, UsbMonitor.Take(monitor.Completed).MarkRecord);
+        }
+
+        [Fact]
         public void CancelledDownloadEndsWithWhatWasRead()
         {
             USBParameters p = monitor.Plug(logger => logger["Readings"] = UsbMonitor.Readings(120));

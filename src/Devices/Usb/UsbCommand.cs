@@ -538,9 +538,9 @@ namespace LanroVel.Devices.Usb
                     {
                         value2 = T._("NC");
                     }
-                    else if ((float)item.MarkRecordList[i].Temp == -1110f)
+                    else if ((float)item.MarkRecordList[i].Hum == -1110f)
                     {
-                        value1 = T._("低电压"); ;
+                        value2 = T._("低电压"); ;
                     }
                     else
                         value2 = item.MarkRecordList[i].Hum.ToString() + Public.Sensor2Unit;
