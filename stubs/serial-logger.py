@@ -28,9 +28,9 @@ EPOCH = datetime.datetime(2000, 1, 1)
 TIME = "%Y-%m-%d %H:%M:%S"
 STATES = ["waiting", "recording", "stopped"]
 # Parameter block: the layout COMCommand reads and writes.
-HEAD = ">HBBIBIII10s32sI7B4hB6s"
+HEAD = ">HBBIBIII10s32sI7B4hB8s"
 SIZE = struct.calcsize(HEAD)
-CLOCK, SERIAL, SETTINGS = 13, 21, 63
+CLOCK, START, SERIAL, SETTINGS = 13, 17, 21, 63
 FLAGS = ["start_mode", "storage", "button_stop", "alarm_tone", "key_tone", "interval_shortened", "alarm"]
 LIMITS = ["upper_temp", "lower_temp", "upper_humi", "lower_humi"]
 
@@ -56,14 +56,16 @@ def text(raw):
 
 
 def write(d, offset, data):
-    """Writes data into the block at offset (the clock, or from the serial number on) and keeps
-    the result; new settings clear the readings and start a new recording."""
-    if not (offset + len(data) <= SIZE and (offset >= SERIAL or (offset, len(data)) == (CLOCK, 4))):
+    """Writes data into the block at offset (the clock, the start time, or from the serial number
+    on) and keeps the result; new settings clear the readings and start a new recording (at once,
+    or at the start time written after them)."""
+    if not (offset + len(data) <= SIZE and (offset >= SERIAL or (offset, len(data)) in ((CLOCK, 4), (START, 4)))):
         return False
     raw = bytearray(block(d))
     raw[offset:offset + len(data)] = data
     v = struct.unpack(HEAD, bytes(raw))
     d["clock"] = (EPOCH + datetime.timedelta(seconds=v[6])).strftime(TIME)
+    d["start"] = (EPOCH + datetime.timedelta(seconds=v[7])).strftime(TIME) if v[7] else ""
     d["serial"], d["description"] = text(v[8]), text(v[9])
     if offset + len(data) > SETTINGS:
         d["settings"] = dict(zip(["interval"] + FLAGS, v[10:18]))

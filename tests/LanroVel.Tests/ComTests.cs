@@ -2,6 +2,9 @@ using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using LanroVel.Consts;
 using LanroVel.Models;
 using LanroVel.Monitor;
 using Newtonsoft.Json.Linq;
@@ -136,6 +139,41 @@ namespace LanroVel.Tests
             Assert.Equal(0, p.RecordsNumberActual);
             DateTime clock = DateTime.Parse((string)LoggerFile()["clock"]);
             Assert.InRange(clock, DateTime.Now.AddMinutes(-1), DateTime.Now);
+        }
+
+        [Fact]
+        public void EightCharacterPasswordIsKeptWhole()
+        {
+            parameters.PasswordAllowValue = 1;
+            parameters.Password = "abc12345";
+            ccom.SetParameters(parameters, 0);
+            Assert.Equal(Tuple.Create(false, "参数设置成功"), Take(notified));
+            Assert.Equal("abc12345", Take(loaded).Item1.Password);
+        }
+
+        [Fact]
+        public void TimedStartReadsBackAndNoDelayIsOffered()
+        {
+            var form = new Forms.Setting.COM.Rc4HC(parameters);
+            Assert.Empty(form.Controls.Find("txtDelay", true));
+            Assert.Empty(form.Controls.Find("txtDelayUpperTemp0", true));
+            DateTime start = DateTime.Today.AddDays(1).AddHours(9);
+            parameters.StartModelValue = 2;
+            parameters.StartTimeValue = start;
+            ccom.SetParameters(parameters, 0);
+            Assert.Equal(Tuple.Create(false, "参数设置成功"), Take(notified));
+            COMParameters p = Take(loaded).Item1;
+            Assert.Equal("定时启动", p.StartModelDesc);
+            Assert.Equal(start.ToString(Default.DateTimeFormat), p.LoggerStartTimeDSC);
+            Assert.Equal(start, new Forms.Setting.COM.Rc4HC(p).Controls.Find("dtpStartTime", true).OfType<DateTimePicker>().Single().Value);
+        }
+
+        [Fact]
+        public void SummaryShowsTheAlarmOfAReadingBeyondTheLimitWithoutCounts()
+        {
+            ccom.Download(parameters);
+            var form = new Forms.Summary.COM.Rc4HC(Take(completed));
+            Assert.Equal("报警", form.Controls.Find("lblUpperLimitTemp0Status", true).Single().Text);
         }
 
         [Fact]

@@ -157,7 +157,6 @@ namespace LanroVel.Tests
                 new[] { "txtInterval", "0" },
                 new[] { "txtUpperTemp0", "1.5" },     // not above the lower limit 2.0
                 new[] { "txtUpperHumi0", "120" },     // past 100 %RH
-                new[] { "txtDelayLowerTemp0", "-1" },
                 new[] { "txtSerialNum", "C-4004" },
             };
             foreach (var entry in entries)

@@ -28,15 +28,15 @@ namespace LanroVel.Devices.COM
         // temperature, as the reports read SensorNumberValue), firmware (tenths of a version), capacity (4),
         // state (0 waiting, 1 recording, 2 stopped), records (4), clock and start time (4 each,
         // seconds from 2000-01-01), serial number (10 ASCII), description (32 UTF-8), then the
-        // settings: interval in seconds (4), start mode (0 key, 1 at once), storage (0 stop when
-        // full, 1 wrap), key stop, alarm tone, key tone, interval shortened, alarm (0 or 1), the
-        // limits in tenths (2 each, signed: upper and lower of sensor 1, then of sensor 2),
-        // password on (0 or 1) and password (6 ASCII)
+        // settings: interval in seconds (4), start mode (0 key, 1 at once, 2 at the start time),
+        // storage (0 stop when full, 1 wrap), key stop, alarm tone, key tone, interval shortened,
+        // alarm (0 or 1), the limits in tenths (2 each, signed: upper and lower of sensor 1, then
+        // of sensor 2), password on (0 or 1) and password (8 ASCII)
         const int MODEL = 0, SENSORS = 2, FIRMWARE = 3, CAPACITY = 4, STATE = 8, COUNT = 9, CLOCK = 13,
             START = 17, SERIAL = 21, DESCRIPTION = 31, INTERVAL = 63, START_MODE = 67, STORAGE = 68,
             BUTTON_STOP = 69, ALARM_TONE = 70, KEY_TONE = 71, INTERVAL_SHORTENED = 72, ALARM = 73,
-            LIMITS = 74, PASSWORD_ALLOW = 82, PASSWORD = 83, BLOCK_SIZE = 89;
-        const int SERIAL_LENGTH = 10, DESCRIPTION_LENGTH = 32, PASSWORD_LENGTH = 6;
+            LIMITS = 74, PASSWORD_ALLOW = 82, PASSWORD = 83, BLOCK_SIZE = 91;
+        const int SERIAL_LENGTH = 10, DESCRIPTION_LENGTH = 32, PASSWORD_LENGTH = 8;
         const int BAUD_RATE = 115200, TIMEOUT = 300, RECORDS_PER_READ = 50;
         static readonly DateTime Epoch = new DateTime(2000, 1, 1);
         /// <summary>
@@ -131,7 +131,7 @@ namespace LanroVel.Devices.COM
             p.StartModelAvailable = p.StroageModelAvailable = p.ButtonStopAllowAvailable = true;
             p.AlarmToneAllowAvailable = p.KeyToneAllowAvailable = p.IntervalShortenedAvailable = true;
             p.StartModelValue = b[START_MODE];
-            p.StartModelDesc = b[START_MODE] == 1 ? T._("立即启动") : T._("按键启动");
+            p.StartModelDesc = new[] { T._("按键启动"), T._("立即启动"), T._("定时启动") }[Math.Min((int)b[START_MODE], 2)];
             p.StroageModelDesc = b[STORAGE] == 1 ? T._("循环存储") : T._("存满停止");
             p.ButtonStopAllowDesc = Allow(b[BUTTON_STOP]);
             p.AlarmToneAllowDesc = Allow(b[ALARM_TONE]);
@@ -146,7 +146,7 @@ namespace LanroVel.Devices.COM
             p.PasswordAllowValue = b[PASSWORD_ALLOW];
             p.Password = Text(b, PASSWORD, PASSWORD_LENGTH);
 
-            startTime = Epoch.AddSeconds(ParseUtil.ToInt32(b, START));
+            startTime = p.StartTimeValue = Epoch.AddSeconds(ParseUtil.ToInt32(b, START));
             bool started = ParseUtil.ToInt32(b, START) != 0;
             p.LoggerStartTimeDSC = started ? startTime.ToString(Default.DateTimeFormat) : Default.NotApplicable;
             p.FirstRecordTimeDSC = p.LastRecordTIimeDSC = p.ElapsedTimeDesc = Default.NotApplicable;
@@ -201,15 +201,15 @@ namespace LanroVel.Devices.COM
         }
 
         /// <summary>
-        /// Writes the settings of p (interval, the descriptions of the modes and switches as
-        /// Connection gives them, alarm, limits, password); the logger then clears its records and
-        /// starts a new recording.
+        /// Writes the settings of p (interval, start mode, the descriptions of the modes and
+        /// switches as Connection gives them, alarm, limits, password), then for a timed start its
+        /// start time; the logger then clears its records and starts a new recording.
         /// </summary>
         public bool SetParameterCommand(COMParameters p)
         {
             byte[] b = new byte[BLOCK_SIZE];
             Array.Copy(Int32Bytes(p.IntervalValue), 0, b, INTERVAL, 4);
-            b[START_MODE] = (byte)(p.StartModelValue == 1 ? 1 : 0);
+            b[START_MODE] = (byte)p.StartModelValue;
             b[STORAGE] = (byte)(p.StroageModelDesc == T._("循环存储") ? 1 : 0);
             b[BUTTON_STOP] = (byte)(p.ButtonStopAllowDesc == T._("允许") ? 1 : 0);
             b[ALARM_TONE] = (byte)(p.AlarmToneAllowDesc == T._("允许") ? 1 : 0);
@@ -225,7 +225,7 @@ namespace LanroVel.Devices.COM
             }
             b[PASSWORD_ALLOW] = (byte)(p.PasswordAllowValue == 1 ? 1 : 0);
             Encoding.ASCII.GetBytes(p.Password ?? "").Take(PASSWORD_LENGTH).ToArray().CopyTo(b, PASSWORD);
-            return Write(INTERVAL, b.Skip(INTERVAL).ToArray());
+            return Write(INTERVAL, b.Skip(INTERVAL).ToArray()) && (p.StartModelValue != 2 || Write(START, Int32Bytes((int)(p.StartTimeValue - Epoch).TotalSeconds)));
         }
 
         /// <summary>

@@ -52,7 +52,7 @@ namespace LanroVel.Forms.Setting
             public float Unused;
         }
 
-        public Sheet(Parameters p, bool serialNumSettable)
+        public Sheet(Parameters p, bool serialNumSettable, bool delaysSettable)
         {
             this.p = p;
             TopLevel = false;
@@ -79,17 +79,18 @@ namespace LanroVel.Forms.Setting
                 cboStartMode.SelectedIndexChanged += (s, e) => dtpStartTime.Enabled = cboStartMode.SelectedIndex == 2;
                 Row(T._("定时启动时间"), dtpStartTime);
             }
-            txtDelay = Box("txtDelay", T._("启动延时(分钟)"), p.DelayTimeValue.ToString());
+            if (delaysSettable)
+                txtDelay = Box("txtDelay", T._("启动延时(分钟)"), p.DelayTimeValue.ToString());
 
             int levels = p.AlarmModeTempValue == 2 ? 3 : p.AlarmModeTempValue == 1 ? 1 : 0;
             for (int i = Math.Min(levels, 2) - 1; i >= 0; i--)
-                AddLimit("LowerTemp", T._("低于") + (i + 1), p.LowerLimitTempValue, p.AlarmDelayLowerTempValue, i, Public.UnsedLowerSensor1(p), false);
+                AddLimit("LowerTemp", T._("低于") + (i + 1), p.LowerLimitTempValue, p.AlarmDelayLowerTempValue, i, Public.UnsedLowerSensor1(p), false, delaysSettable);
             for (int i = 0; i < levels; i++)
-                AddLimit("UpperTemp", T._("高于") + (i + 1), p.UpperLimitTempValue, p.AlarmDelayUpperTempValue, i, Public.UnsedUpperSensor1(p), false);
+                AddLimit("UpperTemp", T._("高于") + (i + 1), p.UpperLimitTempValue, p.AlarmDelayUpperTempValue, i, Public.UnsedUpperSensor1(p), false, delaysSettable);
             if (p.Sensor2AlarmAviable)
             {
-                AddLimit("LowerHumi", T._("低于"), p.LowerLimitHumiValue, p.AlarmDelayLowerHumiValue, 0, Public.UnsedLowerSensor2(p), true);
-                AddLimit("UpperHumi", T._("高于"), p.UpperLimitHumiValue, p.AlarmDelayUpperHumiValue, 0, Public.UnsedUpperSensor2(p), true);
+                AddLimit("LowerHumi", T._("低于"), p.LowerLimitHumiValue, p.AlarmDelayLowerHumiValue, 0, Public.UnsedLowerSensor2(p), true, delaysSettable);
+                AddLimit("UpperHumi", T._("高于"), p.UpperLimitHumiValue, p.AlarmDelayUpperHumiValue, 0, Public.UnsedUpperSensor2(p), true, delaysSettable);
             }
 
             if (p.TimeZoneAvailable)
@@ -142,12 +143,13 @@ namespace LanroVel.Forms.Setting
             return choice;
         }
 
-        private void AddLimit(string name, string label, float[] values, int[] delays, int index, float unused, bool sensor2)
+        private void AddLimit(string name, string label, float[] values, int[] delays, int index, float unused, bool sensor2, bool delaySettable)
         {
             string unit = sensor2 ? Public.Sensor2Unit : Public.Sensor1Unit;
             var limit = new Limit { Values = values, Delays = delays, Index = index, Label = label + "(" + unit + ")", Optional = index > 0, Sensor2 = sensor2, Unused = unused };
             limit.Value = Box("txt" + name + index, limit.Label, values[index] == unused ? "" : values[index].ToString(Default.OneDecimalPoint, CultureInfo.InvariantCulture), false);
-            limit.Delay = Box("txtDelay" + name + index, T._("报警延迟(分钟)"), delays[index].ToString(), false);
+            if (delaySettable)
+                limit.Delay = Box("txtDelay" + name + index, T._("报警延迟(分钟)"), delays[index].ToString(), false);
             limits.Add(limit);
         }
 
@@ -183,8 +185,11 @@ namespace LanroVel.Forms.Setting
                     error = T._("定时启动时间必须晚于当前时间");
                 apply.Add(() => { p.StartModelValue = mode; if (mode == 2) p.StartTimeValue = start; });
             }
-            int delay = (int)Number(txtDelay, T._("启动延时(分钟)"), 0, MaxDelay, true);
-            apply.Add(() => p.DelayTimeValue = delay);
+            if (txtDelay != null)
+            {
+                int delay = (int)Number(txtDelay, T._("启动延时(分钟)"), 0, MaxDelay, true);
+                apply.Add(() => p.DelayTimeValue = delay);
+            }
 
             float? previous = null, previousSensor2 = null;
             foreach (Limit limit in limits)
@@ -196,7 +201,7 @@ namespace LanroVel.Forms.Setting
                     continue;
                 }
                 float value = (float)Math.Round(Number(l.Value, l.Label, l.Sensor2 ? MinHumi : MinTemp, l.Sensor2 ? MaxHumi : MaxTemp, false), 1);
-                int alarmDelay = (int)Number(l.Delay, l.Label + " " + T._("报警延迟(分钟)"), 0, MaxDelay, true);
+                int alarmDelay = l.Delay == null ? l.Delays[l.Index] : (int)Number(l.Delay, l.Label + " " + T._("报警延迟(分钟)"), 0, MaxDelay, true);
                 float? below = l.Sensor2 ? previousSensor2 : previous;
                 if (below != null && value <= below && error == null)
                     error = string.Format(T._("{0}: 下限必须小于上限, 各级报警值须依次升高"), l.Label);

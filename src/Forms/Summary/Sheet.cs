@@ -142,7 +142,9 @@ namespace LanroVel.Forms.Summary
         {
             NewRow();
             Field(name, label, limit.ToString(Default.OneDecimalPoint) + unit + "  " + T._("报警延迟") + ": " + delay);
-            Field(name + "Status", T._("报警状态"), status + "  " + T._("超限时长") + ": " + totalTime + "  " + T._("超限次数") + ": " + events);
+            // the time beyond the limit and the count of events are worked out for USB loggers only
+            string counts = p.DeviceProtocolMode == Enums.ProtocolMode.USB ? "  " + T._("超限时长") + ": " + totalTime + "  " + T._("超限次数") + ": " + events : "";
+            Field(name + "Status", T._("报警状态"), status + counts);
         }
 
         private void ShowStatistics()

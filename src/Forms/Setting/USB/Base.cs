@@ -8,7 +8,7 @@ namespace LanroVel.Forms.Setting.USB
     /// </summary>
     public class Base : Sheet
     {
-        public Base(USBParameters p) : base(p, p.DeviceNameSetAvailable)
+        public Base(USBParameters p) : base(p, p.DeviceNameSetAvailable, true)
         {
         }
     }
