@@ -1305,6 +1305,7 @@ namespace LanroVel
             SysSettings frm = new SysSettings(Public.generalEmail);
             frm.CloseApp += CloseAPP;
             frm.ShowDialog();
+            sbtnCloud.Visible = Public.EnableUploadCloud;
         }
         
         private void CloseAPP()

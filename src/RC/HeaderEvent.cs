@@ -132,12 +132,12 @@ namespace RC
         /// <param name="document"></param>
         public override void OnCloseDocument(PdfWriter writer, Document document)
         {
-            // Runs once at close, when the final page number is known, and writes it into the
-            // shared template that every footer already placed; this is how each page shows
-            // "n/total" without knowing the total while it is drawn.
+            // Runs once at close, when the page number is one past the last page, and writes the
+            // page count into the shared template that every footer already placed; this is how
+            // each page shows "n/total" without knowing the total while it is drawn.
             tpl.BeginText();
             tpl.SetFontAndSize(bf, 7);
-            tpl.ShowText(writer.PageNumber.ToString());
+            tpl.ShowText((writer.PageNumber - 1).ToString());
             tpl.EndText();
             tpl.ClosePath();
         }

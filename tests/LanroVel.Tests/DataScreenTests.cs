@@ -80,6 +80,23 @@ namespace LanroVel.Tests
         }
 
         [Fact]
+        public void FilteredDataHasTheStatisticsAndMarksOfTheRecordsKept()
+        {
+            var view = Show(new Forms.DataView.Base(new List<Parameters> { TestData.Logger<USBParameters>("V5013", ModelType.ET8TH, "ET8TH"), TestData.Logger<COMParameters>("V5014", ModelType.RC4HA, "RC-4HA") }, 0));
+            view.Filter(TestData.Start.AddMinutes(4), TestData.Start.AddMinutes(7));
+            foreach (Parameters p in view.shown)
+            {
+                Assert.Equal(4.7f, p.MaxTemValue);
+                Assert.Equal(TestData.Start.AddMinutes(4).ToString(Default.DateTimeFormat), p.FirstRecordTimeDSC);
+                Assert.Equal("正常", p.AlarmStatusUpTempDesc[0]);
+            }
+            string mark = "1:" + TestData.Start.AddMinutes(5).ToString(Default.DateTimeFormat) + " 4.5" + Public.Sensor1Unit + " 55" + Public.Sensor2Unit;
+            Assert.Equal(new[] { mark }, view.shown[0].MarkRecord);
+            view.Filter(TestData.Start.AddMinutes(6), TestData.Start.AddMinutes(7));
+            Assert.Empty(view.shown[0].MarkRecord);
+        }
+
+        [Fact]
         public void EachExportWritesSerialNumberAndValues()
         {
             TestData.InstallArt();

@@ -64,6 +64,17 @@ namespace LanroVel.Tests
         }
 
         [Fact]
+        public void PdfFooterCountsThePages()
+        {
+            string pdf = Temp(".pdf");
+            Assert.True(report.ExportPdfSingleUsb(new List<Parameters> { usb }, pdf, Font, 5, "2026-03-02", TestData.Picture()));
+            // two pages: the summary, then the records
+            string text = PdfText(pdf);
+            Assert.Contains("1/ 2", text);
+            Assert.Contains("2/ 2", text);
+        }
+
+        [Fact]
         public void ExcelReportsOfOneOrSeveralLoggersHoldTheirReadings()
         {
             foreach (Parameters p in new Parameters[] { usb, com })

@@ -276,10 +276,18 @@ namespace LanroVel.Devices.COM
 
         /// <summary>
         /// The statistics and alarm states of p's records (readings that are NC left out); "--"
-        /// values (ErrorValueSoftware) while there are none.
+        /// values (ErrorValueSoftware) while there are none. The first and last record are those
+        /// read; while none are, Connection's from the block.
         /// </summary>
-        private static void Calculate(COMParameters p)
+        internal static void Calculate(COMParameters p)
         {
+            if (p.RecordDT.Rows.Count > 0)
+            {
+                DateTime first = (DateTime)p.RecordDT.Rows[0]["Time"], last = (DateTime)p.RecordDT.Rows[p.RecordDT.Rows.Count - 1]["Time"];
+                p.FirstRecordTimeDSC = first.ToString(Default.DateTimeFormat);
+                p.LastRecordTIimeDSC = last.ToString(Default.DateTimeFormat);
+                p.ElapsedTimeDesc = Public.TimeToString((long)(last - first).TotalSeconds, false);
+            }
             var temp = Statistics(p.RecordDT, "Value1", p.UpperLimitTempValue[0], p.LowerLimitTempValue[0]);
             var humi = Statistics(p.RecordDT, "Value2", p.UpperLimitHumiValue[0], p.LowerLimitHumiValue[0]);
             p.MaxTemValue = temp[0];

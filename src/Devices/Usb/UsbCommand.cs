@@ -493,7 +493,7 @@ namespace LanroVel.Devices.Usb
         {
             DeviceHID.Dispose();
         }
-        private List<String> GetMarkString(USBParameters item)
+        internal static List<String> GetMarkString(USBParameters item)
         {
             // Marks are numbered from 1 and formatted as "n:time value1 value2"; sentinel readings
             // -1010, -1000 and -1110 are shown as text instead of a number.

@@ -7,6 +7,8 @@ using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 using LanroVel.Consts;
 using LanroVel.Controls;
+using LanroVel.Devices.COM;
+using LanroVel.Devices.Usb;
 using LanroVel.Models;
 using LanroVel.Utils;
 using Message = LanroVel.Utils.Message;
@@ -171,6 +173,15 @@ namespace LanroVel.Forms.DataView
                     if (time >= from && time <= to) copy.RecordDT.ImportRow(row);
                 }
                 copy.RecordsNumberActual = copy.RecordDT.Rows.Count;
+                // the statistics and marks of the records kept, as a read works them out
+                if (copy is USBParameters usb)
+                {
+                    usb.MarkRecordList.RemoveAll(m => m.Time < from || m.Time > to);
+                    usb.CalculateParameters();
+                    usb.MarkRecord = UsbCommand.GetMarkString(usb);
+                }
+                else
+                    COMCommand.Calculate((COMParameters)copy);
                 shown.Add(copy);
             }
             ShowData();

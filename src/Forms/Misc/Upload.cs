@@ -40,7 +40,8 @@ namespace LanroVel.Forms.Misc
             for (int i = 0; i < columns.GetLength(0); i++)
             {
                 var column = new DataGridViewTextBoxColumn { DataPropertyName = columns[i, 0], HeaderText = columns[i, 1], ReadOnly = true, Width = 110 };
-                column.DefaultCellStyle.Format = Default.DateTimeFormat;
+                if (columns[i, 0].EndsWith("_time"))
+                    column.DefaultCellStyle.Format = Default.DateTimeFormat;
                 dgvData.Columns.Add(column);
             }
             btnQuery.Click += btnQuery_Click;
