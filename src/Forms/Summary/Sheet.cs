@@ -90,7 +90,7 @@ namespace LanroVel.Forms.Summary
             Section(T._("配置信息"));
             if (p.StartModelAvailable) Field("StartModelDesc", T._("启动模式"), p.StartModelDesc);
             Field("IntervalDesc", T._("记录间隔"), Public.TimeToString(p.IntervalValue, true));
-            Field("DelayTimeDSC", T._("启动延时"), p.DelayTimeDSC);
+            if (p.DeviceProtocolMode == Enums.ProtocolMode.USB) Field("DelayTimeDSC", T._("启动延时"), p.DelayTimeDSC);
             Field("LoggerStartTimeDSC", T._("启动时间"), p.LoggerStartTimeDSC);
             if (p.RepeatedlyStartAvailable) Field("RepeatedlyStartDesc", T._("多重启动"), p.RepeatedlyStartDesc);
             if (p.TimeZoneAvailable) Field("TimeZoneDesc", T._("时区"), p.TimeZoneDesc);
@@ -141,10 +141,11 @@ namespace LanroVel.Forms.Summary
         private void Alarm(string name, string label, float limit, string unit, string delay, string status, string totalTime, int events)
         {
             NewRow();
-            Field(name, label, limit.ToString(Default.OneDecimalPoint) + unit + "  " + T._("报警延迟") + ": " + delay);
-            // the time beyond the limit and the count of events are worked out for USB loggers only
-            string counts = p.DeviceProtocolMode == Enums.ProtocolMode.USB ? "  " + T._("超限时长") + ": " + totalTime + "  " + T._("超限次数") + ": " + events : "";
-            Field(name + "Status", T._("报警状态"), status + counts);
+            // the alarm delay (a serial logger keeps none), the time beyond the limit and the count
+            // of events (worked out for USB loggers only): USB loggers only
+            bool usb = p.DeviceProtocolMode == Enums.ProtocolMode.USB;
+            Field(name, label, limit.ToString(Default.OneDecimalPoint) + unit + (usb ? "  " + T._("报警延迟") + ": " + delay : ""));
+            Field(name + "Status", T._("报警状态"), status + (usb ? "  " + T._("超限时长") + ": " + totalTime + "  " + T._("超限次数") + ": " + events : ""));
         }
 
         private void ShowStatistics()
