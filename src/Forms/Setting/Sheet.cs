@@ -34,6 +34,7 @@ namespace LanroVel.Forms.Setting
         private readonly DateTimePicker dtpStartTime;
         private readonly CheckBox chkPassword;
         private readonly List<Limit> limits = new List<Limit>();
+        private readonly bool delaysSettable;
         private string error;
 
         /// <summary>
@@ -55,6 +56,7 @@ namespace LanroVel.Forms.Setting
         public Sheet(Parameters p, bool serialNumSettable, bool delaysSettable)
         {
             this.p = p;
+            this.delaysSettable = delaysSettable;
             TopLevel = false;
             FormBorderStyle = FormBorderStyle.None;
             Dock = DockStyle.Fill;
@@ -84,13 +86,13 @@ namespace LanroVel.Forms.Setting
 
             int levels = p.AlarmModeTempValue == 2 ? 3 : p.AlarmModeTempValue == 1 ? 1 : 0;
             for (int i = Math.Min(levels, 2) - 1; i >= 0; i--)
-                AddLimit("LowerTemp", T._("低于") + (i + 1), p.LowerLimitTempValue, p.AlarmDelayLowerTempValue, i, Public.UnsedLowerSensor1(p), false, delaysSettable);
+                AddLimit("LowerTemp", T._("低于") + (i + 1), p.LowerLimitTempValue, p.AlarmDelayLowerTempValue, i, Public.UnsedLowerSensor1(p), false);
             for (int i = 0; i < levels; i++)
-                AddLimit("UpperTemp", T._("高于") + (i + 1), p.UpperLimitTempValue, p.AlarmDelayUpperTempValue, i, Public.UnsedUpperSensor1(p), false, delaysSettable);
+                AddLimit("UpperTemp", T._("高于") + (i + 1), p.UpperLimitTempValue, p.AlarmDelayUpperTempValue, i, Public.UnsedUpperSensor1(p), false);
             if (p.Sensor2AlarmAviable)
             {
-                AddLimit("LowerHumi", T._("低于"), p.LowerLimitHumiValue, p.AlarmDelayLowerHumiValue, 0, Public.UnsedLowerSensor2(p), true, delaysSettable);
-                AddLimit("UpperHumi", T._("高于"), p.UpperLimitHumiValue, p.AlarmDelayUpperHumiValue, 0, Public.UnsedUpperSensor2(p), true, delaysSettable);
+                AddLimit("LowerHumi", T._("低于"), p.LowerLimitHumiValue, p.AlarmDelayLowerHumiValue, 0, Public.UnsedLowerSensor2(p), true);
+                AddLimit("UpperHumi", T._("高于"), p.UpperLimitHumiValue, p.AlarmDelayUpperHumiValue, 0, Public.UnsedUpperSensor2(p), true);
             }
 
             if (p.TimeZoneAvailable)
@@ -143,12 +145,12 @@ namespace LanroVel.Forms.Setting
             return choice;
         }
 
-        private void AddLimit(string name, string label, float[] values, int[] delays, int index, float unused, bool sensor2, bool delaySettable)
+        private void AddLimit(string name, string label, float[] values, int[] delays, int index, float unused, bool sensor2)
         {
             string unit = sensor2 ? Public.Sensor2Unit : Public.Sensor1Unit;
             var limit = new Limit { Values = values, Delays = delays, Index = index, Label = label + "(" + unit + ")", Optional = index > 0, Sensor2 = sensor2, Unused = unused };
             limit.Value = Box("txt" + name + index, limit.Label, values[index] == unused ? "" : values[index].ToString(Default.OneDecimalPoint, CultureInfo.InvariantCulture), false);
-            if (delaySettable)
+            if (delaysSettable)
                 limit.Delay = Box("txtDelay" + name + index, T._("报警延迟(分钟)"), delays[index].ToString(), false);
             limits.Add(limit);
         }
