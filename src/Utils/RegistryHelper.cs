@@ -36,8 +36,10 @@ namespace LanroVel.Utils
         {
             try
             {
-                key.OpenSubKey(root, true);
-                key.CreateSubKey(registFileName);  //创建子目录
+                using (RegistryKey rk = key.OpenSubKey(root, true))
+                {
+                    rk.CreateSubKey(registFileName).Close();  //创建子目录
+                }
                 return true;
             }
             catch (Exception)
@@ -56,10 +58,10 @@ namespace LanroVel.Utils
         {
             try
             {
-                // This replaces the stored key with the subkey, so later calls on this instance
-                // resolve paths relative to that subkey.
-                key = key.OpenSubKey(root, true);
-                key.SetValue(valueName, valueDefaultValue);  //将更改项写入注册表
+                using (RegistryKey rk = key.OpenSubKey(root, true))
+                {
+                    rk.SetValue(valueName, valueDefaultValue);  //将更改项写入注册表
+                }
                 return true;
             }
             catch (Exception)
@@ -78,12 +80,14 @@ namespace LanroVel.Utils
             try
             {
                 var value = "";
-                var rk = key.OpenSubKey(root, true);
-                if (rk != null)
+                using (var rk = key.OpenSubKey(root, true))
                 {
-                    // A missing value makes GetValue return null, so ToString throws and the
-                    // method returns "False". A missing root returns an empty string.
-                    value = rk.GetValue(name).ToString();
+                    if (rk != null)
+                    {
+                        // A missing value makes GetValue return null, so ToString throws and the
+                        // method returns "False". A missing root returns an empty string.
+                        value = rk.GetValue(name).ToString();
+                    }
                 }
                 return value;
             }
@@ -103,9 +107,10 @@ namespace LanroVel.Utils
             try
             {
                 // The path is opened from HKEY_LOCAL_MACHINE directly, not under the software key.
-                // The field is overwritten for later calls.
-                key = Registry.LocalMachine.OpenSubKey(rootPath, true);    //打开当前.net窗体应用程序对应的注册表键  值可以支持可写
-                key.SetValue(name, value);  //将更改项写入注册表 
+                using (RegistryKey rk = Registry.LocalMachine.OpenSubKey(rootPath, true))    //打开当前.net窗体应用程序对应的注册表键  值可以支持可写
+                {
+                    rk.SetValue(name, value);  //将更改项写入注册表 
+                }
                 return true;
             }
             catch (Exception)
@@ -123,16 +128,21 @@ namespace LanroVel.Utils
         /// </summary>
         public void DeleteRegist(RegistryKey root, String subkey, String name)
         {
-            key = root.OpenSubKey(subkey, true);//打开当前.net窗体应用程序对应的注册表键  值可以支持可写
-            // Only a direct child subkey that exactly matches the name is deleted, along with
-            // everything beneath it.
-            foreach (String keyName in key.GetSubKeyNames())
+            RegistryKey rk = root.OpenSubKey(subkey, true);//打开当前.net窗体应用程序对应的注册表键  值可以支持可写
+            if (rk == null)
             {
-                if (keyName == name)
+                return;
+            }
+            // Only a direct child subkey that matches the name is deleted, along with everything
+            // beneath it; registry names are not case sensitive, so neither is the match.
+            foreach (String keyName in rk.GetSubKeyNames())
+            {
+                if (string.Equals(keyName, name, StringComparison.OrdinalIgnoreCase))
                 {
-                    key.DeleteSubKeyTree(name);
+                    rk.DeleteSubKeyTree(name);
                 }
             }
+            rk.Close();
         }
 
         /// <summary>

@@ -7,12 +7,13 @@ namespace LanroVel.Tests
 {
     public class RegistryTests
     {
+        private static readonly string Parent = Environment.Is64BitOperatingSystem ? @"SOFTWARE\WOW6432Node" : "SOFTWARE";
+
         [Fact]
         public void SubkeyIsFoundWhateverItsCase()
         {
             string name = "{" + Guid.NewGuid().ToString().ToUpper() + "}";
-            string parent = Environment.Is64BitOperatingSystem ? @"SOFTWARE\WOW6432Node" : "SOFTWARE";
-            Registry.LocalMachine.CreateSubKey(parent + "\\" + name).SetValue("Deploy", "True");
+            Registry.LocalMachine.CreateSubKey(Parent + "\\" + name).SetValue("Deploy", "True");
             try
             {
                 var rh = new RegistryHelper();
@@ -22,7 +23,31 @@ namespace LanroVel.Tests
             }
             finally
             {
-                Registry.LocalMachine.DeleteSubKeyTree(parent + "\\" + name);
+                Registry.LocalMachine.DeleteSubKeyTree(Parent + "\\" + name);
+            }
+        }
+
+        [Fact]
+        public void EachCallActsUnderTheSoftwareKeyWhateverCameBefore()
+        {
+            string name = "{" + Guid.NewGuid().ToString().ToUpper() + "}";
+            Registry.LocalMachine.CreateSubKey(Parent + "\\" + name).Close();
+            try
+            {
+                var rh = new RegistryHelper();
+                Assert.True(rh.CreateRegistFile(name, "Sub"));
+                Assert.NotNull(Registry.LocalMachine.OpenSubKey(Parent + "\\" + name + "\\Sub"));
+                Assert.True(rh.addRegistItem(name, "A", "1"));
+                Assert.True(rh.addRegistItem(name, "B", "2"));
+                Assert.True(rh.SetRegistryData(Parent + "\\" + name, "C", "3"));
+                Assert.Equal("1", rh.GetRegistryData(name, "A"));
+                Assert.Equal("3", rh.GetRegistryData(name, "C"));
+                rh.DeleteRegist(Registry.LocalMachine, Parent + "\\" + name, "Sub");
+                Assert.Null(Registry.LocalMachine.OpenSubKey(Parent + "\\" + name + "\\Sub"));
+            }
+            finally
+            {
+                Registry.LocalMachine.DeleteSubKeyTree(Parent + "\\" + name);
             }
         }
     }

@@ -112,11 +112,10 @@ namespace LanroVel.Libs.Chart
             this.DownRangeTem = 0;
             this.UpRangeHum = 100;
             this.DownRangeHum = 0;
-            // The alarm line pens are the same objects as the alarm curve pens, so setting the
-            // dash style here also makes alarm curves dashed.
-            this.AlarmLineUPPen = this.AlarmUpTemPen;
+            // The alarm line pens are copies of the alarm curve pens, so only the limit lines are dashed.
+            this.AlarmLineUPPen = (Pen)this.AlarmUpTemPen.Clone();
             this.AlarmLineUPPen.DashStyle = DashStyle.Dash;
-            this.AlarmLineDownPen = this.AlarmDownTemPen;
+            this.AlarmLineDownPen = (Pen)this.AlarmDownTemPen.Clone();
             this.AlarmLineDownPen.DashStyle = DashStyle.Dash;
             // These are sentinel readings. -100 marks a temperature error, and -101 marks a probe
             // that USB could not find.
