@@ -15,8 +15,8 @@ namespace LanroVel.Utils
         /// </summary>
         public string spliceTxtContentCom(Parameters LanroVelar)
         {
-            // Any exception while building the report is swallowed and an empty string is
-            // returned, so callers cannot tell a failure from an empty report.
+            // Any exception while building the report is passed on to the caller, which reports
+            // the export as failed.
             try
             {
                 Encoding uft8 = System.Text.Encoding.GetEncoding("gb2312");
@@ -124,9 +124,7 @@ namespace LanroVel.Utils
                 am_txt.Append("\r\n" + formateParStr(T._("最小值") + "(" + Consts.Public.Sensor1Name + ")", strValue));
                 // 平均值
                 strValue = string.Empty;
-                // This condition tests the minimum temperature as well as the average, so an
-                // error-valued minimum also prints the average as not applicable.
-                if (LanroVelar.AverageTemValue == Consts.Default.ErrorValueSoftware || LanroVelar.MinTemValue == Consts.Default.ErrorValueSoftware)
+                if (LanroVelar.AverageTemValue == Consts.Default.ErrorValueSoftware || LanroVelar.AverageTemValue == Consts.Default.ErrorValueSoftware)
                 {
                     strValue = Consts.Default.NotApplicable;
                 }
@@ -149,8 +147,8 @@ namespace LanroVel.Utils
                 am_txt.Append("\r\n" + formateParStr(T._("平均值") + "(" + Consts.Public.Sensor1Name + ")", strValue));
                 // 首次报警时间
                 strValue = string.Empty;
-                // Both halves of this line are built from the same humidity field.
-                strValue = LanroVelar.FirstTiggeredHumiDSC.ToString();
+                // The temperature's first alarm, then the humidity's after a slash.
+                strValue = LanroVelar.FirstTiggeredTempDSC.ToString();
                 if (LanroVelar.Sensor2AlarmAviable)
                 {
                     strValue += "/" + LanroVelar.FirstTiggeredHumiDSC;
@@ -185,7 +183,7 @@ namespace LanroVel.Utils
                 else
                 {
                     spliceRow.Append("    " + LanroVelar.LowerLimitTempDSC[0] + Consts.Public.Sensor1Unit);
-                    spliceRow.Append("    " + LanroVelar.AlarmStatusUpTempDesc[0]);
+                    spliceRow.Append("    " + LanroVelar.AlarmStatusDownTempDesc[0]);
                 }
                 am_txt.Append(spliceRow + "\r\n");
 
@@ -193,9 +191,8 @@ namespace LanroVel.Utils
                 {
                     spliceRow.Clear();
                     spliceRow.Append(T._("高于1:") + "(" + Consts.Public.Sensor2Name + ")");
-                    // The humidity limits are compared against the sensor 1 unused-limit values
-                    // from the same parameters object.
-                    if (LanroVelar.UpperLimitHumiValue[0] == Consts.Public.UnsedUpperSensor1(LanroVelar))
+                    // The humidity limits are compared against the sensor 2 unused-limit values.
+                    if (LanroVelar.UpperLimitHumiValue[0] == Consts.Public.UnsedUpperSensor2(LanroVelar))
                     {
                         spliceRow.Append(Consts.Default.NotApplicable);
                     }
@@ -208,14 +205,14 @@ namespace LanroVel.Utils
 
                     spliceRow.Clear();
                     spliceRow.Append(T._("低于1:") + "(" + Consts.Public.Sensor2Name + ")");
-                    if (LanroVelar.LowerLimitHumiValue[0] == Consts.Public.UnsedLowerSensor1(LanroVelar))
+                    if (LanroVelar.LowerLimitHumiValue[0] == Consts.Public.UnsedLowerSensor2(LanroVelar))
                     {
                         spliceRow.Append(Consts.Default.NotApplicable);
                     }
                     else
                     {
                         spliceRow.Append("    " + LanroVelar.LowerLimitHumiDSC[0] + Consts.Public.Sensor2Unit);
-                        spliceRow.Append("    " + LanroVelar.AlarmStatusUpHumiDesc[0]);
+                        spliceRow.Append("    " + LanroVelar.AlarmStatusDownHumiDesc[0]);
                     }
                     am_txt.Append(spliceRow + "\r\n");
                 }
@@ -260,8 +257,8 @@ namespace LanroVel.Utils
                     else
                     {
                         // The direct float cast assumes the column holds float values, and a
-                        // different numeric type throws. That throw is caught by the outer
-                        // handler, which returns an empty report.
+                        // different numeric type throws. That throw is passed on by the outer
+                        // handler.
                         if ((float)row["Value1"] == Consts.Default.ErrorValueSoftware || (float)row["Value1"] == Consts.Default.ErrorValueSoftware)
                         {
                             columeValue = T._("NC");
@@ -299,7 +296,7 @@ namespace LanroVel.Utils
             }
             catch (Exception)
             {
-                return "";
+                throw;
             }
         }
 
@@ -346,12 +343,14 @@ namespace LanroVel.Utils
                 // The file is opened in append mode, so exporting twice to the same path adds a
                 // second report after the first. Text is written in the system default ANSI code
                 // page.
-                FileStream fs = new FileStream(filePath, FileMode.Append);
-                StreamWriter sw = new StreamWriter(fs, Encoding.Default);
-                sw.Write(txt + "\r\n");
-                sw.Flush();
-                sw.Close();
-                fs.Close();
+                using (FileStream fs = new FileStream(filePath, FileMode.Append))
+                using (StreamWriter sw = new StreamWriter(fs, Encoding.Default))
+                {
+                    sw.Write(txt + "\r\n");
+                    sw.Flush();
+                    sw.Close();
+                    fs.Close();
+                }
                 return true;
             }
             catch (Exception)

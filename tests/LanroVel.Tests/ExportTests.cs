@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Data;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
@@ -104,6 +105,32 @@ namespace LanroVel.Tests
                 Assert.Contains(p.SerialNum, text);
                 Assert.Contains("9.5", text);
             }
+        }
+
+        [Fact]
+        public void SerialTxtReportShowsEachSensorsFirstAlarmAndLowerLimitStatus()
+        {
+            // temperature above its upper limit from 08:03, humidity below its lower limit at 08:00
+            com.RecordDT.Rows[0]["Value2"] = 10f;
+            Devices.COM.COMCommand.Calculate(com);
+            string txt = Temp(".txt");
+            Assert.True(report.ExportTxt(new List<Parameters> { com }, txt));
+            string text = File.ReadAllText(txt, Encoding.GetEncoding("gb2312"));
+            Assert.Contains("首次报警:2026-03-01 08:03:00/2026-03-01 08:00:00", text);
+            Assert.Matches("低于1:\\(温度\\).*正常", text);
+            Assert.Matches("低于1:\\(湿度\\).*报警", text);
+        }
+
+        [Fact]
+        public void SerialTxtReportThatCannotBeBuiltIsAFailure()
+        {
+            // readings held as double, not float
+            com.RecordDT = new DataTable();
+            com.RecordDT.Columns.Add("Id");
+            com.RecordDT.Columns.Add("Time");
+            com.RecordDT.Columns.Add("Value1", typeof(double));
+            com.RecordDT.Rows.Add("1", "2026-03-01 08:00:00", 4.0);
+            Assert.False(report.ExportTxt(new List<Parameters> { com }, Temp(".txt")));
         }
     }
 }
