@@ -20,6 +20,7 @@ namespace LanroVel.Utils
             string strTemp = string.Empty;
             USBParameters par = ListPar[0] as USBParameters;
             string checkResult = string.Empty;
+            FileStream pdfStream = null;
 
             try
             {
@@ -33,8 +34,9 @@ namespace LanroVel.Utils
                 try
                 {
                     // The Chinese UI uses the font file at fontPath, so CJK glyphs can be shown.
-                    // Other languages ask for Arial by name. If either font cannot be created, the
-                    // catch falls back to Helvetica with CP1252, which covers Western text only.
+                    // Other languages use it too, as the caller picks it for the language. If it
+                    // cannot be created, the catch falls back to Helvetica with CP1252, which
+                    // covers Western text only.
                     if (T.CurrLang == "zh")
                     {
                         baseFont = iTextSharp.text.pdf.BaseFont.CreateFont(fontPath, iTextSharp.text.pdf.BaseFont.IDENTITY_H, iTextSharp.text.pdf.BaseFont.NOT_EMBEDDED);
@@ -45,8 +47,8 @@ namespace LanroVel.Utils
                     }
                     else
                     {
-                        baseFont = iTextSharp.text.pdf.BaseFont.CreateFont("Arial", iTextSharp.text.pdf.BaseFont.IDENTITY_H, iTextSharp.text.pdf.BaseFont.NOT_EMBEDDED);
-                        fname = "Arial";
+                        baseFont = iTextSharp.text.pdf.BaseFont.CreateFont(fontPath, iTextSharp.text.pdf.BaseFont.IDENTITY_H, iTextSharp.text.pdf.BaseFont.NOT_EMBEDDED);
+                        fname = fontPath;
                     }
 
                 }
@@ -84,7 +86,8 @@ namespace LanroVel.Utils
 
 
                 //创建PDF编辑器实例
-                PdfWriter writer = PdfWriter.GetInstance(document, new FileStream(pdfFile, FileMode.Create));
+                pdfStream = new FileStream(pdfFile, FileMode.Create);
+                PdfWriter writer = PdfWriter.GetInstance(document, pdfStream);
 
                 //打开文件
                 document.Open();
@@ -139,10 +142,10 @@ namespace LanroVel.Utils
                 table0.AddCell(pdfCell);
 
                 Image img_alarm = Image.GetInstance(System.Windows.Forms.Application.StartupPath + @"\Resource\alarm.png");
-                // The status icon is chosen by the humidity alarm mode and the device alarm flag.
-                // It does not depend on the temperature alarm mode: humidity mode 0 always shows
-                // the no-alarm icon.
-                if(par.AlarmModeHumiValue==0)
+                // The status icon is chosen by the alarm modes and the device alarm flag: only
+                // with both the temperature and the humidity alarm mode 0 does it show the
+                // no-alarm icon.
+                if(par.AlarmModeHumiValue==0 && par.AlarmModeTempValue==0)
                 {
                     img_alarm = Image.GetInstance(System.Windows.Forms.Application.StartupPath + @"\Resource\noAlarm.png");
                 }else
@@ -357,7 +360,7 @@ namespace LanroVel.Utils
                 table.DefaultCell.Border = 0;
                 table.DefaultCell.BackgroundColor = new BaseColor(255, 255, 255);
                 // Marks are laid out at colspan 2, five per row. The padding loop fills up to ten
-                // cells, which is two full rows. With more than ten marks, no padding is added.
+                // cells, which is two full rows. With more than ten marks, it fills the last row.
                 // With no marks, "N/A" plus nine blanks keeps the same two-row height.
                 table.DefaultCell.Colspan = 2;
 
@@ -370,7 +373,7 @@ namespace LanroVel.Utils
                         table.AddCell(new Paragraph(nowMark, font804));
                     }
 
-                    for (int i = 0; i < 10 - par.MarkRecord.Count; i++)
+                    for (int i = par.MarkRecord.Count; i < 10 || i % 5 != 0; i++)
                     {
                         table.AddCell(new Paragraph(string.Empty, font101));
                     }
@@ -912,6 +915,7 @@ namespace LanroVel.Utils
             }
             catch (System.Exception )
             {
+                pdfStream?.Close();
                 return false;
             }
         }

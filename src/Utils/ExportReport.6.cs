@@ -35,8 +35,8 @@ namespace LanroVel.Utils
                 }
                 else
                 {
-                    baseFont = BaseFont.CreateFont("Arial", BaseFont.IDENTITY_H, BaseFont.NOT_EMBEDDED);
-                    typefaceFamily = "Arial";
+                    baseFont = BaseFont.CreateFont(fontPath, BaseFont.IDENTITY_H, BaseFont.NOT_EMBEDDED);
+                    typefaceFamily = fontPath;
                 }
             }
             catch (Exception ex)
