@@ -166,7 +166,7 @@ namespace LanroVel.Utils
                 }
                 else
                 {
-                    maxContentValue += " / " + LanroVelar.AverageHumiDSC + (LanroVelar.MinHumiDSC == Default.NotApplicable ? string.Empty : Public.Sensor2Unit);
+                    maxContentValue += " / " + LanroVelar.AverageHumiDSC + (LanroVelar.AverageHumiDSC == Default.NotApplicable ? string.Empty : Public.Sensor2Unit);
                 }
             }
             stringBuilder.Append("\r\n" + formateParStr(T._("平均值"), maxContentValue));

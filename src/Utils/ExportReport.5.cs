@@ -45,10 +45,10 @@ namespace LanroVel.Utils
                 }
                 DateTime previousdT = Convert.ToDateTime(previousTime);
                 
-                // Only the day of month is compared, so records exactly one month apart on the
-                // same day show only the time.
-                int day = previousdT.Day;
-                if (recordTime.Day != day)
+                // The whole date is compared, so records on another day, month or year show the
+                // date.
+                DateTime day = previousdT.Date;
+                if (recordTime.Date != day)
                 {
                     result = recordTime.ToString(Default.DateType);
                 }

@@ -446,10 +446,12 @@ namespace LanroVel.Utils
                             {
                                 font = fontMark;
                             }
-                            // The red colour is set on the Font object itself, not on this cell.
+                            // The red colour is set on a copy of the Font object, so the shared
+                            // font keeps its colour for the other cells.
                             if ((float)loggerPar.RecordDT.Rows[page + i + pageItemNumber * (j - 1)]["Value1"] == -1002f)
                             {
                                 str = "  " + T._("低电压");
+                                font = new Font(font);
                                 font.Color = BaseColor.Red;
                             }
                             // cellTimeFormate gets the previous reading's time for comparison. The
