@@ -340,10 +340,9 @@ namespace LanroVel.Utils
                     txt += FDAInfoTxt;
                 }
 
-                // The file is opened in append mode, so exporting twice to the same path adds a
-                // second report after the first. Text is written in the system default ANSI code
-                // page.
-                using (FileStream fs = new FileStream(filePath, FileMode.Append))
+                // The file is created anew, so exporting again to the same path replaces the
+                // report. Text is written in the system default ANSI code page.
+                using (FileStream fs = new FileStream(filePath, FileMode.Create))
                 using (StreamWriter sw = new StreamWriter(fs, Encoding.Default))
                 {
                     sw.Write(txt + "\r\n");

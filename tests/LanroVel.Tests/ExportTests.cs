@@ -3,6 +3,7 @@ using System.Data;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
+using System.Text.RegularExpressions;
 using LanroVel.Consts;
 using LanroVel.Models;
 using LanroVel.Utils;
@@ -101,8 +102,10 @@ namespace LanroVel.Tests
             {
                 string txt = Temp(".txt");
                 Assert.True(report.ExportTxt(new List<Parameters> { p }, txt));
+                // exported again to the same file, as after the save dialog's overwrite
+                Assert.True(report.ExportTxt(new List<Parameters> { p }, txt));
                 string text = File.ReadAllText(txt, Encoding.GetEncoding("gb2312"));
-                Assert.Contains(p.SerialNum, text);
+                Assert.Single(Regex.Matches(text, p.SerialNum));
                 Assert.Contains("9.5", text);
             }
         }
