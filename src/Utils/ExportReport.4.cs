@@ -23,12 +23,13 @@ namespace LanroVel.Utils
             // 31 characters, and NPOI rejects a name already used in the workbook. Translations of
             // the sheet labels must stay short and distinct.
             string str1 = T._("数据表");
-            // An .xls sheet holds at most 65,536 rows (indexes 0 to 65535). Only the reading count
-            // is tested here, not the report rows that come before the readings on the first
-            // sheet. At 65,535 or more readings, the reading table is split into a "_1" and a "_2"
-            // sheet, and only then is the second sheet created. Below that count, excel stays null
-            // and every reading goes on the first sheet.
-            if (LanroVelar.RecordDT.Rows.Count >= 65535)
+            // An .xls sheet holds at most 65,536 rows (indexes 0 to 65535). The report rows before
+            // the readings on the first sheet, the reading header included, take up to 35 of them
+            // (rows 0 to 34 with three alarm levels and humidity). Above 65,501 readings the
+            // reading table may not fit, so it is split into a "_1" and a "_2" sheet, and only then
+            // is the second sheet created; with fewer report rows the "_2" sheet can stay empty. At
+            // 65,501 readings or fewer, excel stays null and every reading goes on the first sheet.
+            if (LanroVelar.RecordDT.Rows.Count > 65536 - 35)
             {
                 str1 = T._("数据表") + "_1";
                 sheet1 = (HSSFSheet)workbook.CreateSheet(str1);
@@ -1135,8 +1136,8 @@ namespace LanroVel.Utils
             {
                 HSSFRow row = null;
                 // The spill starts only after the first sheet has used its last legal row, index
-                // 65535. For example, if the reading header sits at row 40, readings fill rows 41
-                // to 65535, which is 65,495 readings. Reading 65,496 is then the first one written
+                // 65535. For example, if the reading header sits at row 34, readings fill rows 35
+                // to 65535, which is 65,501 readings. Reading 65,502 is then the first one written
                 // to the second sheet.
                 if (sheet1.LastRowNum >= 65535)
                 {
@@ -1212,7 +1213,7 @@ namespace LanroVel.Utils
             #endregion
             #endregion
 
-            using (MemoryStream memoryStream = new MemoryStream())
+            MemoryStream memoryStream = new MemoryStream();
             {
                 // The whole workbook is serialised into memory at once. Memory use grows with the
                 // number of readings.

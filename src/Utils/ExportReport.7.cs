@@ -884,7 +884,7 @@ namespace LanroVel.Utils
                 HSSFSheet sheet4 = (HSSFSheet)hssfworkbook.CreateSheet(T._("审计信息"));
                 recentLogsTableEXCEL(sheet4, cellStyle2, logInfos);
             }
-            using (MemoryStream memoryStream = new MemoryStream())
+            MemoryStream memoryStream = new MemoryStream();
             {
                 hssfworkbook.Write(memoryStream);
                 memoryStream.Flush();

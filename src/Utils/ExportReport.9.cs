@@ -21,12 +21,11 @@ namespace LanroVel.Utils
         {
 
             NPOI.HSSF.UserModel.HSSFRow hr = hssfrow;
-            HSSFWorkbook wk = new HSSFWorkbook();
-            HSSFCellStyle cellStyle = (HSSFCellStyle)wk.CreateCellStyle();
-            HSSFCellStyle dateStyle = (HSSFCellStyle)wk.CreateCellStyle();
+            HSSFCellStyle cellStyle = cellStyleNormal;
+            HSSFCellStyle dateStyle = dateStyleNormal;
 
-            // A DBNull Value1 marks a low-voltage record: it keeps the style chosen so far (plain
-            // workbook style unless Mark applies) and its time cell shows the low-voltage text
+            // A DBNull Value1 marks a low-voltage record: it keeps the style chosen so far (the
+            // normal style unless Mark applies) and its time cell shows the low-voltage text
             // instead of a time.
             object val = row["Value1"];
             if (!(val is DBNull))

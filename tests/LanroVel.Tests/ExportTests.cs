@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
@@ -38,15 +39,19 @@ namespace LanroVel.Tests
 
         public static string ExcelText(string xls)
         {
-            var sb = new StringBuilder();
             using (var fs = File.OpenRead(xls))
             {
-                var wb = new HSSFWorkbook(fs);
-                for (int s = 0; s < wb.NumberOfSheets; s++)
-                    foreach (IRow row in wb.GetSheetAt(s))
-                        foreach (ICell cell in row)
-                            sb.Append(cell.ToString()).Append('|');
+                return ExcelText(new HSSFWorkbook(fs));
             }
+        }
+
+        public static string ExcelText(HSSFWorkbook wb)
+        {
+            var sb = new StringBuilder();
+            for (int s = 0; s < wb.NumberOfSheets; s++)
+                foreach (IRow row in wb.GetSheetAt(s))
+                    foreach (ICell cell in row)
+                        sb.Append(cell.ToString()).Append('|');
             return sb.ToString();
         }
 
@@ -103,6 +108,35 @@ namespace LanroVel.Tests
                 string text = File.ReadAllText(txt, Encoding.GetEncoding("gb2312"));
                 Assert.Contains(p.SerialNum, text);
                 Assert.Contains("9.5", text);
+            }
+        }
+
+        [Fact]
+        public void ExcelStreamOfOneLoggerCanBeRead()
+        {
+            Assert.Contains("C4004", ExcelText(new HSSFWorkbook(report.ExportExcelSingleCom(com, "2026-03-02", TestData.Picture()))));
+        }
+
+        [Fact]
+        public void ExcelRecordWithoutValueShowsLowVoltage()
+        {
+            usb.RecordDT.Rows[2]["Value1"] = DBNull.Value;
+            string xls = Temp(".xls");
+            Assert.True(report.ExportExcelSingle(usb, xls, "2026-03-02", TestData.Picture()));
+            Assert.Contains("低电压", ExcelText(xls));
+        }
+
+        [Fact]
+        public void ExcelReadingsPastTheFirstSheetGoOnTheSecond()
+        {
+            // 65,507 readings fit under the report rows of the first sheet: the last 13 spill
+            USBParameters full = TestData.Logger<USBParameters>("U6006", ModelType.ET8TH, "ET8TH", 65520);
+            string xls = Temp(".xls");
+            Assert.True(report.ExportExcelSingle(full, xls, "2026-03-02", TestData.Picture()));
+            using (var fs = File.OpenRead(xls))
+            {
+                ISheet second = new HSSFWorkbook(fs).GetSheetAt(1);
+                Assert.Equal("65520", second.GetRow(second.LastRowNum).GetCell(0).ToString());
             }
         }
     }
