@@ -951,6 +951,10 @@ namespace LanroVel.Utils
                         {
                             cacHSSFRow98.CreateCell(1 + i * 2).SetCellValue(Default.NotApplicable);
                         }
+                        else if (DL[i].AlarmModeTempValue == 1)
+                        {
+                            cacHSSFRow98.CreateCell(1 + i * 2).SetCellValue(Default.NotApplicable);
+                        }
                         else if (DL[i].LowerLimitTempValue[1] == Public.UnsedLowerSensor1(DL[i]))
                         {
                             cacHSSFRow98.CreateCell(1 + i * 2).SetCellValue(Default.NotApplicable);
@@ -1988,16 +1992,19 @@ namespace LanroVel.Utils
                 // device's whole block.
                 HSSFRow cacHSSFRow019 = (HSSFRow)cacHSSFSheet2.CreateRow(++rowIndex2);
                 cacHSSFRow019.HeightInPoints = 25;
+                int blockStart = 0;
                 for (int i = 0; i < DL.Count; i++)
                 {
                     // counte is the width of one device block on the data sheet:
-                    // dataTableColumnNumber plus one. Device i's block starts at column i*counte.
-                    // With counte 3, device 0 spans columns 0 to 2 and device 1 spans columns 3 to
-                    // 5, and the heading merge covers exactly that span.
+                    // dataTableColumnNumber plus one. Device i's block starts at blockStart, the
+                    // sum of the earlier blocks' widths. With widths 4 and 3, device 0 spans
+                    // columns 0 to 3 and device 1 spans columns 4 to 6, and the heading merge
+                    // covers exactly that span.
                     int counte = dataTableColumnNumber(DL[i]) + 1;
-                    cacHSSFRow019.CreateCell(i * counte).SetCellValue(T._("设备型号") + (i + 1).ToString() + ": " + DL[i].SerialNum + DL[i].TravelNum);
-                    cacHSSFRow019.GetCell(i * counte).CellStyle = cacCellStyleD18;
-                    cacHSSFSheet2.AddMergedRegion(new Region(rowIndex2, i * counte, rowIndex2, i * counte + (counte - 1)));
+                    cacHSSFRow019.CreateCell(blockStart).SetCellValue(T._("设备型号") + (i + 1).ToString() + ": " + DL[i].SerialNum + DL[i].TravelNum);
+                    cacHSSFRow019.GetCell(blockStart).CellStyle = cacCellStyleD18;
+                    cacHSSFSheet2.AddMergedRegion(new Region(rowIndex2, blockStart, rowIndex2, blockStart + (counte - 1)));
+                    blockStart += counte;
                 }
                 HSSFRow cacHSSFRow1910 = (HSSFRow)cacHSSFSheet2.CreateRow(++rowIndex2);
                 // The column-title style is created once here, at 10 points with weight 700
@@ -2008,11 +2015,12 @@ namespace LanroVel.Utils
                 cacFontff20.Boldweight = 700;
                 cacSetFooterCellStyle20.SetFont(cacFontff20);
                 cacSetFooterCellStyle20.Alignment = HorizontalAlignment.Left;
+                blockStart = 0;
                 for (int i = 0; i < DL.Count; i++)
                 {
                     // flag is true only when ContainProperty reports IlluminationAviable and that
                     // property is set. The && short-circuits, so the property is read only after
-                    // the check passes. flag decides which title set a three-column block gets.
+                    // the check passes. flag decides which title set a four-column block gets.
                     bool flag = false;
                     int counte = dataTableColumnNumber(DL[i]) + 1;
                     if (Public.ContainProperty(DL[i], "IlluminationAviable") && DL[i].IlluminationAviable)
@@ -2022,50 +2030,51 @@ namespace LanroVel.Utils
                     // The branch is chosen from counte and flag. Every branch writes the
                     // sequence-number title, the time title and the first sensor's name at offsets
                     // 0, 1 and 2 of the block.
-                    if (counte == 4)
+                    if (counte == 5)
                     {
-                        cacHSSFRow1910.CreateCell(i * counte).SetCellValue(T._("序号"));
-                        cacHSSFRow1910.CreateCell(1 + i * counte).SetCellValue(T._("时间"));
-                        cacHSSFRow1910.CreateCell(2 + i * counte).SetCellValue(Public.Sensor1Name);
-                        cacHSSFRow1910.CreateCell(3 + i * counte).SetCellValue(Public.Sensor2Name);
-                        cacHSSFRow1910.CreateCell(4 + i * counte).SetCellValue(string.Empty);
-                        cacHSSFRow1910.GetCell(i * counte).CellStyle = cacSetFooterCellStyle20;
-                        cacHSSFRow1910.GetCell(1 + i * counte).CellStyle = cacSetFooterCellStyle20;
-                        cacHSSFRow1910.GetCell(2 + i * counte).CellStyle = cacSetFooterCellStyle20;
-                        cacHSSFRow1910.GetCell(3 + i * counte).CellStyle = cacSetFooterCellStyle20;
-                        cacHSSFRow1910.GetCell(4 + i * counte).CellStyle = cacSetFooterCellStyle20;
+                        cacHSSFRow1910.CreateCell(blockStart).SetCellValue(T._("序号"));
+                        cacHSSFRow1910.CreateCell(1 + blockStart).SetCellValue(T._("时间"));
+                        cacHSSFRow1910.CreateCell(2 + blockStart).SetCellValue(Public.Sensor1Name);
+                        cacHSSFRow1910.CreateCell(3 + blockStart).SetCellValue(Public.Sensor2Name);
+                        cacHSSFRow1910.CreateCell(4 + blockStart).SetCellValue(string.Empty);
+                        cacHSSFRow1910.GetCell(blockStart).CellStyle = cacSetFooterCellStyle20;
+                        cacHSSFRow1910.GetCell(1 + blockStart).CellStyle = cacSetFooterCellStyle20;
+                        cacHSSFRow1910.GetCell(2 + blockStart).CellStyle = cacSetFooterCellStyle20;
+                        cacHSSFRow1910.GetCell(3 + blockStart).CellStyle = cacSetFooterCellStyle20;
+                        cacHSSFRow1910.GetCell(4 + blockStart).CellStyle = cacSetFooterCellStyle20;
                     }
-                    else if (counte == 3 && (!flag))
+                    else if (counte == 4 && (!flag))
                     {
-                        cacHSSFRow1910.CreateCell(i * counte).SetCellValue(T._("序号"));
-                        cacHSSFRow1910.CreateCell(1 + i * counte).SetCellValue(T._("时间"));
-                        cacHSSFRow1910.CreateCell(2 + i * counte).SetCellValue(Public.Sensor1Name);
-                        cacHSSFRow1910.CreateCell(3 + i * counte).SetCellValue(Public.Sensor2Name);
-                        cacHSSFRow1910.GetCell(i * counte).CellStyle = cacSetFooterCellStyle20;
-                        cacHSSFRow1910.GetCell(1 + i * counte).CellStyle = cacSetFooterCellStyle20;
-                        cacHSSFRow1910.GetCell(2 + i * counte).CellStyle = cacSetFooterCellStyle20;
-                        cacHSSFRow1910.GetCell(3 + i * counte).CellStyle = cacSetFooterCellStyle20;
+                        cacHSSFRow1910.CreateCell(blockStart).SetCellValue(T._("序号"));
+                        cacHSSFRow1910.CreateCell(1 + blockStart).SetCellValue(T._("时间"));
+                        cacHSSFRow1910.CreateCell(2 + blockStart).SetCellValue(Public.Sensor1Name);
+                        cacHSSFRow1910.CreateCell(3 + blockStart).SetCellValue(Public.Sensor2Name);
+                        cacHSSFRow1910.GetCell(blockStart).CellStyle = cacSetFooterCellStyle20;
+                        cacHSSFRow1910.GetCell(1 + blockStart).CellStyle = cacSetFooterCellStyle20;
+                        cacHSSFRow1910.GetCell(2 + blockStart).CellStyle = cacSetFooterCellStyle20;
+                        cacHSSFRow1910.GetCell(3 + blockStart).CellStyle = cacSetFooterCellStyle20;
                     }
-                    else if (counte == 3 && flag)
+                    else if (counte == 4 && flag)
                     {
-                        cacHSSFRow1910.CreateCell(i * counte).SetCellValue(T._("序号"));
-                        cacHSSFRow1910.CreateCell(1 + i * counte).SetCellValue(T._("时间"));
-                        cacHSSFRow1910.CreateCell(2 + i * counte).SetCellValue(Public.Sensor1Name);
-                        cacHSSFRow1910.CreateCell(3 + i * counte).SetCellValue(string.Empty);
-                        cacHSSFRow1910.GetCell(i * counte).CellStyle = cacSetFooterCellStyle20;
-                        cacHSSFRow1910.GetCell(1 + i * counte).CellStyle = cacSetFooterCellStyle20;
-                        cacHSSFRow1910.GetCell(2 + i * counte).CellStyle = cacSetFooterCellStyle20;
-                        cacHSSFRow1910.GetCell(3 + i * counte).CellStyle = cacSetFooterCellStyle20;
+                        cacHSSFRow1910.CreateCell(blockStart).SetCellValue(T._("序号"));
+                        cacHSSFRow1910.CreateCell(1 + blockStart).SetCellValue(T._("时间"));
+                        cacHSSFRow1910.CreateCell(2 + blockStart).SetCellValue(Public.Sensor1Name);
+                        cacHSSFRow1910.CreateCell(3 + blockStart).SetCellValue(string.Empty);
+                        cacHSSFRow1910.GetCell(blockStart).CellStyle = cacSetFooterCellStyle20;
+                        cacHSSFRow1910.GetCell(1 + blockStart).CellStyle = cacSetFooterCellStyle20;
+                        cacHSSFRow1910.GetCell(2 + blockStart).CellStyle = cacSetFooterCellStyle20;
+                        cacHSSFRow1910.GetCell(3 + blockStart).CellStyle = cacSetFooterCellStyle20;
                     }
-                    else if (counte == 2)
+                    else if (counte == 3)
                     {
-                        cacHSSFRow1910.CreateCell(i * counte).SetCellValue(T._("序号"));
-                        cacHSSFRow1910.CreateCell(1 + i * counte).SetCellValue(T._("时间"));
-                        cacHSSFRow1910.CreateCell(2 + i * counte).SetCellValue(Public.Sensor1Name);
-                        cacHSSFRow1910.GetCell(i * counte).CellStyle = cacSetFooterCellStyle20;
-                        cacHSSFRow1910.GetCell(1 + i * counte).CellStyle = cacSetFooterCellStyle20;
-                        cacHSSFRow1910.GetCell(2 + i * counte).CellStyle = cacSetFooterCellStyle20;
+                        cacHSSFRow1910.CreateCell(blockStart).SetCellValue(T._("序号"));
+                        cacHSSFRow1910.CreateCell(1 + blockStart).SetCellValue(T._("时间"));
+                        cacHSSFRow1910.CreateCell(2 + blockStart).SetCellValue(Public.Sensor1Name);
+                        cacHSSFRow1910.GetCell(blockStart).CellStyle = cacSetFooterCellStyle20;
+                        cacHSSFRow1910.GetCell(1 + blockStart).CellStyle = cacSetFooterCellStyle20;
+                        cacHSSFRow1910.GetCell(2 + blockStart).CellStyle = cacSetFooterCellStyle20;
                     }
+                    blockStart += counte;
                 }
                 HSSFCellStyle cacCellStyleD28 = (HSSFCellStyle)cacWb.CreateCellStyle();
                 HSSFCellStyle cacCellStyleD29 = (HSSFCellStyle)cacWb.CreateCellStyle();
@@ -2083,6 +2092,7 @@ namespace LanroVel.Utils
                         // One row object is created per record position and is filled by every
                         // device in turn, each writing into its own column block.
                         HSSFRow cacHSSFRow_Data = (HSSFRow)cacHSSFSheet2.CreateRow(rowIndex1 + i);
+                        blockStart = 0;
                         for (int j = 0; j < DL.Count; j++)
                         {
                             int counte = dataTableColumnNumber(DL[j]) + 1;
@@ -2091,7 +2101,7 @@ namespace LanroVel.Utils
                             if (DL[j].RecordDT.Rows.Count > i)
                             {
                                 // The row is handed over by ref together with the block's first
-                                // column, j*counte. The ten styles go in fixed colour pairs, each
+                                // column, blockStart. The ten styles go in fixed colour pairs, each
                                 // a "0.0" style followed by the date-time style of the same
                                 // colour: grey, red, black, blue, then green. Reordering them
                                 // changes which colour each argument carries.
@@ -2099,17 +2109,18 @@ namespace LanroVel.Utils
                                 , cacCellStyle19, cacCellStyleCB, cacCellStyle20, cacCellStyleCC,
                                 cacCellStyle22, cacCellStyleCE, cacCellStyle21, cacCellStyleCD, cacCellStyle18,
                                 cacCellStyleCL,
-                                ref cacHSSFRow_Data, j * counte);
+                                ref cacHSSFRow_Data, blockStart);
                             }
                             else
                             {
                                 for (int p = 0; p < counte; p++)
                                 {
-                                    HSSFCell cell = (HSSFCell)cacHSSFRow_Data.CreateCell(counte + j * 3);
+                                    HSSFCell cell = (HSSFCell)cacHSSFRow_Data.CreateCell(blockStart + p);
                                     cell.SetCellValue(string.Empty);
                                     cell.CellStyle = cacCellStyleD28;
                                 }
                             }
+                            blockStart += counte;
                         }
                     }
                 }

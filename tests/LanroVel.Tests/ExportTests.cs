@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Text;
 using LanroVel.Consts;
 using LanroVel.Models;
@@ -138,6 +139,36 @@ namespace LanroVel.Tests
                 ISheet second = new HSSFWorkbook(fs).GetSheetAt(1);
                 Assert.Equal("65520", second.GetRow(second.LastRowNum).GetCell(0).ToString());
             }
+        }
+
+        [Fact]
+        public void ExcelOfLoggersOfDifferentWidthsKeepsEachInItsBlock()
+        {
+            // a two-sensor logger (four columns) before a one-sensor logger with fewer records (three columns)
+            COMParameters one = TestData.Logger<COMParameters>("C5005", ModelType.RC4, "RC-4", 3);
+            one.SensorNumberValue = 1;
+            one.Sensor2AlarmAviable = false;
+            string xls = Temp(".xls"), first = TestData.Start.ToString(Default.DateTimeFormat);
+            Assert.True(report.ExportExcelMultiple(new List<Parameters> { usb, one }, xls, TestData.Picture()));
+            using (var fs = File.OpenRead(xls))
+            {
+                ISheet data = new HSSFWorkbook(fs).GetSheetAt(1);
+                Func<int, string> row = r => string.Join("|", Enumerable.Range(0, 8).Select(c => data.GetRow(r).GetCell(c)?.ToString()));
+                Assert.Equal("序号|时间|温度|湿度|序号|时间|温度|", row(2));
+                Assert.Equal("1|" + first + "|4|50|1|" + first + "|4|", row(3));
+                Assert.Equal("4|" + TestData.Start.AddMinutes(3).ToString(Default.DateTimeFormat) + "|9.5|53||||", row(6));
+            }
+        }
+
+        [Fact]
+        public void ExcelOfSeveralLoggersHidesLevel2InAlarmMode1()
+        {
+            usb.LowerLimitTempValue[1] = 0f;
+            string xls = Temp(".xls");
+            Assert.True(report.ExportExcelMultiple(new List<Parameters> { usb, com }, xls, TestData.Picture()));
+            // the first level-2 lower row is the limit's, the USB logger's label then its value
+            string summary = ExcelText(xls), label = "低于2:(临时)|";
+            Assert.StartsWith(Default.NotApplicable + "|", summary.Substring(summary.IndexOf(label) + label.Length));
         }
     }
 }
