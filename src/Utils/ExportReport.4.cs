@@ -718,7 +718,7 @@ namespace LanroVel.Utils
                     firstrowAlarmFReasonableT.CreateCell(1).SetCellValue(T._("不限"));
                     // The ideal-zone duration for humidity is left blank when either humidity
                     // limit matches an unused sentinel. Otherwise it shows ReasonableTimeHumiDSC.
-                    if (LanroVelar.UpperLimitHumiValue[0] == Consts.Public.UnsedUpperSensor2(LanroVelar) || LanroVelar.UpperLimitHumiValue[0] == Consts.Public.UnsedLowerSensor1(LanroVelar) || LanroVelar.LowerLimitHumiValue[0] == Consts.Public.UnsedUpperSensor2(LanroVelar) || LanroVelar.LowerLimitHumiValue[0] == Consts.Public.UnsedLowerSensor2(LanroVelar))
+                    if (LanroVelar.UpperLimitHumiValue[0] == Consts.Public.UnsedUpperSensor2(LanroVelar) || LanroVelar.UpperLimitHumiValue[0] == Consts.Public.UnsedLowerSensor2(LanroVelar) || LanroVelar.LowerLimitHumiValue[0] == Consts.Public.UnsedUpperSensor2(LanroVelar) || LanroVelar.LowerLimitHumiValue[0] == Consts.Public.UnsedLowerSensor2(LanroVelar))
                     {
                         firstrowAlarmFReasonableT.CreateCell(2).SetCellValue(string.Empty);
                     }
@@ -941,7 +941,7 @@ namespace LanroVel.Utils
             {
                 if (!(LanroVelar.ModelValue == 53256 && LanroVelar.SensorTypeTempDesc == T._("内置")))
                 {
-                    if (LanroVelar.MaxHumiValue == Consts.Public.UnsedUpperSensor2(LanroVelar) || LanroVelar.MaxHumiValue == Consts.Public.UnsedLowerSensor1(LanroVelar))
+                    if (LanroVelar.MaxHumiValue == Consts.Public.UnsedUpperSensor2(LanroVelar) || LanroVelar.MaxHumiValue == Consts.Public.UnsedLowerSensor2(LanroVelar))
                     {
                         str = str + " / " + Consts.Default.NotApplicable;
                     }

@@ -585,9 +585,8 @@ namespace LanroVel.Utils
             HSSFRow hSSFRow26 = (HSSFRow)sheet.CreateRow(++num);
             hSSFRow26.HeightInPoints = 25f;
             hSSFRow26.CreateCell(0).SetCellValue(T._("平均值") + "(" + Public.Sensor1Name + ")");
-            // The average is shown as not applicable when either the average or the minimum equals
-            // the error value.
-            if (LanroVelar.AverageTemValue != Default.ErrorValueSoftware && LanroVelar.MinTemValue != Default.ErrorValueSoftware)
+            // The average is shown as not applicable when it equals the error value.
+            if (LanroVelar.AverageTemValue != Default.ErrorValueSoftware)
             {
                 hSSFRow26.CreateCell(1).SetCellValue(LanroVelar.AverageTemDSC + Public.Sensor1Unit);
             }

@@ -88,7 +88,7 @@ namespace LanroVel.Utils
                     HSSFRow headerRow = (HSSFRow)sheet.CreateRow(i);
 
                     headerRow.HeightInPoints = 25;
-                    headerRow.CreateCell(0).SetCellValue(T._("设备型号"));
+                    headerRow.CreateCell(0).SetCellValue(T._("序号"));
                     headerRow.CreateCell(1).SetCellValue(T._("用户名"));
                     headerRow.CreateCell(2).SetCellValue(T._("真实姓名"));
                     headerRow.CreateCell(3).SetCellValue(T._("签注"));
