@@ -1,7 +1,9 @@
+using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using LanroVel.Consts;
@@ -40,15 +42,19 @@ namespace LanroVel.Tests
 
         public static string ExcelText(string xls)
         {
-            var sb = new StringBuilder();
             using (var fs = File.OpenRead(xls))
             {
-                var wb = new HSSFWorkbook(fs);
-                for (int s = 0; s < wb.NumberOfSheets; s++)
-                    foreach (IRow row in wb.GetSheetAt(s))
-                        foreach (ICell cell in row)
-                            sb.Append(cell.ToString()).Append('|');
+                return ExcelText(new HSSFWorkbook(fs));
             }
+        }
+
+        public static string ExcelText(HSSFWorkbook wb)
+        {
+            var sb = new StringBuilder();
+            for (int s = 0; s < wb.NumberOfSheets; s++)
+                foreach (IRow row in wb.GetSheetAt(s))
+                    foreach (ICell cell in row)
+                        sb.Append(cell.ToString()).Append('|');
             return sb.ToString();
         }
 
@@ -134,6 +140,65 @@ namespace LanroVel.Tests
             com.RecordDT.Columns.Add("Value1", typeof(double));
             com.RecordDT.Rows.Add("1", "2026-03-01 08:00:00", 4.0);
             Assert.False(report.ExportTxt(new List<Parameters> { com }, Temp(".txt")));
+        }
+
+        [Fact]
+        public void ExcelStreamOfOneLoggerCanBeRead()
+        {
+            Assert.Contains("C4004", ExcelText(new HSSFWorkbook(report.ExportExcelSingleCom(com, "2026-03-02", TestData.Picture()))));
+        }
+
+        [Fact]
+        public void ExcelRecordWithoutValueShowsLowVoltage()
+        {
+            usb.RecordDT.Rows[2]["Value1"] = DBNull.Value;
+            string xls = Temp(".xls");
+            Assert.True(report.ExportExcelSingle(usb, xls, "2026-03-02", TestData.Picture()));
+            Assert.Contains("低电压", ExcelText(xls));
+        }
+
+        [Fact]
+        public void ExcelReadingsPastTheFirstSheetGoOnTheSecond()
+        {
+            // 65,507 readings fit under the report rows of the first sheet: the last 13 spill
+            USBParameters full = TestData.Logger<USBParameters>("U6006", ModelType.ET8TH, "ET8TH", 65520);
+            string xls = Temp(".xls");
+            Assert.True(report.ExportExcelSingle(full, xls, "2026-03-02", TestData.Picture()));
+            using (var fs = File.OpenRead(xls))
+            {
+                ISheet second = new HSSFWorkbook(fs).GetSheetAt(1);
+                Assert.Equal("65520", second.GetRow(second.LastRowNum).GetCell(0).ToString());
+            }
+        }
+
+        [Fact]
+        public void ExcelOfLoggersOfDifferentWidthsKeepsEachInItsBlock()
+        {
+            // a two-sensor logger (four columns) before a one-sensor logger with fewer records (three columns)
+            COMParameters one = TestData.Logger<COMParameters>("C5005", ModelType.RC4, "RC-4", 3);
+            one.SensorNumberValue = 1;
+            one.Sensor2AlarmAviable = false;
+            string xls = Temp(".xls"), first = TestData.Start.ToString(Default.DateTimeFormat);
+            Assert.True(report.ExportExcelMultiple(new List<Parameters> { usb, one }, xls, TestData.Picture()));
+            using (var fs = File.OpenRead(xls))
+            {
+                ISheet data = new HSSFWorkbook(fs).GetSheetAt(1);
+                Func<int, string> row = r => string.Join("|", Enumerable.Range(0, 8).Select(c => data.GetRow(r).GetCell(c)?.ToString()));
+                Assert.Equal("序号|时间|温度|湿度|序号|时间|温度|", row(2));
+                Assert.Equal("1|" + first + "|4|50|1|" + first + "|4|", row(3));
+                Assert.Equal("4|" + TestData.Start.AddMinutes(3).ToString(Default.DateTimeFormat) + "|9.5|53||||", row(6));
+            }
+        }
+
+        [Fact]
+        public void ExcelOfSeveralLoggersHidesLevel2InAlarmMode1()
+        {
+            usb.LowerLimitTempValue[1] = 0f;
+            string xls = Temp(".xls");
+            Assert.True(report.ExportExcelMultiple(new List<Parameters> { usb, com }, xls, TestData.Picture()));
+            // the first level-2 lower row is the limit's, the USB logger's label then its value
+            string summary = ExcelText(xls), label = "低于2:(临时)|";
+            Assert.StartsWith(Default.NotApplicable + "|", summary.Substring(summary.IndexOf(label) + label.Length));
         }
     }
 }
