@@ -124,7 +124,7 @@ namespace LanroVel.Utils
                 am_txt.Append("\r\n" + formateParStr(T._("最小值") + "(" + Consts.Public.Sensor1Name + ")", strValue));
                 // 平均值
                 strValue = string.Empty;
-                if (LanroVelar.AverageTemValue == Consts.Default.ErrorValueSoftware || LanroVelar.AverageTemValue == Consts.Default.ErrorValueSoftware)
+                if (LanroVelar.AverageTemValue == Consts.Default.ErrorValueSoftware)
                 {
                     strValue = Consts.Default.NotApplicable;
                 }
