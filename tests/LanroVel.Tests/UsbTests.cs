@@ -290,6 +290,15 @@ namespace LanroVel.Tests
             {
                 Public.IsDownloadShadowData = false;
             }
+            // a download retried on the same item
+            var cmd = new UsbCommand(new DeviceID(USB.VendorId, ModelType.ET8TH));
+            for (int i = 0; i < 2; i++)
+            {
+                cmd.GetRecord(p, true);
+                Wait(() => cmd.Flag);
+            }
+            Assert.Equal(24, p.RecordsNumberActual);
+            Assert.Equal(24, cmd.TransmissionProgress["TotalNumber"]);
         }
 
         [Fact]
@@ -347,6 +356,15 @@ namespace LanroVel.Tests
             Assert.Equal(6, DataFactory.GetListForSet(p).Item1.Count);
             p.DeviceNameSetAvailable = true;
             Assert.Equal(7, DataFactory.GetListForSet(p).Item1.Count);
+
+            // a command holding another item (a blank one: five packets) sends the seven of this one
+            USBParameters item = monitor.Plug();
+            item.TravelDesc = "冷链二号";
+            var cmd = new UsbCommand(new DeviceID(USB.VendorId, ModelType.ET8TH));
+            cmd.SetParameter(item);
+            Wait(() => cmd.Flag);
+            Thread.Sleep(200);
+            Assert.Equal("冷链二号", (string)monitor.Logger()["TravelDesc"]);
         }
 
         [Fact]

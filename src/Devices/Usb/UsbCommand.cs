@@ -25,6 +25,7 @@ namespace LanroVel.Devices.Usb
 
         private bool _readParamResult;      //读参数时命令执行时正常结束
         private bool IsUpLoadShadow;        //该次命令操作是否上传补偿数据
+        private USBParameters _shadowCountedItem;  //补偿数据已计入数据量的参数
         private int _upPacketCount = 0;    //读数据时记录已发的包
         private int _dataPacketSum = 0;    //该数据共有的包数
         private int _packetLenLast = 0;   //最后一包是几个
@@ -49,8 +50,9 @@ namespace LanroVel.Devices.Usb
         }
         private void Init()
         {
-            //初始化 hid engine
-            DeviceHID.DataReceived += Device_DataReceived;
+            //初始化 hid engine (the parameterless form has no device to listen to)
+            if (DeviceHID != null)
+                DeviceHID.DataReceived += Device_DataReceived;
 
             //初始化数据
             RcItem = new USBParameters();
@@ -80,8 +82,7 @@ namespace LanroVel.Devices.Usb
         #region 回调函数
         int _packetLen = 6;
         /// <summary>
-        /// Any exception in this handler is swallowed, so a failure shows only as Flag never
-        /// turning true.
+        /// Any exception in this handler sets Error, with the exception's text as Message.
         /// </summary>
         private void Device_DataReceived(object sender, EventArgs e)
         {
@@ -152,12 +153,13 @@ namespace LanroVel.Devices.Usb
                             if (!TransmissionProgress.ContainsKey("CurrentNumber"))
                             {
                                 // Final count is full packets plus the short last one: 1003
-                                // records give 168 packets, so 167 * 6 + 1 = 1003.
-                                TransmissionProgress.Add("CurrentNumber", (_upPacketCount - 1) * 6 + _packetLenLast);
+                                // records give 168 packets, so 167 * 6 + 1 = 1003. A cancelled
+                                // download counts the full packets it received.
+                                TransmissionProgress.Add("CurrentNumber", _upPacketCount < _dataPacketSum ? _upPacketCount * 6 : (_upPacketCount - 1) * 6 + _packetLenLast);
                             }
                             else
                             {
-                                TransmissionProgress["CurrentNumber"] = (_upPacketCount - 1) * 6 + _packetLenLast;
+                                TransmissionProgress["CurrentNumber"] = _upPacketCount < _dataPacketSum ? _upPacketCount * 6 : (_upPacketCount - 1) * 6 + _packetLenLast;
                             }
                             dt = DataFactory.ListToDataTable(_datalist, RcItem.RecordsNumberActual,RcItem);
                             RcItem.RecordDT = dt;
@@ -234,8 +236,10 @@ namespace LanroVel.Devices.Usb
 
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Message = ex.Message;
+                Error = true;
             }
 
         }
@@ -344,9 +348,10 @@ namespace LanroVel.Devices.Usb
             int result = this.DeviceHID.CheckDevicePresent();
             // Nothing is changed when the device is absent, and no Message or Error is set.
             if (result != 0 && result != 1) return;
+            // The item is taken before Initval, which counts the set packets from it.
+            this.RcItem = item;
             Initval();
             CmdType = RcCommandType.SetParam;
-            this.RcItem = item;
             _setParamsList = DataFactory.GetListForSet(RcItem).Item1;
             // GetListForSet is called twice: once for the packets and once for the result code.
             setParResult = DataFactory.GetListForSet(RcItem).Item2;
@@ -406,7 +411,7 @@ namespace LanroVel.Devices.Usb
         private void Initval()
         {
             // Initval reads RcItem, so RcItem must be non-null before any command runs; GetRecord
-            // calls it before it replaces RcItem with its argument.
+            // calls it before it replaces RcItem with its argument, SetParameter after.
             _upPacketCount = 0;  //已发送包数量清0
             _packetLen = Packet_Len;  //一次发送几个包  一包一数据
             _dataPacketSum = 0;  //数据包发送总次数清0
@@ -466,6 +471,13 @@ namespace LanroVel.Devices.Usb
             }
             else     //当上传补偿数据时
             {
+                // RecordsNumberActual is changed in place on the caller's item, so an item whose
+                // correction data an earlier call counted (a retried download) is first taken
+                // back to the logger's own count.
+                if (RcItem == _shadowCountedItem)
+                {
+                    RcItem.RecordsNumberActual = RcItem.RecordsNumberActual - RcItem.ShadowNumber;
+                }
                 if ((RcItem.RecordsNumberActual + RcItem.ShadowNumber) % 6 == 0)
                 {
                     _dataPacketSum = (RcItem.RecordsNumberActual + RcItem.ShadowNumber) / Packet_Len;
@@ -476,9 +488,8 @@ namespace LanroVel.Devices.Usb
                     _dataPacketSum = (RcItem.RecordsNumberActual + RcItem.ShadowNumber) / Packet_Len + 1;
                     _packetLenLast = (RcItem.RecordsNumberActual + RcItem.ShadowNumber) % Packet_Len;
                 }
-                // RecordsNumberActual is changed in place on the caller's item, so calling this
-                // twice on one item counts the correction data twice.
                 RcItem.RecordsNumberActual = RcItem.RecordsNumberActual + RcItem.ShadowNumber;  //将补偿数据计入数据量
+                _shadowCountedItem = RcItem;
             }
         }
         public int MonitorInsertOrOut()
