@@ -5,6 +5,7 @@ using System.Threading;
 using LanroVel.Consts;
 using LanroVel.Devices.Usb;
 using LanroVel.Models;
+using LanroVel.Utils;
 
 namespace LanroVel.Monitor
 {
@@ -95,11 +96,10 @@ namespace LanroVel.Monitor
         /// </summary>
         private void doWork()
         {
-            // Any exception escapes the loop and ends the monitor thread for good. After that,
-            // requests are no longer processed.
-            try
+            // An exception in a pass is logged and the loop goes on after MONITOR_SLEEP_TIME.
+            while (true)
             {
-                while (true)
+                try
                 {
                     // While nothing is connected, it tries each device type every
                     // MONITOR_SLEEP_TIME (500 ms).
@@ -121,12 +121,12 @@ namespace LanroVel.Monitor
                     currCmd.MonitorInsertOrOut();
                     int connections = currCmd.GetDeviceCount();
 
-                    // A change in device count means a plug or unplug. When the old count was 0,
-                    // it only records the count. Otherwise it reports a disconnect and goes back
-                    // to scanning.
+                    // A change in device count means a plug or unplug. A rise (from 0, or another
+                    // logger plugged in) is only recorded. A drop reports a disconnect and goes
+                    // back to scanning.
                     if (currCmd != null && lastConnections != connections)
                     {
-                        if (lastConnections != 0)
+                        if (connections < lastConnections)
                         {
                             deviceConnected = false;
                             EDeviceDisconnected(currDsn);
@@ -141,12 +141,13 @@ namespace LanroVel.Monitor
                         setStop();
                         Thread.Sleep(MONITOR_SLEEP_TIME);
                     }
-                }//while
-            }
-            catch (Exception)
-            {
-
-            }
+                }
+                catch (Exception ex)
+                {
+                    logger.Error(Actions.SYSTEM_EVENT, ex.ToString());
+                    Thread.Sleep(MONITOR_SLEEP_TIME);
+                }
+            }//while
         }
 
         /// <summary>
@@ -369,7 +370,8 @@ namespace LanroVel.Monitor
                 // Cleared only after the stop command is sent, so an exception during sending
                 // leaves the request queued.
                 canSetStop = false;
-                // Busy-waits with no sleep and no timeout until Flag or Error is set.
+                // Waits up to TIMEOUT_READ (10 s) for Flag or Error, checking every 100 ms.
+                sw.Restart();
                 do
                 {
                     if (currCmd.Flag)
@@ -380,7 +382,8 @@ namespace LanroVel.Monitor
                         Download(parameters);
                         return;
                     }
-                } while (!currCmd.Error);
+                    Thread.Sleep(100);
+                } while (!currCmd.Error && sw.Elapsed < TimeSpan.FromSeconds(TIMEOUT_READ));
                 ENotify(ERROR, T._("设备停止失败"));
             }
             catch (Exception)

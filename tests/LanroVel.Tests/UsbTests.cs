@@ -270,6 +270,22 @@ namespace LanroVel.Tests
         }
 
         [Fact]
+        public void MonitorGoesOnWhenAHandlerFails()
+        {
+            monitor.Plug();
+            int calls = 0;
+            Action<string> fail = dsn => { if (calls++ == 0) throw new InvalidOperationException(); };
+            monitor.Usb.EDeviceDisconnected += fail;
+            File.Delete(monitor.LoggerFile);
+            UsbMonitor.Take(monitor.Disconnected);
+            // the next pass reports the removal again, and a logger plugged in later is read
+            UsbMonitor.Take(monitor.Disconnected);
+            monitor.Usb.EDeviceDisconnected -= fail;
+            monitor.Usb.Download(monitor.Plug());
+            Assert.Equal(20, UsbMonitor.Take(monitor.Completed).RecordDT.Rows.Count);
+        }
+
+        [Fact]
         public void ShadowDataIsCountedOnce()
         {
             USBParameters p = monitor.Plug(logger => logger["Shadow"] = UsbMonitor.Readings(4, 9f));
