@@ -30,6 +30,11 @@ namespace LanroVel.Monitor
         bool deviceConnected;
         bool cancelDownload;
         bool canSetParameters;
+        /// <summary>
+        /// The queued set request's own item, so that a download or stop queued after it does
+        /// not change what is written.
+        /// </summary>
+        COMParameters parametersToSet;
         COMParameters parameters;
         bool canSetStop;
 
@@ -149,7 +154,7 @@ namespace LanroVel.Monitor
             // one before the next.
             Thread.Sleep(1000);
 
-            if (!cmd.SetTravelDSC(parameters.TravelDesc))
+            if (!cmd.SetTravelDSC(parametersToSet.TravelDesc))
             {
                 ENotify(ERROR, T._("设置用户信息失败"));
                 return;
@@ -157,9 +162,9 @@ namespace LanroVel.Monitor
             Thread.Sleep(1000);
 
             // An empty serial number leaves the device's serial number unchanged.
-            if (parameters.SerialNum != "")
+            if (parametersToSet.SerialNum != "")
             {
-                if (!cmd.SetSerialNumber(parameters.SerialNum))
+                if (!cmd.SetSerialNumber(parametersToSet.SerialNum))
                 {
                     ENotify(ERROR, T._("序列号格式错误"));
                     return;
@@ -167,7 +172,7 @@ namespace LanroVel.Monitor
             }
             Thread.Sleep(1000);
 
-            bool succeed = cmd.SetParameterCommand(parameters);
+            bool succeed = cmd.SetParameterCommand(parametersToSet);
             if (succeed)
             {
                 // setParModel 0 is a normal parameter write; any other value is reported as a
@@ -289,7 +294,7 @@ namespace LanroVel.Monitor
 
         public void SetParameters(COMParameters p, int mode)
         {
-            parameters = p;
+            parametersToSet = p;
             canSetParameters = true;
             setParModel = mode;
         }

@@ -39,6 +39,11 @@ namespace LanroVel.Monitor
         private bool cancelDownload;
 
         private bool canSetParameters;
+        /// <summary>
+        /// The queued set request's own item, so that a download or stop queued after it does
+        /// not change what is written.
+        /// </summary>
+        private USBParameters parametersToSet;
         private USBParameters parameters;
         private bool canDownload;
         private bool canSetStop;
@@ -209,7 +214,7 @@ namespace LanroVel.Monitor
                     return;
                 canSetParameters = false;
 
-                currCmd.SetParameter(parameters);
+                currCmd.SetParameter(parametersToSet);
 
                 // waitting setParameter succeed
                 sw.Restart();
@@ -404,7 +409,7 @@ namespace LanroVel.Monitor
 
         public void SetParameters(USBParameters p, int model)
         {
-            parameters = p;
+            parametersToSet = p;
             canSetParameters = true;
             setParModel = model;
         }
