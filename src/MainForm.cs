@@ -1270,14 +1270,15 @@ namespace LanroVel
                 fileDialog.Filter = "File(*.elt)|*.elt";
                 if (fileDialog.ShowDialog() == DialogResult.OK)
                 {
-                    BinaryFormatter bFormat = new BinaryFormatter();
-                    System.IO.Stream stream = new System.IO.FileStream(fileDialog.FileName,
+                    BinaryFormatter bFormat = new BinaryFormatter { Binder = new EltBinder() };
+                    Parameters p;
+                    using (System.IO.Stream stream = new System.IO.FileStream(fileDialog.FileName,
                         System.IO.FileMode.Open,
                         System.IO.FileAccess.Read,
-                        System.IO.FileShare.Read);
-
-                    Parameters p = (Parameters)bFormat.Deserialize(stream);
-                    stream.Close();
+                        System.IO.FileShare.Read))
+                    {
+                        p = (Parameters)bFormat.Deserialize(stream);
+                    }
                     allParameters.Clear();
                     allParameters.Add(p);
 
@@ -1292,6 +1293,22 @@ namespace LanroVel
             {
                 Message.ShowInfo(T._("导入失败"));
                 logger.Info(Actions.IMPORT_DATA, "导入失败" + ex.ToString());
+            }
+        }
+
+        /// <summary>
+        /// elt 文件里只有导出时写入的类型（参数、记录表、标记、签名和操作记录），导入时只建这些类型，其它类型一律拒绝
+        /// </summary>
+        internal class EltBinder : System.Runtime.Serialization.SerializationBinder
+        {
+            private static readonly Type[] types = { typeof(USBParameters), typeof(COMParameters), typeof(Enums.ProtocolMode), typeof(DataTable), typeof(Version),
+                typeof(List<string>), typeof(List<Record>), typeof(List<SignInfo>), typeof(List<UserLog>), typeof(Record), typeof(SignInfo), typeof(UserLog) };
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Array.Find(types, t => t.FullName == typeName);
+                if (type == null) throw new System.Runtime.Serialization.SerializationException(typeName);
+                return type;
             }
         }
 

@@ -136,7 +136,7 @@ namespace LanroVel.Tests
             Parameters saved = view.shown[0], read;
             using (var stream = File.OpenRead(elt))
             {
-                read = (Parameters)new BinaryFormatter().Deserialize(stream);
+                read = (Parameters)new BinaryFormatter { Binder = new MainForm.EltBinder() }.Deserialize(stream);
             }
             Assert.IsType<USBParameters>(read);
             Assert.True(read.EltType);
@@ -157,7 +157,7 @@ namespace LanroVel.Tests
             Assert.True(again.Export(copy));
             using (var stream = File.OpenRead(copy))
             {
-                Assert.Equal("reviewed", Assert.Single(((Parameters)new BinaryFormatter().Deserialize(stream)).Signs).Meaning);
+                Assert.Equal("reviewed", Assert.Single(((Parameters)new BinaryFormatter { Binder = new MainForm.EltBinder() }.Deserialize(stream)).Signs).Meaning);
             }
         }
 

@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading;
 using System.Windows.Forms;
 using LanroVel.Conf;
@@ -126,6 +127,10 @@ namespace LanroVel.Tests
         }
 
         private readonly App app;
+
+        /// <summary>A type from outside the program, which no .elt holds.</summary>
+        [Serializable]
+        public class Foreign : USBParameters { }
 
         public MainFormTests(App app)
         {
@@ -326,6 +331,12 @@ namespace LanroVel.Tests
             Click("sbtnImport");
             Said(T._("导入成功"));
             Assert.Equal(saved.SerialNum, Shown<Forms.DataView.Base>().shown[0].SerialNum);
+
+            // a file holding a type that no .elt holds is refused
+            elt = Path.Combine(Path.GetDirectoryName(app.UsbLogger), "foreign.elt");
+            using (var stream = File.Create(elt)) new BinaryFormatter().Serialize(stream, new Foreign { SerialNum = "foreign" });
+            Click("sbtnImport");
+            Said(T._("导入失败"));
 
             int mails = Directory.Exists(Path.Combine(app.Mail, "new")) ? Directory.GetFiles(Path.Combine(app.Mail, "new")).Length : 0;
             Click("sbtnSendMail");
