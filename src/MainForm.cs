@@ -249,7 +249,7 @@ namespace LanroVel
                     if (frm is Forms.Setting.COM.Base ||
                         frm is Forms.Setting.USB.Base ||
                         frm is Forms.Summary.COM.Base ||
-                        frm is Forms.Summary.USB.Base ||
+                        frm is Forms.Summary.USB.Base &&
                         frm != null)
                     {
                         frm.Close();
@@ -453,6 +453,7 @@ namespace LanroVel
                     currentParameters = p;
                     allParameters.Clear();
                     allParameters.Add(p);
+                    cloneParameters = allParameters;
                     slblStatus.Text = p.ModelDesc;
                     ShowSummaryForm(currentParameters);
                     //保存数据
@@ -461,18 +462,19 @@ namespace LanroVel
                         // 自动上传数据至平台
                         if (Public.EnableUploadCloud)
                         {
+                            int uploadedID = currentParametersID;
                             Task.Factory.StartNew(() =>
                             {
-                                string serName = allParameters[0].SerialNum;
-                                if (HttpHelper.AutoUploadFile(allParameters, Public.uploadConf, currentParametersID, serName))
+                                string serName = p.SerialNum;
+                                if (HttpHelper.AutoUploadFile(new List<Parameters> { p }, Public.uploadConf, uploadedID, serName))
                                 {
-                                    string url = string.Format(T._("{0} 上传平台成功"), currentParameters.ModelDesc);
+                                    string url = string.Format(T._("{0} 上传平台成功"), p.ModelDesc);
                                     logger.Info(Actions.DOWNLOAD_DATA, url);
                                     return true;
                                 }
                                 else
                                 {
-                                    string url = string.Format(T._("{0} 上传平台失败"), currentParameters.ModelDesc);
+                                    string url = string.Format(T._("{0} 上传平台失败"), p.ModelDesc);
                                     logger.Info(Actions.DOWNLOAD_DATA, url);
                                     return false;
                                 }

@@ -226,9 +226,11 @@ namespace LanroVel.Tests
         }
 
         [Fact]
-        public void UsbLoggerIsShownReadSavedAndUploaded()
+        public void UsbLoggerIsShownReadSavedUploadedMailedAndUnplugged()
         {
             if (File.Exists(app.UsbLogger)) DisconnectUsbLogger();
+            Click("sbtnQuery");
+            Shown<Forms.Query.Base>();
             JObject logger = ConnectUsbLogger();
             string serial = (string)logger["SerialNum"];
             Shown<Forms.Summary.USB.Base>();
@@ -239,7 +241,21 @@ namespace LanroVel.Tests
             Assert.Equal(serial, Db.GetDb().LoadData(id).SerialNum);
             Until(() => File.Exists(Path.Combine(app.Cloud, serial + "_" + id + ".json")));
             Assert.Contains(Audit("SAVE_DATA").Rows.Cast<DataRow>(), r => r["details"].ToString().Contains(read.ModelDesc));
+
+            // after a filter in 数据图表 and a new read, 发送邮件 sends the new read
+            Click("sbtnChart");
+            DateTime first = (DateTime)read.RecordDT.Rows[0]["Time"];
+            Shown<Forms.DataView.Base>().Filter(first, first);
+            Click("sbtnDownload");
+            Until(() => Field<Form>("frmDownloadProgress") == null);
+            Click("sbtnSendMail");
+            Said(T._("发送邮件成功"));
+            Assert.Equal(read.RecordDT.Rows.Count, Public.generalEmail.listPar[0].RecordDT.Rows.Count);
+
+            // unplugged, its summary closes and the query form opened before stays for reuse
             DisconnectUsbLogger();
+            Assert.Empty(Field<Panel>("pnlContainer").Controls.OfType<Forms.Summary.USB.Base>());
+            Assert.False(Field<Form>("frmQuery").IsDisposed);
         }
 
         [Fact]
