@@ -249,7 +249,7 @@ namespace LanroVel
                     if (frm is Forms.Setting.COM.Base ||
                         frm is Forms.Setting.USB.Base ||
                         frm is Forms.Summary.COM.Base ||
-                        frm is Forms.Summary.USB.Base ||
+                        frm is Forms.Summary.USB.Base &&
                         frm != null)
                     {
                         frm.Close();
@@ -453,6 +453,7 @@ namespace LanroVel
                     currentParameters = p;
                     allParameters.Clear();
                     allParameters.Add(p);
+                    cloneParameters = allParameters;
                     slblStatus.Text = p.ModelDesc;
                     ShowSummaryForm(currentParameters);
                     //保存数据
@@ -461,18 +462,19 @@ namespace LanroVel
                         // 自动上传数据至平台
                         if (Public.EnableUploadCloud)
                         {
+                            int uploadedID = currentParametersID;
                             Task.Factory.StartNew(() =>
                             {
-                                string serName = allParameters[0].SerialNum;
-                                if (HttpHelper.AutoUploadFile(allParameters, Public.uploadConf, currentParametersID, serName))
+                                string serName = p.SerialNum;
+                                if (HttpHelper.AutoUploadFile(new List<Parameters> { p }, Public.uploadConf, uploadedID, serName))
                                 {
-                                    string url = string.Format(T._("{0} 上传平台成功"), currentParameters.ModelDesc);
+                                    string url = string.Format(T._("{0} 上传平台成功"), p.ModelDesc);
                                     logger.Info(Actions.DOWNLOAD_DATA, url);
                                     return true;
                                 }
                                 else
                                 {
-                                    string url = string.Format(T._("{0} 上传平台失败"), currentParameters.ModelDesc);
+                                    string url = string.Format(T._("{0} 上传平台失败"), p.ModelDesc);
                                     logger.Info(Actions.DOWNLOAD_DATA, url);
                                     return false;
                                 }
@@ -1270,14 +1272,15 @@ namespace LanroVel
                 fileDialog.Filter = "File(*.elt)|*.elt";
                 if (fileDialog.ShowDialog() == DialogResult.OK)
                 {
-                    BinaryFormatter bFormat = new BinaryFormatter();
-                    System.IO.Stream stream = new System.IO.FileStream(fileDialog.FileName,
+                    BinaryFormatter bFormat = new BinaryFormatter { Binder = new EltBinder() };
+                    Parameters p;
+                    using (System.IO.Stream stream = new System.IO.FileStream(fileDialog.FileName,
                         System.IO.FileMode.Open,
                         System.IO.FileAccess.Read,
-                        System.IO.FileShare.Read);
-
-                    Parameters p = (Parameters)bFormat.Deserialize(stream);
-                    stream.Close();
+                        System.IO.FileShare.Read))
+                    {
+                        p = (Parameters)bFormat.Deserialize(stream);
+                    }
                     allParameters.Clear();
                     allParameters.Add(p);
 
@@ -1292,6 +1295,22 @@ namespace LanroVel
             {
                 Message.ShowInfo(T._("导入失败"));
                 logger.Info(Actions.IMPORT_DATA, "导入失败" + ex.ToString());
+            }
+        }
+
+        /// <summary>
+        /// elt 文件里只有导出时写入的类型（参数、记录表、标记、签名和操作记录），导入时只建这些类型，其它类型一律拒绝
+        /// </summary>
+        internal class EltBinder : System.Runtime.Serialization.SerializationBinder
+        {
+            private static readonly Type[] types = { typeof(USBParameters), typeof(COMParameters), typeof(Enums.ProtocolMode), typeof(DataTable), typeof(Version),
+                typeof(List<string>), typeof(List<Record>), typeof(List<SignInfo>), typeof(List<UserLog>), typeof(Record), typeof(SignInfo), typeof(UserLog) };
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Array.Find(types, t => t.FullName == typeName);
+                if (type == null) throw new System.Runtime.Serialization.SerializationException(typeName);
+                return type;
             }
         }
 

@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading;
 using System.Windows.Forms;
 using LanroVel.Conf;
@@ -127,6 +128,10 @@ namespace LanroVel.Tests
 
         private readonly App app;
 
+        /// <summary>A type from outside the program, which no .elt holds.</summary>
+        [Serializable]
+        public class Foreign : USBParameters { }
+
         public MainFormTests(App app)
         {
             this.app = app;
@@ -221,9 +226,11 @@ namespace LanroVel.Tests
         }
 
         [Fact]
-        public void UsbLoggerIsShownReadSavedAndUploaded()
+        public void UsbLoggerIsShownReadSavedUploadedMailedAndUnplugged()
         {
             if (File.Exists(app.UsbLogger)) DisconnectUsbLogger();
+            Click("sbtnQuery");
+            Shown<Forms.Query.Base>();
             JObject logger = ConnectUsbLogger();
             string serial = (string)logger["SerialNum"];
             Shown<Forms.Summary.USB.Base>();
@@ -234,7 +241,21 @@ namespace LanroVel.Tests
             Assert.Equal(serial, Db.GetDb().LoadData(id).SerialNum);
             Until(() => File.Exists(Path.Combine(app.Cloud, serial + "_" + id + ".json")));
             Assert.Contains(Audit("SAVE_DATA").Rows.Cast<DataRow>(), r => r["details"].ToString().Contains(read.ModelDesc));
+
+            // after a filter in 数据图表 and a new read, 发送邮件 sends the new read
+            Click("sbtnChart");
+            DateTime first = (DateTime)read.RecordDT.Rows[0]["Time"];
+            Shown<Forms.DataView.Base>().Filter(first, first);
+            Click("sbtnDownload");
+            Until(() => Field<Form>("frmDownloadProgress") == null);
+            Click("sbtnSendMail");
+            Said(T._("发送邮件成功"));
+            Assert.Equal(read.RecordDT.Rows.Count, Public.generalEmail.listPar[0].RecordDT.Rows.Count);
+
+            // unplugged, its summary closes and the query form opened before stays for reuse
             DisconnectUsbLogger();
+            Assert.Empty(Field<Panel>("pnlContainer").Controls.OfType<Forms.Summary.USB.Base>());
+            Assert.False(Field<Form>("frmQuery").IsDisposed);
         }
 
         [Fact]
@@ -326,6 +347,12 @@ namespace LanroVel.Tests
             Click("sbtnImport");
             Said(T._("导入成功"));
             Assert.Equal(saved.SerialNum, Shown<Forms.DataView.Base>().shown[0].SerialNum);
+
+            // a file holding a type that no .elt holds is refused
+            elt = Path.Combine(Path.GetDirectoryName(app.UsbLogger), "foreign.elt");
+            using (var stream = File.Create(elt)) new BinaryFormatter().Serialize(stream, new Foreign { SerialNum = "foreign" });
+            Click("sbtnImport");
+            Said(T._("导入失败"));
 
             int mails = Directory.Exists(Path.Combine(app.Mail, "new")) ? Directory.GetFiles(Path.Combine(app.Mail, "new")).Length : 0;
             Click("sbtnSendMail");
