@@ -150,16 +150,17 @@ namespace LanroVel.Devices.Usb
                         }
                         else //读完了
                         {
+                            // Final count is full packets plus the short last one: 1003
+                            // records give 168 packets, so 167 * 6 + 1 = 1003. A cancelled
+                            // download counts the full packets it received.
+                            int received = _upPacketCount < _dataPacketSum ? _upPacketCount * 6 : (_upPacketCount - 1) * 6 + _packetLenLast;
                             if (!TransmissionProgress.ContainsKey("CurrentNumber"))
                             {
-                                // Final count is full packets plus the short last one: 1003
-                                // records give 168 packets, so 167 * 6 + 1 = 1003. A cancelled
-                                // download counts the full packets it received.
-                                TransmissionProgress.Add("CurrentNumber", _upPacketCount < _dataPacketSum ? _upPacketCount * 6 : (_upPacketCount - 1) * 6 + _packetLenLast);
+                                TransmissionProgress.Add("CurrentNumber", received);
                             }
                             else
                             {
-                                TransmissionProgress["CurrentNumber"] = _upPacketCount < _dataPacketSum ? _upPacketCount * 6 : (_upPacketCount - 1) * 6 + _packetLenLast;
+                                TransmissionProgress["CurrentNumber"] = received;
                             }
                             dt = DataFactory.ListToDataTable(_datalist, RcItem.RecordsNumberActual,RcItem);
                             RcItem.RecordDT = dt;
