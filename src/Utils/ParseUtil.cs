@@ -14,22 +14,15 @@ namespace LanroVel.Utils
             // Copying into its own buffer keeps the reverse below from changing the caller's
             // array.
             var copyBytes = new byte[sizeOfInt32];
-            try
+            // Needs startIndex + 4 to be within srcBytes, otherwise Array.Copy throws.
+            Array.Copy(srcBytes, startIndex, copyBytes, 0, sizeOfInt32);
+            if (BitConverter.IsLittleEndian)
             {
-                // Needs startIndex + 4 to be within srcBytes, otherwise Array.Copy throws.
-                Array.Copy(srcBytes, startIndex, copyBytes, 0, sizeOfInt32);
-                if (BitConverter.IsLittleEndian)
-                {
-                    // 小端需要进行反转
-                    Array.Reverse(copyBytes);
-                }
-                // Bytes 00 00 01 02 give 258.
-                return BitConverter.ToInt32(copyBytes, 0);
+                // 小端需要进行反转
+                Array.Reverse(copyBytes);
             }
-            catch (Exception ex)
-            {
-                throw ex;
-            }
+            // Bytes 00 00 01 02 give 258.
+            return BitConverter.ToInt32(copyBytes, 0);
         }
 
        
@@ -40,22 +33,15 @@ namespace LanroVel.Utils
         {
             int sizeOfInt16 = 2;
             var copyBytes = new byte[sizeOfInt16];
-            try
+            // Needs two bytes from startIndex onward.
+            Array.Copy(srcBytes, startIndex, copyBytes, 0, sizeOfInt16);
+            if (BitConverter.IsLittleEndian)
             {
-                // Needs two bytes from startIndex onward.
-                Array.Copy(srcBytes, startIndex, copyBytes, 0, sizeOfInt16);
-                if (BitConverter.IsLittleEndian)
-                {
-                    // 小端需要进行反转
-                    Array.Reverse(copyBytes);
-                }
-                // Signed result, so bytes FF FE give -2.
-                return BitConverter.ToInt16(copyBytes, 0);
+                // 小端需要进行反转
+                Array.Reverse(copyBytes);
             }
-            catch (Exception ex)
-            {
-                throw ex;
-            }
+            // Signed result, so bytes FF FE give -2.
+            return BitConverter.ToInt16(copyBytes, 0);
         }
     }
 }
