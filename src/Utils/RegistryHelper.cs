@@ -15,7 +15,7 @@ namespace LanroVel.Utils
         /// </summary>
         public RegistryHelper()
         {
-            if (Environment.Is64BitOperatingSystem == true)
+            if (Environment.Is64BitOperatingSystem)
             {
                 // On a 64-bit OS the 32-bit view under WOW6432Node is opened with write access.
                 // This can fail or return null without administrator rights.
