@@ -42,7 +42,7 @@ namespace LanroVel.Utils
         /// <summary>
         /// 将数据时间转换为本地时间格式
         /// </summary>
-        public static DateTime ConverToLocalDateTime(object datetime)
+        public static DateTime ConvertToLocalDateTime(object datetime)
         {
             var d = new DateTime();
             try
