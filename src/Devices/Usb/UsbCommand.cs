@@ -38,7 +38,7 @@ namespace LanroVel.Devices.Usb
         public bool Error { get; set; } = false;
         public int setParResult { get; set; }
         public Dictionary<string, int> TransmissionProgress { get; set; } //下载进度
-        private Int32 _setParCount = 5;   //设置参数的包数量
+        private Int32 _setParCount = Set_Parameter;   //设置参数的包数量
         public UsbCommand()
         {
             Init();
@@ -80,7 +80,7 @@ namespace LanroVel.Devices.Usb
         #endregion
 
         #region 回调函数
-        int _packetLen = 6;
+        int _packetLen = Packet_Len;
         /// <summary>
         /// Any exception in this handler sets Error, with the exception's text as Message.
         /// </summary>
@@ -137,11 +137,11 @@ namespace LanroVel.Devices.Usb
                             Message = "sending record(" + _upPacketCount.ToString() + "/" + _dataPacketSum.ToString() + ") (" + (_upPacketCount * 100 / _dataPacketSum).ToString() + "%) ";
                             if (!TransmissionProgress.ContainsKey("CurrentNumber"))
                             {
-                                TransmissionProgress.Add("CurrentNumber", _upPacketCount * 6);
+                                TransmissionProgress.Add("CurrentNumber", _upPacketCount * Packet_Len);
                             }
                             else
                             {
-                                TransmissionProgress["CurrentNumber"] = _upPacketCount * 6;
+                                TransmissionProgress["CurrentNumber"] = _upPacketCount * Packet_Len;
                             }
                             // The next request starts at record _upPacketCount * 6 and asks for
                             // _packetLen records; the device returns fewer in the last packet.
@@ -153,7 +153,7 @@ namespace LanroVel.Devices.Usb
                             // Final count is full packets plus the short last one: 1003
                             // records give 168 packets, so 167 * 6 + 1 = 1003. A cancelled
                             // download counts the full packets it received.
-                            int received = _upPacketCount < _dataPacketSum ? _upPacketCount * 6 : (_upPacketCount - 1) * 6 + _packetLenLast;
+                            int received = _upPacketCount < _dataPacketSum ? _upPacketCount * Packet_Len : (_upPacketCount - 1) * Packet_Len + _packetLenLast;
                             if (!TransmissionProgress.ContainsKey("CurrentNumber"))
                             {
                                 TransmissionProgress.Add("CurrentNumber", received);
@@ -167,7 +167,7 @@ namespace LanroVel.Devices.Usb
                             Message = "data all received!";  //数据已读取完毕！
                             //射频786的产品，老版本上传湿度修正value.
 
-                            if (IsUpLoadShadow || RcItem.FirmwareVersionValue < 13 && RcItem.ModelValue == 12293) //上传补偿数据时
+                            if (IsUpLoadShadow || RcItem.FirmwareVersionValue < 13 && RcItem.ModelValue == ModelType.ET8BLE) //上传补偿数据时
                             {
                                 RcItem.CalculateParameters();  //重新计算最大值最小值
                             }
@@ -186,7 +186,7 @@ namespace LanroVel.Devices.Usb
                                 RcItem.ElapsedTimeDesc = Public.TimeToString(Convert.ToInt64(timePassed), false);
                                 // Model 53256 up to firmware 13 gets its reasonable times
                                 // recomputed; a negative result leaves the stored value unchanged.
-                                if (RcItem.ModelValue == 53256 && RcItem.FirmwareVersionValue <= 13)
+                                if (RcItem.ModelValue == ModelType.GSP08A && RcItem.FirmwareVersionValue <= 13)
                                 {
                                     DataFactory.ReasonableTimeValueParse(RcItem, out int reasonableTimeTemp, out int reasonableTimeHumi);
                                     if (reasonableTimeTemp >= 0)
@@ -425,7 +425,7 @@ namespace LanroVel.Devices.Usb
             }
             else
             {
-                _setParCount = 5;   //设置参数需要的包数
+                _setParCount = Set_Parameter;   //设置参数需要的包数
             }
            
             if(RcItem.DeviceNameSetAvailable == true)  //如果能设置设备名则下发7个命令
@@ -459,10 +459,10 @@ namespace LanroVel.Devices.Usb
             // carries the rest. For example, 20 records give 4 packets and a last packet of 2.
             if (false == uploadShadow)
             {
-                if (RcItem.RecordsNumberActual % 6 == 0)
+                if (RcItem.RecordsNumberActual % Packet_Len == 0)
                 {
                     _dataPacketSum = RcItem.RecordsNumberActual / Packet_Len;
-                    _packetLenLast = 6;
+                    _packetLenLast = Packet_Len;
                 }
                 else
                 {
@@ -479,10 +479,10 @@ namespace LanroVel.Devices.Usb
                 {
                     RcItem.RecordsNumberActual = RcItem.RecordsNumberActual - RcItem.ShadowNumber;
                 }
-                if ((RcItem.RecordsNumberActual + RcItem.ShadowNumber) % 6 == 0)
+                if ((RcItem.RecordsNumberActual + RcItem.ShadowNumber) % Packet_Len == 0)
                 {
                     _dataPacketSum = (RcItem.RecordsNumberActual + RcItem.ShadowNumber) / Packet_Len;
-                    _packetLenLast = 6;  //最后一包为6
+                    _packetLenLast = Packet_Len;  //最后一包为6
                 }
                 else
                 {
