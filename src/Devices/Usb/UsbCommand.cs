@@ -428,11 +428,11 @@ namespace LanroVel.Devices.Usb
                 _setParCount = Set_Parameter;   //设置参数需要的包数
             }
            
-            if(RcItem.DeviceNameSetAvailable == true)  //如果能设置设备名则下发7个命令
+            if(RcItem.DeviceNameSetAvailable)  //如果能设置设备名则下发7个命令
             {
                 _setParCount = 7;
             }
-            if (RcItem.DeviceNameSetAvailable == true)  //如果能设置设备名则下发7个命令
+            if (RcItem.DeviceNameSetAvailable)  //如果能设置设备名则下发7个命令
             {
                 _setParCount = 7;
             }
@@ -518,21 +518,21 @@ namespace LanroVel.Devices.Usb
                 string value1 = string.Empty;
                 string value2 = string.Empty;
                 sb.Append((i + 1).ToString() + ":"); // "序号:"
-                String Time = Convert.ToDateTime(item.MarkRecordList[i].Time).ToString(Default.DateTimeFormat);
+                String Time = item.MarkRecordList[i].Time.ToString(Default.DateTimeFormat);
                 sb.Append(Time + " ");
                 if (item.MarkRecordList[i].Pause.ToString() == "1")
                 {
                     value1 = T._("暂停");
                 } // "暂停"
-                else if ((float)item.MarkRecordList[i].Temp == -1010f)
+                else if (item.MarkRecordList[i].Temp == DataFactory.DeviceProbeMissing)
                 {
                     value1 = T._("USB");
                 }
-                else if ((float)item.MarkRecordList[i].Temp == -1000f)
+                else if (item.MarkRecordList[i].Temp == DataFactory.DeviceNC)
                 {
                     value1 = T._("NC");
                 }
-                else if ((float)item.MarkRecordList[i].Temp == -1110f)
+                else if (item.MarkRecordList[i].Temp == DataFactory.DeviceLowVoltage)
                 {
                     value1 = T._("低电压"); ;
                 }
@@ -540,17 +540,17 @@ namespace LanroVel.Devices.Usb
                     value1 = item.MarkRecordList[i].Temp.ToString() + Public.Sensor1Unit;
                 // The second value is shown only when sensor 2 alarms are available; otherwise
                 // value2 stays empty and Trim drops the trailing space.
-                if (item.Sensor2AlarmAviable == true)
+                if (item.Sensor2AlarmAviable)
                 {
-                    if ((float)item.MarkRecordList[i].Hum == -1010f)
+                    if (item.MarkRecordList[i].Hum == DataFactory.DeviceProbeMissing)
                     {
                         value2 = T._("USB");
                     }
-                    else if ((float)item.MarkRecordList[i].Hum == -1000f)
+                    else if (item.MarkRecordList[i].Hum == DataFactory.DeviceNC)
                     {
                         value2 = T._("NC");
                     }
-                    else if ((float)item.MarkRecordList[i].Hum == -1110f)
+                    else if (item.MarkRecordList[i].Hum == DataFactory.DeviceLowVoltage)
                     {
                         value2 = T._("低电压"); ;
                     }
@@ -561,7 +561,7 @@ namespace LanroVel.Devices.Usb
                 sb.Append(value.Trim());
                 s1.Add(sb.ToString());
                 // Only marks at or after the first record's time are counted as available.
-                if (Convert.ToDateTime(item.MarkRecordList[i].Time) >= Convert.ToDateTime(item.RecordDT.Rows[0]["Time"]))
+                if (item.MarkRecordList[i].Time >= Convert.ToDateTime(item.RecordDT.Rows[0]["Time"]))
                 {
                     item.MarkCountAvailable++;
                 }
