@@ -94,8 +94,8 @@ namespace LanroVel.Devices.Usb
                 {
                     return;
                 }
-                var _x = (report)e;
-                if (_x.reportBuff.Length != 64)
+                var reply = (report)e;
+                if (reply.reportBuff.Length != DataFactory.FrameLength)
                 {
                     return;
                 }
@@ -104,7 +104,7 @@ namespace LanroVel.Devices.Usb
                 {
                     case RcCommandType.GetParam:  //获取设备参数
                         Message = "reading parameters...";
-                        _paramlist.Add(_x.reportBuff);   //获取设备参数时接受到的数据包
+                        _paramlist.Add(reply.reportBuff);   //获取设备参数时接受到的数据包
                         _readParamResult = true;
                         // Parameters are parsed only once exactly readCFGPacketNumber replies have
                         // arrived; extra replies are collected but never parsed again.
@@ -125,7 +125,7 @@ namespace LanroVel.Devices.Usb
                         break;
                     case RcCommandType.GetRecord:
                         Message = "reading record...";
-                        _datalist.Add(_x.reportBuff);
+                        _datalist.Add(reply.reportBuff);
                         _upPacketCount++;
                         // Each reply triggers the next request, so the download is a chain driven
                         // by this handler; setting cancelDownload stops the chain and the data
@@ -510,7 +510,7 @@ namespace LanroVel.Devices.Usb
             // Marks are numbered from 1 and formatted as "n:time value1 value2"; sentinel readings
             // -1010, -1000 and -1110 are shown as text instead of a number.
             item.MarkCountAvailable = 0;
-            List<String> s1 = new List<String>();
+            List<String> marks = new List<String>();
             for (int i = 0; i < item.MarkRecordList.Count; i++)
             {
                 System.Text.StringBuilder sb = new System.Text.StringBuilder();
@@ -559,14 +559,14 @@ namespace LanroVel.Devices.Usb
                 }
                 value = value1 + ' ' + value2;
                 sb.Append(value.Trim());
-                s1.Add(sb.ToString());
+                marks.Add(sb.ToString());
                 // Only marks at or after the first record's time are counted as available.
                 if (item.MarkRecordList[i].Time >= Convert.ToDateTime(item.RecordDT.Rows[0]["Time"]))
                 {
                     item.MarkCountAvailable++;
                 }
             }
-            return s1;
+            return marks;
         }
         #endregion
     }
