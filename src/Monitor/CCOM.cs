@@ -38,7 +38,7 @@ namespace LanroVel.Monitor
         COMParameters parameters;
         bool canSetStop;
 
-        int setParModel;
+        int setParMode;
         bool canDownload;
 
         private CCOM()
@@ -175,16 +175,16 @@ namespace LanroVel.Monitor
             bool succeed = cmd.SetParameterCommand(parametersToSet);
             if (succeed)
             {
-                // setParModel 0 is a normal parameter write; any other value is reported as a
+                // setParMode 0 is a normal parameter write; any other value is reported as a
                 // quick format.
-                if (setParModel == 0)
+                if (setParMode == 0)
                     ENotify(SUCCESS, T._("参数设置成功"));
                 else
                     ENotify(SUCCESS, T._("快速格式化成功"));
             }
             else
             {
-                if (setParModel == 0)
+                if (setParMode == 0)
                 {
                     ENotify(ERROR, cmd.Message);
                     ENotify(ERROR, T._("参数设置失败"));
@@ -296,7 +296,7 @@ namespace LanroVel.Monitor
         {
             parametersToSet = p;
             canSetParameters = true;
-            setParModel = mode;
+            setParMode = mode;
         }
 
         public void SetStop(COMParameters p)

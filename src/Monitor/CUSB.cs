@@ -49,7 +49,7 @@ namespace LanroVel.Monitor
         private bool canSetStop;
 
         private const bool SUCCESS = false, ERROR = true;
-        private int setParModel;
+        private int setParMode;
 
         private int lastConnections;
         Stopwatch sw = Stopwatch.StartNew();
@@ -233,7 +233,7 @@ namespace LanroVel.Monitor
                     {
                         ENotify(ERROR, T._("启动时间错误，请进入配置页面修改定时启动时间"));
                     }
-                    if(setParModel == 0)
+                    if(setParMode == 0)
                         ENotify(ERROR, T._("参数设置失败"));
                     else
                         ENotify(ERROR, T._("快速格式化失败"));
@@ -255,7 +255,7 @@ namespace LanroVel.Monitor
                             break;
                         Thread.Sleep(100);
                     }
-                    if (setParModel == 0)
+                    if (setParMode == 0)
                         ENotify(SUCCESS, T._("参数设置成功"));
                     else
                         ENotify(SUCCESS, T._("快速格式化成功"));
@@ -407,11 +407,11 @@ namespace LanroVel.Monitor
             cancelDownload = true;
         }
 
-        public void SetParameters(USBParameters p, int model)
+        public void SetParameters(USBParameters p, int mode)
         {
             parametersToSet = p;
             canSetParameters = true;
-            setParModel = model;
+            setParMode = mode;
         }
 
         public void SetStop(USBParameters p)
