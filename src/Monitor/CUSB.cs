@@ -23,7 +23,7 @@ namespace LanroVel.Monitor
         /// Declared but never taken as a lock, so the flag fields are shared between threads
         /// without synchronization.
         /// </summary>
-        private static readonly object _object = new object();
+        private static readonly object lockObject = new object();
 
         private List<UsbCommand> cmds;
         public UsbCommand currCmd;
@@ -52,7 +52,7 @@ namespace LanroVel.Monitor
         private int setParMode;
 
         private int lastConnections;
-        Stopwatch sw = Stopwatch.StartNew();
+        Stopwatch stopwatch = Stopwatch.StartNew();
 
         private CUSB()
         {
@@ -217,9 +217,9 @@ namespace LanroVel.Monitor
                 currCmd.SetParameter(parametersToSet);
 
                 // waitting setParameter succeed
-                sw.Restart();
+                stopwatch.Restart();
                 // Waits up to TIMEOUT_READ (10 s) for the device to answer, checking every 500 ms.
-                while (sw.Elapsed < TimeSpan.FromSeconds(TIMEOUT_READ))
+                while (stopwatch.Elapsed < TimeSpan.FromSeconds(TIMEOUT_READ))
                 {
                     if (currCmd.Error || currCmd.Flag)
                         break;
@@ -248,8 +248,8 @@ namespace LanroVel.Monitor
                     // Success is reported even if this re-read times out.
                     Thread.Sleep(SET_PARAMETER_SLEEP_TIME);
                     currCmd.GetParameter();
-                    sw.Restart();
-                    while (sw.Elapsed < TimeSpan.FromSeconds(TIMEOUT_READ))
+                    stopwatch.Restart();
+                    while (stopwatch.Elapsed < TimeSpan.FromSeconds(TIMEOUT_READ))
                     {
                         if (currCmd.Error || currCmd.Flag)
                             break;
@@ -287,9 +287,9 @@ namespace LanroVel.Monitor
                 currCmd.TransmissionProgress["TotalNumber"] = 0;
                 currCmd.GetParameter();
 
-                sw.Restart();
+                stopwatch.Restart();
                 // Refreshes RcItem for up to 3 s before requesting records.
-                while (sw.Elapsed < TimeSpan.FromSeconds(3))
+                while (stopwatch.Elapsed < TimeSpan.FromSeconds(3))
                 {
                     if (currCmd.Error || currCmd.Flag)
                         break;
@@ -376,7 +376,7 @@ namespace LanroVel.Monitor
                 // leaves the request queued.
                 canSetStop = false;
                 // Waits up to TIMEOUT_READ (10 s) for Flag or Error, checking every 100 ms.
-                sw.Restart();
+                stopwatch.Restart();
                 do
                 {
                     if (currCmd.Flag)
@@ -388,7 +388,7 @@ namespace LanroVel.Monitor
                         return;
                     }
                     Thread.Sleep(100);
-                } while (!currCmd.Error && sw.Elapsed < TimeSpan.FromSeconds(TIMEOUT_READ));
+                } while (!currCmd.Error && stopwatch.Elapsed < TimeSpan.FromSeconds(TIMEOUT_READ));
                 ENotify(ERROR, T._("设备停止失败"));
             }
             catch (Exception)
