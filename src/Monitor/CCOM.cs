@@ -43,8 +43,7 @@ namespace LanroVel.Monitor
 
         private CCOM()
         {
-            COMParameters p = new COMParameters();
-            cmd = new COMCommand(p);
+            cmd = new COMCommand(new COMParameters());
         }
 
         /// <summary>
