@@ -12,10 +12,10 @@ namespace LanroVel.Devices.COM
     {
         /// <summary> 回调函数[USB事件监听] </summary>
         /// <param name="iDeviceID"></param>
-        /// <param name="dt"></param>
+        /// <param name="notifyRoutine"></param>
         /// <returns></returns>
         [DllImport("CH341PT.DLL", CharSet = CharSet.Ansi, BestFitMapping = true, ThrowOnUnmappableChar = false)] 
-        public static extern Boolean CH341PtSetDevNotify(String iDeviceID, CH341PT_NOTIFY_ROUTINE dt);
+        public static extern Boolean CH341PtSetDevNotify(String iDeviceID, CH341PT_NOTIFY_ROUTINE notifyRoutine);
         /// <summary> 枚举设备名中是否有CH341设备[USB事件监听] </summary>
         /// <param name="iPortName">端口名称</param>
         /// <returns></returns>
