@@ -23,7 +23,7 @@ namespace LanroVel.Monitor
         /// Declared but never taken as a lock, so the flag fields are shared between threads
         /// without synchronization.
         /// </summary>
-        private static readonly object _object = new object();
+        private static readonly object lockObject = new object();
 
         private List<UsbCommand> cmds;
         public UsbCommand currCmd;
@@ -49,10 +49,10 @@ namespace LanroVel.Monitor
         private bool canSetStop;
 
         private const bool SUCCESS = false, ERROR = true;
-        private int setParModel;
+        private int setParMode;
 
         private int lastConnections;
-        Stopwatch sw = Stopwatch.StartNew();
+        Stopwatch stopwatch = Stopwatch.StartNew();
 
         private CUSB()
         {
@@ -217,9 +217,9 @@ namespace LanroVel.Monitor
                 currCmd.SetParameter(parametersToSet);
 
                 // waitting setParameter succeed
-                sw.Restart();
+                stopwatch.Restart();
                 // Waits up to TIMEOUT_READ (10 s) for the device to answer, checking every 500 ms.
-                while (sw.Elapsed < TimeSpan.FromSeconds(TIMEOUT_READ))
+                while (stopwatch.Elapsed < TimeSpan.FromSeconds(TIMEOUT_READ))
                 {
                     if (currCmd.Error || currCmd.Flag)
                         break;
@@ -233,7 +233,7 @@ namespace LanroVel.Monitor
                     {
                         ENotify(ERROR, T._("启动时间错误，请进入配置页面修改定时启动时间"));
                     }
-                    if(setParModel == 0)
+                    if(setParMode == 0)
                         ENotify(ERROR, T._("参数设置失败"));
                     else
                         ENotify(ERROR, T._("快速格式化失败"));
@@ -248,14 +248,14 @@ namespace LanroVel.Monitor
                     // Success is reported even if this re-read times out.
                     Thread.Sleep(SET_PARAMETER_SLEEP_TIME);
                     currCmd.GetParameter();
-                    sw.Restart();
-                    while (sw.Elapsed < TimeSpan.FromSeconds(TIMEOUT_READ))
+                    stopwatch.Restart();
+                    while (stopwatch.Elapsed < TimeSpan.FromSeconds(TIMEOUT_READ))
                     {
                         if (currCmd.Error || currCmd.Flag)
                             break;
                         Thread.Sleep(100);
                     }
-                    if (setParModel == 0)
+                    if (setParMode == 0)
                         ENotify(SUCCESS, T._("参数设置成功"));
                     else
                         ENotify(SUCCESS, T._("快速格式化成功"));
@@ -287,9 +287,9 @@ namespace LanroVel.Monitor
                 currCmd.TransmissionProgress["TotalNumber"] = 0;
                 currCmd.GetParameter();
 
-                sw.Restart();
+                stopwatch.Restart();
                 // Refreshes RcItem for up to 3 s before requesting records.
-                while (sw.Elapsed < TimeSpan.FromSeconds(3))
+                while (stopwatch.Elapsed < TimeSpan.FromSeconds(3))
                 {
                     if (currCmd.Error || currCmd.Flag)
                         break;
@@ -376,7 +376,7 @@ namespace LanroVel.Monitor
                 // leaves the request queued.
                 canSetStop = false;
                 // Waits up to TIMEOUT_READ (10 s) for Flag or Error, checking every 100 ms.
-                sw.Restart();
+                stopwatch.Restart();
                 do
                 {
                     if (currCmd.Flag)
@@ -388,7 +388,7 @@ namespace LanroVel.Monitor
                         return;
                     }
                     Thread.Sleep(100);
-                } while (!currCmd.Error && sw.Elapsed < TimeSpan.FromSeconds(TIMEOUT_READ));
+                } while (!currCmd.Error && stopwatch.Elapsed < TimeSpan.FromSeconds(TIMEOUT_READ));
                 ENotify(ERROR, T._("设备停止失败"));
             }
             catch (Exception)
@@ -407,11 +407,11 @@ namespace LanroVel.Monitor
             cancelDownload = true;
         }
 
-        public void SetParameters(USBParameters p, int model)
+        public void SetParameters(USBParameters p, int mode)
         {
             parametersToSet = p;
             canSetParameters = true;
-            setParModel = model;
+            setParMode = mode;
         }
 
         public void SetStop(USBParameters p)

@@ -38,7 +38,7 @@ namespace LanroVel.Devices.Usb
         public bool Error { get; set; } = false;
         public int setParResult { get; set; }
         public Dictionary<string, int> TransmissionProgress { get; set; } //下载进度
-        private Int32 _setParCount = 5;   //设置参数的包数量
+        private Int32 _setParCount = Set_Parameter;   //设置参数的包数量
         public UsbCommand()
         {
             Init();
@@ -80,7 +80,7 @@ namespace LanroVel.Devices.Usb
         #endregion
 
         #region 回调函数
-        int _packetLen = 6;
+        int _packetLen = Packet_Len;
         /// <summary>
         /// Any exception in this handler sets Error, with the exception's text as Message.
         /// </summary>
@@ -94,8 +94,8 @@ namespace LanroVel.Devices.Usb
                 {
                     return;
                 }
-                var _x = (report)e;
-                if (_x.reportBuff.Length != 64)
+                var reply = (report)e;
+                if (reply.reportBuff.Length != DataFactory.FrameLength)
                 {
                     return;
                 }
@@ -104,7 +104,7 @@ namespace LanroVel.Devices.Usb
                 {
                     case RcCommandType.GetParam:  //获取设备参数
                         Message = "reading parameters...";
-                        _paramlist.Add(_x.reportBuff);   //获取设备参数时接受到的数据包
+                        _paramlist.Add(reply.reportBuff);   //获取设备参数时接受到的数据包
                         _readParamResult = true;
                         // Parameters are parsed only once exactly readCFGPacketNumber replies have
                         // arrived; extra replies are collected but never parsed again.
@@ -125,7 +125,7 @@ namespace LanroVel.Devices.Usb
                         break;
                     case RcCommandType.GetRecord:
                         Message = "reading record...";
-                        _datalist.Add(_x.reportBuff);
+                        _datalist.Add(reply.reportBuff);
                         _upPacketCount++;
                         // Each reply triggers the next request, so the download is a chain driven
                         // by this handler; setting cancelDownload stops the chain and the data
@@ -137,11 +137,11 @@ namespace LanroVel.Devices.Usb
                             Message = "sending record(" + _upPacketCount.ToString() + "/" + _dataPacketSum.ToString() + ") (" + (_upPacketCount * 100 / _dataPacketSum).ToString() + "%) ";
                             if (!TransmissionProgress.ContainsKey("CurrentNumber"))
                             {
-                                TransmissionProgress.Add("CurrentNumber", _upPacketCount * 6);
+                                TransmissionProgress.Add("CurrentNumber", _upPacketCount * Packet_Len);
                             }
                             else
                             {
-                                TransmissionProgress["CurrentNumber"] = _upPacketCount * 6;
+                                TransmissionProgress["CurrentNumber"] = _upPacketCount * Packet_Len;
                             }
                             // The next request starts at record _upPacketCount * 6 and asks for
                             // _packetLen records; the device returns fewer in the last packet.
@@ -153,7 +153,7 @@ namespace LanroVel.Devices.Usb
                             // Final count is full packets plus the short last one: 1003
                             // records give 168 packets, so 167 * 6 + 1 = 1003. A cancelled
                             // download counts the full packets it received.
-                            int received = _upPacketCount < _dataPacketSum ? _upPacketCount * 6 : (_upPacketCount - 1) * 6 + _packetLenLast;
+                            int received = _upPacketCount < _dataPacketSum ? _upPacketCount * Packet_Len : (_upPacketCount - 1) * Packet_Len + _packetLenLast;
                             if (!TransmissionProgress.ContainsKey("CurrentNumber"))
                             {
                                 TransmissionProgress.Add("CurrentNumber", received);
@@ -167,7 +167,7 @@ namespace LanroVel.Devices.Usb
                             Message = "data all received!";  //数据已读取完毕！
                             //射频786的产品，老版本上传湿度修正value.
 
-                            if (IsUpLoadShadow || RcItem.FirmwareVersionValue < 13 && RcItem.ModelValue == 12293) //上传补偿数据时
+                            if (IsUpLoadShadow || RcItem.FirmwareVersionValue < 13 && RcItem.ModelValue == ModelType.ET8BLE) //上传补偿数据时
                             {
                                 RcItem.CalculateParameters();  //重新计算最大值最小值
                             }
@@ -186,7 +186,7 @@ namespace LanroVel.Devices.Usb
                                 RcItem.ElapsedTimeDesc = Public.TimeToString(Convert.ToInt64(timePassed), false);
                                 // Model 53256 up to firmware 13 gets its reasonable times
                                 // recomputed; a negative result leaves the stored value unchanged.
-                                if (RcItem.ModelValue == 53256 && RcItem.FirmwareVersionValue <= 13)
+                                if (RcItem.ModelValue == ModelType.GSP08A && RcItem.FirmwareVersionValue <= 13)
                                 {
                                     DataFactory.ReasonableTimeValueParse(RcItem, out int reasonableTimeTemp, out int reasonableTimeHumi);
                                     if (reasonableTimeTemp >= 0)
@@ -425,14 +425,14 @@ namespace LanroVel.Devices.Usb
             }
             else
             {
-                _setParCount = 5;   //设置参数需要的包数
+                _setParCount = Set_Parameter;   //设置参数需要的包数
             }
            
-            if(RcItem.DeviceNameSetAvailable == true)  //如果能设置设备名则下发7个命令
+            if(RcItem.DeviceNameSetAvailable)  //如果能设置设备名则下发7个命令
             {
                 _setParCount = 7;
             }
-            if (RcItem.DeviceNameSetAvailable == true)  //如果能设置设备名则下发7个命令
+            if (RcItem.DeviceNameSetAvailable)  //如果能设置设备名则下发7个命令
             {
                 _setParCount = 7;
             }
@@ -459,10 +459,10 @@ namespace LanroVel.Devices.Usb
             // carries the rest. For example, 20 records give 4 packets and a last packet of 2.
             if (false == uploadShadow)
             {
-                if (RcItem.RecordsNumberActual % 6 == 0)
+                if (RcItem.RecordsNumberActual % Packet_Len == 0)
                 {
                     _dataPacketSum = RcItem.RecordsNumberActual / Packet_Len;
-                    _packetLenLast = 6;
+                    _packetLenLast = Packet_Len;
                 }
                 else
                 {
@@ -479,10 +479,10 @@ namespace LanroVel.Devices.Usb
                 {
                     RcItem.RecordsNumberActual = RcItem.RecordsNumberActual - RcItem.ShadowNumber;
                 }
-                if ((RcItem.RecordsNumberActual + RcItem.ShadowNumber) % 6 == 0)
+                if ((RcItem.RecordsNumberActual + RcItem.ShadowNumber) % Packet_Len == 0)
                 {
                     _dataPacketSum = (RcItem.RecordsNumberActual + RcItem.ShadowNumber) / Packet_Len;
-                    _packetLenLast = 6;  //最后一包为6
+                    _packetLenLast = Packet_Len;  //最后一包为6
                 }
                 else
                 {
@@ -510,7 +510,7 @@ namespace LanroVel.Devices.Usb
             // Marks are numbered from 1 and formatted as "n:time value1 value2"; sentinel readings
             // -1010, -1000 and -1110 are shown as text instead of a number.
             item.MarkCountAvailable = 0;
-            List<String> s1 = new List<String>();
+            List<String> marks = new List<String>();
             for (int i = 0; i < item.MarkRecordList.Count; i++)
             {
                 System.Text.StringBuilder sb = new System.Text.StringBuilder();
@@ -518,21 +518,21 @@ namespace LanroVel.Devices.Usb
                 string value1 = string.Empty;
                 string value2 = string.Empty;
                 sb.Append((i + 1).ToString() + ":"); // "序号:"
-                String Time = Convert.ToDateTime(item.MarkRecordList[i].Time).ToString(Default.DateTimeFormat);
+                String Time = item.MarkRecordList[i].Time.ToString(Default.DateTimeFormat);
                 sb.Append(Time + " ");
                 if (item.MarkRecordList[i].Pause.ToString() == "1")
                 {
                     value1 = T._("暂停");
                 } // "暂停"
-                else if ((float)item.MarkRecordList[i].Temp == -1010f)
+                else if (item.MarkRecordList[i].Temp == DataFactory.DeviceProbeMissing)
                 {
                     value1 = T._("USB");
                 }
-                else if ((float)item.MarkRecordList[i].Temp == -1000f)
+                else if (item.MarkRecordList[i].Temp == DataFactory.DeviceNC)
                 {
                     value1 = T._("NC");
                 }
-                else if ((float)item.MarkRecordList[i].Temp == -1110f)
+                else if (item.MarkRecordList[i].Temp == DataFactory.DeviceLowVoltage)
                 {
                     value1 = T._("低电压"); ;
                 }
@@ -540,17 +540,17 @@ namespace LanroVel.Devices.Usb
                     value1 = item.MarkRecordList[i].Temp.ToString() + Public.Sensor1Unit;
                 // The second value is shown only when sensor 2 alarms are available; otherwise
                 // value2 stays empty and Trim drops the trailing space.
-                if (item.Sensor2AlarmAviable == true)
+                if (item.Sensor2AlarmAviable)
                 {
-                    if ((float)item.MarkRecordList[i].Hum == -1010f)
+                    if (item.MarkRecordList[i].Hum == DataFactory.DeviceProbeMissing)
                     {
                         value2 = T._("USB");
                     }
-                    else if ((float)item.MarkRecordList[i].Hum == -1000f)
+                    else if (item.MarkRecordList[i].Hum == DataFactory.DeviceNC)
                     {
                         value2 = T._("NC");
                     }
-                    else if ((float)item.MarkRecordList[i].Hum == -1110f)
+                    else if (item.MarkRecordList[i].Hum == DataFactory.DeviceLowVoltage)
                     {
                         value2 = T._("低电压"); ;
                     }
@@ -559,14 +559,14 @@ namespace LanroVel.Devices.Usb
                 }
                 value = value1 + ' ' + value2;
                 sb.Append(value.Trim());
-                s1.Add(sb.ToString());
+                marks.Add(sb.ToString());
                 // Only marks at or after the first record's time are counted as available.
-                if (Convert.ToDateTime(item.MarkRecordList[i].Time) >= Convert.ToDateTime(item.RecordDT.Rows[0]["Time"]))
+                if (item.MarkRecordList[i].Time >= Convert.ToDateTime(item.RecordDT.Rows[0]["Time"]))
                 {
                     item.MarkCountAvailable++;
                 }
             }
-            return s1;
+            return marks;
         }
         #endregion
     }
