@@ -22,19 +22,19 @@ namespace RC
         private string websiteURL;
 
         //RC-12或者RC1数据
-        private DataTable RC12DT;
+        private DataTable recordDT;
 
         /// <summary>
         /// 构造函数
         /// </summary>
-        /// <param name="F"></param>        
-        public HeaderEvent(BaseFont F, string fileName, DataTable DT, string websiteURL)
+        /// <param name="baseFont"></param>        
+        public HeaderEvent(BaseFont baseFont, string fileName, DataTable recordDT, string websiteURL)
         {
-            bf = F;
+            bf = baseFont;
             font = new Font(bf, 7);
 
             this.fileNameStr = fileName;
-            this.RC12DT = DT;
+            this.recordDT = recordDT;
             this.websiteURL = websiteURL;
         }
 
@@ -47,7 +47,7 @@ namespace RC
         public override void OnEndPage(PdfWriter writer, Document document)
         {
             // The file-name label goes through the same translation call as the header texts.
-            string filleNameString = LanroVel.T._("文件名") + ": " + fileNameStr;
+            string fileNameLabel = LanroVel.T._("文件名") + ": " + fileNameStr;
 
             //3.1设置star 移动线条就是在此块范围内
             PdfContentByte cb = writer.DirectContent;
@@ -101,7 +101,7 @@ namespace RC
             // Right-aligned to end 3 points left of the centre, so "n/" sits just before the
             // template at the centre that shows the total.
             Phrase myFoot1 = new Phrase(writer.PageNumber.ToString() + "/", font);
-            Phrase myFoot2 = new Phrase(filleNameString, font);
+            Phrase myFoot2 = new Phrase(fileNameLabel, font);
 
             //页脚模版
             cbFoot.AddTemplate(tpl, document.PageSize.Width / 2, document.Bottom - 15);
@@ -159,24 +159,24 @@ namespace RC
 
                 StringBuilder allHeadStr = new StringBuilder();
                 // Below 600 rows the span is the whole table, the same on every page.
-                if (RC12DT.Rows.Count < 600)
+                if (recordDT.Rows.Count < perPageNumber)
                 {
-                    allHeadStr.Append(LanroVel.T._("从") + " " + Convert.ToDateTime(RC12DT.Rows[0]["Time"]).ToString(LanroVel.Consts.Default.DateTimeFormat) + " " + LanroVel.T._("至") + " " + Convert.ToDateTime(RC12DT.Rows[RC12DT.Rows.Count - 1]["Time"]).ToString(LanroVel.Consts.Default.DateTimeFormat));
+                    allHeadStr.Append(LanroVel.T._("从") + " " + Convert.ToDateTime(recordDT.Rows[0]["Time"]).ToString(LanroVel.Consts.Default.DateTimeFormat) + " " + LanroVel.T._("至") + " " + Convert.ToDateTime(recordDT.Rows[recordDT.Rows.Count - 1]["Time"]).ToString(LanroVel.Consts.Default.DateTimeFormat));
                 }
                 else
                 {
                     //判断是不是最后一页打印 这样方便越界
                     //如何判断 集合中的记录条数和每行打印的记录数量(每页打印的记录)  从 （数据集合的记录数 - 每页打印的记录数） ~ （数据集合的记录数 - 每页打印的记录数 + 条数）
-                    if ((pageNumber - 2) * perPageNumber + perPageNumber - 1 >= RC12DT.Rows.Count)
+                    if ((pageNumber - 2) * perPageNumber + perPageNumber - 1 >= recordDT.Rows.Count)
                     {
                         //最后一页表格头打印
-                        allHeadStr.Append(LanroVel.T._("从") + " " + Convert.ToDateTime(RC12DT.Rows[(pageNumber - 2) * perPageNumber]["Time"]).ToString(LanroVel.Consts.Default.DateTimeFormat) + " " + LanroVel.T._("至") + " " + Convert.ToDateTime(RC12DT.Rows[RC12DT.Rows.Count - 1]["Time"]).ToString(LanroVel.Consts.Default.DateTimeFormat));
+                        allHeadStr.Append(LanroVel.T._("从") + " " + Convert.ToDateTime(recordDT.Rows[(pageNumber - 2) * perPageNumber]["Time"]).ToString(LanroVel.Consts.Default.DateTimeFormat) + " " + LanroVel.T._("至") + " " + Convert.ToDateTime(recordDT.Rows[recordDT.Rows.Count - 1]["Time"]).ToString(LanroVel.Consts.Default.DateTimeFormat));
                     }
                     else
                     {
 
                         //除了最后一页表格头打印
-                        allHeadStr.Append(LanroVel.T._("从") + " " + Convert.ToDateTime(RC12DT.Rows[(pageNumber - 2) * perPageNumber]["Time"]).ToString(LanroVel.Consts.Default.DateTimeFormat) + " " + LanroVel.T._("至") + " " + Convert.ToDateTime(RC12DT.Rows[(pageNumber - 2) * perPageNumber + perPageNumber - 1]["Time"]).ToString(LanroVel.Consts.Default.DateTimeFormat));
+                        allHeadStr.Append(LanroVel.T._("从") + " " + Convert.ToDateTime(recordDT.Rows[(pageNumber - 2) * perPageNumber]["Time"]).ToString(LanroVel.Consts.Default.DateTimeFormat) + " " + LanroVel.T._("至") + " " + Convert.ToDateTime(recordDT.Rows[(pageNumber - 2) * perPageNumber + perPageNumber - 1]["Time"]).ToString(LanroVel.Consts.Default.DateTimeFormat));
                     }
                 }
 
