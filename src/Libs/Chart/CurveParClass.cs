@@ -119,7 +119,7 @@ namespace LanroVel.Libs.Chart
             this.AlarmLineDownPen.DashStyle = DashStyle.Dash;
             // These are sentinel readings. -100 marks a temperature error, and -101 marks a probe
             // that USB could not find.
-            this.ErrorTempNegative = (float)-100;
+            this.ErrorTempNegative = -100;
             this.USBTempVAL = -101;
             this.LowDataVAL = 111;
             TemUnit = "C";
