@@ -62,7 +62,7 @@ namespace LanroVel
         private bool passwordConfirmed;
         private Curve curve = new Curve();
 
-        private Db user = Db.GetDb();
+        private Db db = Db.GetDb();
         private AddAdmin frmInitializeAdmin = new AddAdmin();
         private bool addAdmin;
         private ExportReport exportClass = null;
@@ -109,7 +109,7 @@ namespace LanroVel
         }
         private bool CanInjectFDA()
         {
-            DataTable dt = user.GetAllUsers();
+            DataTable dt = db.GetAllUsers();
             foreach (DataRow row in dt.Rows)
             {
                 string userType = row["type"].ToString();
@@ -158,7 +158,7 @@ namespace LanroVel
         {
             Public.loadSysConfig();
             this.Text = $"{Public.companyName} {Public.softwareVersion}";
-            Public.generalEmail = Newtonsoft.Json.JsonConvert.DeserializeObject<Email>(user.ReadConfig("GeneralEmail"));
+            Public.generalEmail = Newtonsoft.Json.JsonConvert.DeserializeObject<Email>(db.ReadConfig("GeneralEmail"));
             Public.uploadConf = Db.ReadUploadConf();
             sbtnCloud.Visible = Public.EnableUploadCloud;
             //加上载入日期格式设置
