@@ -92,11 +92,9 @@ namespace LanroVel
        
         private int CheckFDA()
         {
-            bool bInitFDA = InitFDA();
-            if (bInitFDA)
+            if (InitFDA())
             {
-                bool b = CanInjectFDA();
-                if (b)
+                if (CanInjectFDA())
                 {
                     return 1;
                 }
@@ -119,8 +117,7 @@ namespace LanroVel
                 }
             }
             //判断是否设置了Admin账号
-            bool bfda= InitializeAdminAccount();
-            if (bfda)
+            if (InitializeAdminAccount())
             {
                 return true;                
             }
@@ -1382,8 +1379,7 @@ namespace LanroVel
                     }
                 }
                 this.Cursor = Cursors.WaitCursor;
-                bool data = DrawCurveImage(Parlist);
-                if (data)
+                if (DrawCurveImage(Parlist))
                 {
                     if (Public.generalEmail != null)
                     {
