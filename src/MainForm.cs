@@ -175,12 +175,12 @@ namespace LanroVel
                 string login = HttpHelper.LoginCloud(url, conf.UserName, conf.Password);
                 if (login == "True")
                 {
-                    string res = string.Format(T._("自动登陆平台成功"));
+                    string res = T._("自动登陆平台成功");
                     logger.Info(Actions.DOWNLOAD_DATA, res);
                 }
                 else
                 {
-                    string res = string.Format(T._("自动登陆平台失败"));
+                    string res = T._("自动登陆平台失败");
                     logger.Info(Actions.DOWNLOAD_DATA, res);
                 }
             }));
