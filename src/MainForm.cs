@@ -465,14 +465,14 @@ namespace LanroVel
                                 string serName = p.SerialNum;
                                 if (HttpHelper.AutoUploadFile(new List<Parameters> { p }, Public.uploadConf, uploadedID, serName))
                                 {
-                                    string url = string.Format(T._("{0} 上传平台成功"), p.ModelDesc);
-                                    logger.Info(Actions.DOWNLOAD_DATA, url);
+                                    string msg = string.Format(T._("{0} 上传平台成功"), p.ModelDesc);
+                                    logger.Info(Actions.DOWNLOAD_DATA, msg);
                                     return true;
                                 }
                                 else
                                 {
-                                    string url = string.Format(T._("{0} 上传平台失败"), p.ModelDesc);
-                                    logger.Info(Actions.DOWNLOAD_DATA, url);
+                                    string msg = string.Format(T._("{0} 上传平台失败"), p.ModelDesc);
+                                    logger.Info(Actions.DOWNLOAD_DATA, msg);
                                     return false;
                                 }
                             });
@@ -487,13 +487,13 @@ namespace LanroVel
             string serName = allParameters[0].SerialNum;
             if (HttpHelper.AutoUploadFile(allParameters, Public.uploadConf, currentParametersID,serName))
             {
-                string url = string.Format(T._("{0} 上传平台成功"), currentParameters.ModelDesc);
-                logger.Info(Actions.DOWNLOAD_DATA, url);
+                string msg = string.Format(T._("{0} 上传平台成功"), currentParameters.ModelDesc);
+                logger.Info(Actions.DOWNLOAD_DATA, msg);
             }
             else
             {
-                string url = string.Format(T._("{0} 上传平台失败"), currentParameters.ModelDesc);
-                logger.Info(Actions.DOWNLOAD_DATA, url);
+                string msg = string.Format(T._("{0} 上传平台失败"), currentParameters.ModelDesc);
+                logger.Info(Actions.DOWNLOAD_DATA, msg);
             }
         }
 
@@ -1155,8 +1155,8 @@ namespace LanroVel
 
             if (currentParameters.PasswordAllowValue == 1 && !passwordConfirmed)
             {
-                string device = string.Format(T._("{0} 验证设备密码"), currentParameters.ModelDesc);
-                logger.Info(action, device);
+                string msg = string.Format(T._("{0} 验证设备密码"), currentParameters.ModelDesc);
+                logger.Info(action, msg);
                 
                 frmCheckDevicePassword = new PasswordInput(T._("请输入设备密码"), currentParameters.Password,action);
                 if (frmCheckDevicePassword.ShowDialog() == DialogResult.Cancel) return false;
