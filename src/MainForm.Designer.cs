@@ -223,7 +223,7 @@ namespace LanroVel
             this.sbtnCloud.Text = "上传云端";
             this.sbtnCloud.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageAboveText;
             this.sbtnCloud.Visible = false;
-            this.sbtnCloud.Click += new System.EventHandler(this.toolStripButton1_Click_1);
+            this.sbtnCloud.Click += new System.EventHandler(this.sbtnCloud_Click);
             // 
             // toolStripSeparator6
             // 
@@ -285,7 +285,7 @@ namespace LanroVel
             this.tsbHellp.Size = new System.Drawing.Size(64, 64);
             this.tsbHellp.Text = "帮助";
             this.tsbHellp.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageAboveText;
-            this.tsbHellp.Click += new System.EventHandler(this.toolStripButton2_Click);
+            this.tsbHellp.Click += new System.EventHandler(this.tsbHellp_Click);
             // 
             // sbtnExit
             // 

@@ -1560,7 +1560,7 @@ namespace LanroVel
             string res8 = T._("确定忽略本次更新？");
         }
 
-        private void toolStripButton2_Click(object sender, EventArgs e)
+        private void tsbHellp_Click(object sender, EventArgs e)
         {
             try
             {
@@ -1573,7 +1573,7 @@ namespace LanroVel
             return;
         }
 
-        private void toolStripButton1_Click_1(object sender, EventArgs e)
+        private void sbtnCloud_Click(object sender, EventArgs e)
         {
             Upload frm = new Upload();
             frm.Show();
