@@ -241,7 +241,7 @@ namespace LanroVel
             this.sbtnSysSettings.Size = new System.Drawing.Size(64, 64);
             this.sbtnSysSettings.Text = "系统设置";
             this.sbtnSysSettings.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageAboveText;
-            this.sbtnSysSettings.Click += new System.EventHandler(this.sbtnSettings_Click);
+            this.sbtnSysSettings.Click += new System.EventHandler(this.sbtnSysSettings_Click);
             // 
             // sbtnUser
             // 

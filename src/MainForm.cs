@@ -1311,7 +1311,7 @@ namespace LanroVel
             }
         }
 
-        private void sbtnSettings_Click(object sender, EventArgs e)
+        private void sbtnSysSettings_Click(object sender, EventArgs e)
         {
             if (!Public.LoginUser.HasPermission(Permissions.CHANGE_OPTIONS.ToString()))
             {
