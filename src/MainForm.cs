@@ -62,7 +62,7 @@ namespace LanroVel
         private bool passwordConfirmed;
         private Curve curve = new Curve();
 
-        private Db user = Db.GetDb();
+        private Db db = Db.GetDb();
         private AddAdmin frmInitializeAdmin = new AddAdmin();
         private bool addAdmin;
         private ExportReport exportClass = null;
@@ -92,11 +92,9 @@ namespace LanroVel
        
         private int CheckFDA()
         {
-            bool bInitFDA = InitFDA();
-            if (bInitFDA)
+            if (InitFDA())
             {
-                bool b = CanInjectFDA();
-                if (b)
+                if (CanInjectFDA())
                 {
                     return 1;
                 }
@@ -109,7 +107,7 @@ namespace LanroVel
         }
         private bool CanInjectFDA()
         {
-            DataTable dt = user.GetAllUsers();
+            DataTable dt = db.GetAllUsers();
             foreach (DataRow row in dt.Rows)
             {
                 string userType = row["type"].ToString();
@@ -119,8 +117,7 @@ namespace LanroVel
                 }
             }
             //判断是否设置了Admin账号
-            bool bfda= InitializeAdminAccount();
-            if (bfda)
+            if (InitializeAdminAccount())
             {
                 return true;                
             }
@@ -158,7 +155,7 @@ namespace LanroVel
         {
             Public.loadSysConfig();
             this.Text = $"{Public.companyName} {Public.softwareVersion}";
-            Public.generalEmail = Newtonsoft.Json.JsonConvert.DeserializeObject<Email>(user.ReadConfig("GeneralEmail"));
+            Public.generalEmail = Newtonsoft.Json.JsonConvert.DeserializeObject<Email>(db.ReadConfig("GeneralEmail"));
             Public.uploadConf = Db.ReadUploadConf();
             sbtnCloud.Visible = Public.EnableUploadCloud;
             //加上载入日期格式设置
@@ -178,12 +175,12 @@ namespace LanroVel
                 string login = HttpHelper.LoginCloud(url, conf.UserName, conf.Password);
                 if (login == "True")
                 {
-                    string res = string.Format(T._("自动登陆平台成功"));
+                    string res = T._("自动登陆平台成功");
                     logger.Info(Actions.DOWNLOAD_DATA, res);
                 }
                 else
                 {
-                    string res = string.Format(T._("自动登陆平台失败"));
+                    string res = T._("自动登陆平台失败");
                     logger.Info(Actions.DOWNLOAD_DATA, res);
                 }
             }));
@@ -468,14 +465,14 @@ namespace LanroVel
                                 string serName = p.SerialNum;
                                 if (HttpHelper.AutoUploadFile(new List<Parameters> { p }, Public.uploadConf, uploadedID, serName))
                                 {
-                                    string url = string.Format(T._("{0} 上传平台成功"), p.ModelDesc);
-                                    logger.Info(Actions.DOWNLOAD_DATA, url);
+                                    string msg = string.Format(T._("{0} 上传平台成功"), p.ModelDesc);
+                                    logger.Info(Actions.DOWNLOAD_DATA, msg);
                                     return true;
                                 }
                                 else
                                 {
-                                    string url = string.Format(T._("{0} 上传平台失败"), p.ModelDesc);
-                                    logger.Info(Actions.DOWNLOAD_DATA, url);
+                                    string msg = string.Format(T._("{0} 上传平台失败"), p.ModelDesc);
+                                    logger.Info(Actions.DOWNLOAD_DATA, msg);
                                     return false;
                                 }
                             });
@@ -490,13 +487,13 @@ namespace LanroVel
             string serName = allParameters[0].SerialNum;
             if (HttpHelper.AutoUploadFile(allParameters, Public.uploadConf, currentParametersID,serName))
             {
-                string url = string.Format(T._("{0} 上传平台成功"), currentParameters.ModelDesc);
-                logger.Info(Actions.DOWNLOAD_DATA, url);
+                string msg = string.Format(T._("{0} 上传平台成功"), currentParameters.ModelDesc);
+                logger.Info(Actions.DOWNLOAD_DATA, msg);
             }
             else
             {
-                string url = string.Format(T._("{0} 上传平台失败"), currentParameters.ModelDesc);
-                logger.Info(Actions.DOWNLOAD_DATA, url);
+                string msg = string.Format(T._("{0} 上传平台失败"), currentParameters.ModelDesc);
+                logger.Info(Actions.DOWNLOAD_DATA, msg);
             }
         }
 
@@ -1158,8 +1155,8 @@ namespace LanroVel
 
             if (currentParameters.PasswordAllowValue == 1 && !passwordConfirmed)
             {
-                string device = string.Format(T._("{0} 验证设备密码"), currentParameters.ModelDesc);
-                logger.Info(action, device);
+                string msg = string.Format(T._("{0} 验证设备密码"), currentParameters.ModelDesc);
+                logger.Info(action, msg);
                 
                 frmCheckDevicePassword = new PasswordInput(T._("请输入设备密码"), currentParameters.Password,action);
                 if (frmCheckDevicePassword.ShowDialog() == DialogResult.Cancel) return false;
@@ -1314,7 +1311,7 @@ namespace LanroVel
             }
         }
 
-        private void sbtnSettings_Click(object sender, EventArgs e)
+        private void sbtnSysSettings_Click(object sender, EventArgs e)
         {
             if (!Public.LoginUser.HasPermission(Permissions.CHANGE_OPTIONS.ToString()))
             {
@@ -1382,8 +1379,7 @@ namespace LanroVel
                     }
                 }
                 this.Cursor = Cursors.WaitCursor;
-                bool data = DrawCurveImage(Parlist);
-                if (data)
+                if (DrawCurveImage(Parlist))
                 {
                     if (Public.generalEmail != null)
                     {
@@ -1564,7 +1560,7 @@ namespace LanroVel
             string res8 = T._("确定忽略本次更新？");
         }
 
-        private void toolStripButton2_Click(object sender, EventArgs e)
+        private void tsbHellp_Click(object sender, EventArgs e)
         {
             try
             {
@@ -1577,7 +1573,7 @@ namespace LanroVel
             return;
         }
 
-        private void toolStripButton1_Click_1(object sender, EventArgs e)
+        private void sbtnCloud_Click(object sender, EventArgs e)
         {
             Upload frm = new Upload();
             frm.Show();
