@@ -38,7 +38,7 @@ namespace LanroVel
         private delegate void DDownloadComplete(Parameters p);
         private delegate void DNotify(bool hasError, string msg);
         private delegate void DParametersLoaded(Parameters p, string dsn);
-        private delegate void DSetParameters(Parameters p, int model);
+        private delegate void DSetParameters(Parameters p, int mode);
         private delegate void DFilterResult(List<Parameters> parameters);
         private delegate void DQueryDataLoaded(List<Parameters> parameters, List<int> pids);
 
@@ -263,23 +263,23 @@ namespace LanroVel
                 currDsn = "";
             }
         }
-        private void SetParameters(Parameters p,int model)
+        private void SetParameters(Parameters p,int mode)
         {
             if (this.InvokeRequired)
             {
                 DSetParameters f = new DSetParameters(SetParameters);
-                this.Invoke(f, p, model);
+                this.Invoke(f, p, mode);
             }
             else
             {
                 InProgress();
                 if (p is COMParameters)
                 {
-                    comMonitor.SetParameters(p as COMParameters,model);
+                    comMonitor.SetParameters(p as COMParameters,mode);
                 }
                 else if (p is USBParameters)
                 {
-                    usbMonitor.SetParameters(p as USBParameters, model);
+                    usbMonitor.SetParameters(p as USBParameters, mode);
                 }
             }
         }
