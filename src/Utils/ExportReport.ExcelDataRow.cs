@@ -74,7 +74,7 @@ namespace LanroVel.Utils
                             // Model 53256 with a built-in sensor has no second sensor column; this
                             // same condition decides below whether a Value2 cell is written, so
                             // both places must change together.
-                            if (loggerPar.ModelValue != 53256 || loggerPar.SensorTypeTempDesc != T._("内置"))
+                            if (loggerPar.ModelValue != ModelType.GSP08A || loggerPar.SensorTypeTempDesc != T._("内置"))
                             {
                                 try
                                 {
@@ -196,7 +196,7 @@ namespace LanroVel.Utils
             // value columns.
             if (loggerPar.Sensor2AlarmAviable)
             {
-                if (loggerPar.ModelValue != 53256 || loggerPar.SensorTypeTempDesc != T._("内置"))
+                if (loggerPar.ModelValue != ModelType.GSP08A || loggerPar.SensorTypeTempDesc != T._("内置"))
                 {
                     excelColumnIndex++;
                     NPOI.HSSF.UserModel.HSSFCell hCellval2 = (HSSFCell)hr.CreateCell(excelColumnIndex);
@@ -291,7 +291,7 @@ namespace LanroVel.Utils
             }
             // For model 53256 the count depends only on the sensor type and illumination: built-in
             // gives 2, any other type gives 3, plus one for illumination.
-            if (loggerPar.ModelValue == 53256)
+            if (loggerPar.ModelValue == ModelType.GSP08A)
             {
                 if (loggerPar.SensorTypeTempDesc == T._("内置"))
                 {

@@ -725,7 +725,7 @@ namespace LanroVel.Utils
                 {
                     // Only DeviceProtocolMode 0 reports first-alarm times. Any other mode shows
                     // grey NotApplicable.
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         cacHSSFRow90.CreateCell(i * 2).SetCellValue(T._("首次报警") + "(" + Public.Sensor1Name + ")");
                         cacHSSFRow90.CreateCell(1 + i * 2).SetCellValue(DL[i].FirstTiggeredTempDSC);
@@ -744,7 +744,7 @@ namespace LanroVel.Utils
                 cacHSSFRow91.HeightInPoints = 25;
                 for (int i = 0; i < DL.Count; i++)
                 {
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         cacHSSFRow91.CreateCell(i * 2).SetCellValue(T._("首次报警") + "(" + Public.Sensor2Name + ")");
                         cacHSSFRow91.CreateCell(1 + i * 2).SetCellValue(DL[i].FirstTiggeredHumiDSC);
@@ -771,7 +771,7 @@ namespace LanroVel.Utils
                 cacHSSFRow93.HeightInPoints = 25;
                 for (int i = 0; i < DL.Count; i++)
                 {
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         // Index 2 is the third upper limit level. Under protocol mode 0, levels 2
                         // and 3 appear only when AlarmModeTempValue is neither 0 nor 1. A slot
@@ -810,7 +810,7 @@ namespace LanroVel.Utils
                 cacHSSFRow94.HeightInPoints = 25;
                 for (int i = 0; i < DL.Count; i++)
                 {
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         cacHSSFRow94.CreateCell(i * 2).SetCellValue(T._("高于2:") + "(" + T._("临时") + ")");
                         if (DL[i].AlarmModeTempValue == 0)
@@ -844,7 +844,7 @@ namespace LanroVel.Utils
                 cacHSSFRow95.HeightInPoints = 25;
                 for (int i = 0; i < DL.Count; i++)
                 {
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         // Level 1 is hidden only when AlarmModeTempValue is 0, so
                         // AlarmModeTempValue 1 already shows it.
@@ -905,7 +905,7 @@ namespace LanroVel.Utils
                 cacHSSFRow97.HeightInPoints = 25;
                 for (int i = 0; i < DL.Count; i++)
                 {
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         cacHSSFRow97.CreateCell(i * 2).SetCellValue(T._("低于1:") + "(" + T._("临时") + ")");
                         if (DL[i].AlarmModeTempValue == 0)
@@ -944,7 +944,7 @@ namespace LanroVel.Utils
                 cacHSSFRow98.HeightInPoints = 25;
                 for (int i = 0; i < DL.Count; i++)
                 {
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         cacHSSFRow98.CreateCell(i * 2).SetCellValue(T._("低于2:") + "(" + T._("临时") + ")");
                         if ((decimal)DL[i].AlarmModeTempValue == 0.00M)
@@ -1053,7 +1053,7 @@ namespace LanroVel.Utils
                 for (int i = 0; i < DL.Count; i++)
                 {
                     cacHSSFRow102.CreateCell(i * 2).SetCellValue(T._("高于3:") + "(" + T._("临时") + ")");
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         if (DL[i].AlarmModeTempValue == 0)
                         {
@@ -1088,7 +1088,7 @@ namespace LanroVel.Utils
                 for (int i = 0; i < DL.Count; i++)
                 {
                     cacHSSFRow103.CreateCell(i * 2).SetCellValue(T._("高于2:") + "(" + T._("临时") + ")");
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         if (DL[i].AlarmModeTempValue == 0)
                         {
@@ -1121,7 +1121,7 @@ namespace LanroVel.Utils
                 for (int i = 0; i < DL.Count; i++)
                 {
                     cacHSSFRow104.CreateCell(i * 2).SetCellValue(T._("高于1:") + "(" + T._("临时") + ")");
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         if (DL[i].AlarmModeTempValue == 0)
                         {
@@ -1150,7 +1150,7 @@ namespace LanroVel.Utils
                 for (int i = 0; i < DL.Count; i++)
                 {
                     cacHSSFRow105.CreateCell(i * 2).SetCellValue(T._("低于1:") + "(" + T._("临时") + ")");
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         if (DL[i].AlarmModeTempValue == 0)
                         {
@@ -1179,7 +1179,7 @@ namespace LanroVel.Utils
                 for (int i = 0; i < DL.Count; i++)
                 {
                     cacHSSFRow106.CreateCell(i * 2).SetCellValue(T._("低于2:") + "(" + T._("临时") + ")");
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         if (DL[i].AlarmModeTempValue == 0)
                         {
@@ -1214,7 +1214,7 @@ namespace LanroVel.Utils
                     // Unlike the humidity limit rows, the humidity delay rows are gated by
                     // DeviceProtocolMode 0 rather than by Sensor2AlarmAviable.
                     cacHSSFRow107.CreateCell(i * 2).SetCellValue(T._("高于1:") + "(" + Public.Sensor2Name + ")");
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         if (DL[i].AlarmModeTempValue == 0)
                         {
@@ -1247,7 +1247,7 @@ namespace LanroVel.Utils
                 for (int i = 0; i < DL.Count; i++)
                 {
                     cacHSSFRow108.CreateCell(i * 2).SetCellValue(T._("低于1:") + "(" + Public.Sensor2Name + ")");
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         if (DL[i].AlarmModeTempValue == 0)
                         {
@@ -1291,7 +1291,7 @@ namespace LanroVel.Utils
                 for (int i = 0; i < DL.Count; i++)
                 {
                     cacHSSFRow110.CreateCell(i * 2).SetCellValue(T._("高于3:") + "(" + T._("临时") + ")");
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         if (DL[i].AlarmModeTempValue == 0)
                         {
@@ -1324,7 +1324,7 @@ namespace LanroVel.Utils
                 for (int i = 0; i < DL.Count; i++)
                 {
                     cacHSSFRow111.CreateCell(i * 2).SetCellValue(T._("高于2:") + "(" + T._("临时") + ")");
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         if (DL[i].AlarmModeTempValue == 0)
                         {
@@ -1357,7 +1357,7 @@ namespace LanroVel.Utils
                 for (int i = 0; i < DL.Count; i++)
                 {
                     cacHSSFRow112.CreateCell(i * 2).SetCellValue(T._("高于1:") + "(" + T._("临时") + ")");
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         if (DL[i].AlarmModeTempValue == 0)
                         {
@@ -1386,7 +1386,7 @@ namespace LanroVel.Utils
                 for (int i = 0; i < DL.Count; i++)
                 {
                     cacHSSFRow113.CreateCell(i * 2).SetCellValue(T._("理想区域"));
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         if (DL[i].AlarmModeTempValue == 0)
                         {
@@ -1413,7 +1413,7 @@ namespace LanroVel.Utils
                 for (int i = 0; i < DL.Count; i++)
                 {
                     cacHSSFRow114.CreateCell(i * 2).SetCellValue(T._("低于1:") + "(" + T._("临时") + ")");
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         if (DL[i].AlarmModeTempValue == 0)
                         {
@@ -1442,7 +1442,7 @@ namespace LanroVel.Utils
                 for (int i = 0; i < DL.Count; i++)
                 {
                     cacHSSFRow115.CreateCell(i * 2).SetCellValue(T._("低于2:") + "(" + T._("临时") + ")");
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         if (DL[i].AlarmModeTempValue == 0)
                         {
@@ -1552,7 +1552,7 @@ namespace LanroVel.Utils
                 for (int i = 0; i < DL.Count; i++)
                 {
                     cacHSSFRow119.CreateCell(i * 2).SetCellValue(T._("高于3:") + "(" + T._("临时") + ")");
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         if (DL[i].AlarmModeTempValue == 0)
                         {
@@ -1588,7 +1588,7 @@ namespace LanroVel.Utils
                 for (int i = 0; i < DL.Count; i++)
                 {
                     cacHSSFRow120.CreateCell(i * 2).SetCellValue(T._("高于2:") + "(" + T._("临时") + ")");
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         if (DL[i].AlarmModeTempValue == 0)
                         {
@@ -1665,7 +1665,7 @@ namespace LanroVel.Utils
                 for (int i = 0; i < DL.Count; i++)
                 {
                     cacHSSFRow123.CreateCell(i * 2).SetCellValue(T._("低于2:") + "(" + T._("临时") + ")");
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         if (DL[i].AlarmModeTempValue == 0)
                         {
@@ -1773,7 +1773,7 @@ namespace LanroVel.Utils
                 for (int i = 0; i < DL.Count; i++)
                 {
                     cacHSSFRow127.CreateCell(i * 2).SetCellValue(T._("高于3:") + "(" + T._("临时") + ")");
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         if (DL[i].AlarmModeTempValue == 0)
                         {
@@ -1807,7 +1807,7 @@ namespace LanroVel.Utils
                 for (int i = 0; i < DL.Count; i++)
                 {
                     cacHSSFRow128.CreateCell(i * 2).SetCellValue(T._("高于2:") + "(" + T._("临时") + ")");
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         if (DL[i].AlarmModeTempValue == 0)
                         {
@@ -1882,7 +1882,7 @@ namespace LanroVel.Utils
                 for (int i = 0; i < DL.Count; i++)
                 {
                     cacHSSFRow131.CreateCell(i * 2).SetCellValue(T._("低于2:") + "(" + T._("临时") + ")");
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         if (DL[i].AlarmModeTempValue == 0)
                         {

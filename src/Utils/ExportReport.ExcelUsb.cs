@@ -282,7 +282,7 @@ namespace LanroVel.Utils
             {
                 deviceD.CreateCell(4).SetCellValue(Consts.Public.Sensor1Name + "(" + LanroVelar.SensorTypeTempDesc + ")");
             }
-            else if (LanroVelar.ModelValue == 53256 && LanroVelar.SensorTypeTempDesc == T._("内置"))
+            else if (LanroVelar.ModelValue == Consts.ModelType.GSP08A && LanroVelar.SensorTypeTempDesc == T._("内置"))
             {
                 deviceD.CreateCell(4).SetCellValue(Consts.Public.Sensor1Name + "(" + LanroVelar.SensorTypeTempDesc + ")");
             }
@@ -665,7 +665,7 @@ namespace LanroVel.Utils
                     firstrowAlarmL2.GetCell(3).CellStyle = stylehj;
                     firstrowAlarmL2.GetCell(4).CellStyle = stylehj;
                 }
-                if (LanroVelar.Sensor2AlarmAviable && !(LanroVelar.ModelValue == 53256 && LanroVelar.SensorTypeTempDesc == T._("内置")))
+                if (LanroVelar.Sensor2AlarmAviable && !(LanroVelar.ModelValue == Consts.ModelType.GSP08A && LanroVelar.SensorTypeTempDesc == T._("内置")))
                 {
                     // The humidity upper limit is checked against the sensor 2 sentinels, so an
                     // unset humidity limit shows only the "高于:" label.
@@ -939,7 +939,7 @@ namespace LanroVel.Utils
             }
             if (LanroVelar.Sensor2AlarmAviable)
             {
-                if (!(LanroVelar.ModelValue == 53256 && LanroVelar.SensorTypeTempDesc == T._("内置")))
+                if (!(LanroVelar.ModelValue == Consts.ModelType.GSP08A && LanroVelar.SensorTypeTempDesc == T._("内置")))
                 {
                     if (LanroVelar.MaxHumiValue == Consts.Public.UnsedUpperSensor2(LanroVelar) || LanroVelar.MaxHumiValue == Consts.Public.UnsedLowerSensor2(LanroVelar))
                     {
@@ -978,7 +978,7 @@ namespace LanroVel.Utils
             }
             if (LanroVelar.Sensor2AlarmAviable)
             {
-                if (!(LanroVelar.ModelValue == 53256 && LanroVelar.SensorTypeTempDesc == T._("内置")))
+                if (!(LanroVelar.ModelValue == Consts.ModelType.GSP08A && LanroVelar.SensorTypeTempDesc == T._("内置")))
                 {
                     if (LanroVelar.MinHumiValue == Consts.Public.UnsedUpperSensor2(LanroVelar) || LanroVelar.MinHumiValue == Consts.Public.UnsedLowerSensor2(LanroVelar))
                     {
@@ -1016,7 +1016,7 @@ namespace LanroVel.Utils
             }
             if (LanroVelar.Sensor2AlarmAviable)
             {
-                if (!(LanroVelar.ModelValue == 53256 && LanroVelar.SensorTypeTempDesc == T._("内置")))
+                if (!(LanroVelar.ModelValue == Consts.ModelType.GSP08A && LanroVelar.SensorTypeTempDesc == T._("内置")))
                 {
                     if (LanroVelar.AverageHumiValue == Consts.Public.UnsedUpperSensor2(LanroVelar) || LanroVelar.AverageHumiValue == Consts.Public.UnsedLowerSensor2(LanroVelar))
                     {
@@ -1125,7 +1125,7 @@ namespace LanroVel.Utils
             // device line and the statistics.
             if (LanroVelar.Sensor2AlarmAviable)
             {
-                if (!(LanroVelar.ModelValue == 53256 && LanroVelar.SensorTypeTempDesc == T._("内置")))
+                if (!(LanroVelar.ModelValue == Consts.ModelType.GSP08A && LanroVelar.SensorTypeTempDesc == T._("内置")))
                 {
                     row1.CreateCell(3).SetCellValue(Consts.Public.Sensor2Name + Consts.Public.Sensor2Unit);
                     row1.GetCell(3).CellStyle = titleStyle;
@@ -1169,7 +1169,7 @@ namespace LanroVel.Utils
                         // column sets.
                         if (LanroVelar.Sensor2AlarmAviable)
                         {
-                            if (!(LanroVelar.ModelValue == 53256 && LanroVelar.SensorTypeTempDesc == T._("内置")))
+                            if (!(LanroVelar.ModelValue == Consts.ModelType.GSP08A && LanroVelar.SensorTypeTempDesc == T._("内置")))
                             {
                                 row12.CreateCell(3).SetCellValue(Consts.Public.Sensor2Name + Consts.Public.Sensor2Unit);
                                 row12.GetCell(3).CellStyle = titleStyle2;

@@ -93,7 +93,7 @@ namespace LanroVel.Utils
             Paragraph paraEmptyRow = new Paragraph(" ", new iTextSharp.text.Font(baseFont, 16));
             cell = new PdfPCell(paraEmptyRow);
             cell.Border = 0;
-            cell.HorizontalAlignment = 1; //0靠左   1居中  2靠右
+            cell.HorizontalAlignment = Element.ALIGN_CENTER; //0靠左   1居中  2靠右
             cell.Colspan = 7;
             tabCoverPage.AddCell(cell);
 
@@ -109,7 +109,7 @@ namespace LanroVel.Utils
             cell = new PdfPCell(paraEmptyRow);
             cell.Padding = 0;
             cell.Border = 0;
-            cell.HorizontalAlignment = 2; //0靠左   1居中  2靠右
+            cell.HorizontalAlignment = Element.ALIGN_RIGHT; //0靠左   1居中  2靠右
             cell.Colspan = 2;
             // Rowspan 3 also covers the two rows that follow, which is why later cover rows add
             // fewer columns than 10.
@@ -163,7 +163,7 @@ namespace LanroVel.Utils
             }
             cell = new PdfPCell(paraEmptyRow);
             cell.Border = 0;
-            cell.HorizontalAlignment = 0; //0靠左   1居中  2靠右
+            cell.HorizontalAlignment = Element.ALIGN_LEFT; //0靠左   1居中  2靠右
             cell.Colspan = 5;
             cell.Rowspan = 1;
             tabCoverPage.AddCell(cell);
@@ -188,7 +188,7 @@ namespace LanroVel.Utils
             
             tabSummarize.DefaultCell.Colspan = 10;
             tabSummarize.DefaultCell.BackgroundColor = new BaseColor(155, 155, 155);
-            tabSummarize.DefaultCell.HorizontalAlignment = 0;//0靠左   1居中  2靠右
+            tabSummarize.DefaultCell.HorizontalAlignment = Element.ALIGN_LEFT;//0靠左   1居中  2靠右
             tabSummarize.AddCell(new Paragraph(T.@_("设备信息"), dataTableTitleF));
             // DefaultCell settings apply only to cells added after the change, so the grey header
             // row above keeps its background and the rows below are white.

@@ -234,7 +234,7 @@ namespace LanroVel.Utils
                 // second sensor alarm is available. The comparison is against the translated text
                 // of "内置", so it relies on SensorTypeTempDesc being produced in the same UI
                 // language.
-                if (par.ModelValue == 53256)
+                if (par.ModelValue == ModelType.GSP08A)
                 {
                     if (par.SensorTypeTempDesc == T._("内置"))
                     {
@@ -554,7 +554,7 @@ namespace LanroVel.Utils
                     }
 
                     //30
-                    if (par.Sensor2AlarmAviable && (!((par.ModelValue == 53256) && (par.SensorTypeTempDesc == T._("内置")))))
+                    if (par.Sensor2AlarmAviable && (!((par.ModelValue == ModelType.GSP08A) && (par.SensorTypeTempDesc == T._("内置")))))
                     {
                         if (par.UpperLimitHumiValue[0] == Public.UnsedUpperSensor2(par))
                         {
@@ -746,7 +746,7 @@ namespace LanroVel.Utils
                 {
                     strTemp += string.Empty;
                 }
-                else if ((par.ModelValue == 53256) && par.SensorTypeTempDesc == T._("内置"))
+                else if ((par.ModelValue == ModelType.GSP08A) && par.SensorTypeTempDesc == T._("内置"))
                 {
                     strTemp += string.Empty;
                 }
@@ -783,7 +783,7 @@ namespace LanroVel.Utils
                 {
                     strTemp += string.Empty;
                 }
-                else if ((par.ModelValue == 53256) && par.SensorTypeTempDesc == T._("内置"))
+                else if ((par.ModelValue == ModelType.GSP08A) && par.SensorTypeTempDesc == T._("内置"))
                 {
                     strTemp += string.Empty;
                 }
@@ -818,7 +818,7 @@ namespace LanroVel.Utils
                 {
                     strTemp += string.Empty;
                 }
-                else if ((par.ModelValue == 53256) && par.SensorTypeTempDesc == T._("内置"))
+                else if ((par.ModelValue == ModelType.GSP08A) && par.SensorTypeTempDesc == T._("内置"))
                 {
                     strTemp += string.Empty;
                 }

@@ -329,7 +329,7 @@ namespace LanroVel.Utils
                 {
                     PdfPCell cell = new PdfPCell(new Paragraph(headerList[0], fontNormal));
                     cell.Padding = 0.5f;
-                    cell.HorizontalAlignment = 1;
+                    cell.HorizontalAlignment = Element.ALIGN_CENTER;
                     cell.FixedHeight = 7.7f;
                     cell.Border = ITextRectangle.LEFT_BORDER + ITextRectangle.TOP_BORDER + ITextRectangle.BOTTOM_BORDER;
                     logTable.AddCell(cell);
@@ -338,7 +338,7 @@ namespace LanroVel.Utils
                 {
                     PdfPCell cell = new PdfPCell(new Paragraph(headerList[ColNumber - 1], fontNormal));
                     cell.Padding = 0.5f;
-                    cell.HorizontalAlignment = 1;
+                    cell.HorizontalAlignment = Element.ALIGN_CENTER;
                     cell.FixedHeight = 7.7f;
                     cell.Border = ITextRectangle.RIGHT_BORDER + ITextRectangle.TOP_BORDER + ITextRectangle.BOTTOM_BORDER;
                     logTable.AddCell(cell);
@@ -347,7 +347,7 @@ namespace LanroVel.Utils
                 {
                     PdfPCell cell = new PdfPCell(new Paragraph(headerList[i % ColNumber - 1], fontNormal));
                     cell.Padding = 0.5f;
-                    cell.HorizontalAlignment = 1;
+                    cell.HorizontalAlignment = Element.ALIGN_CENTER;
                     cell.FixedHeight = 7.7f;
                     cell.Border = ITextRectangle.TOP_BORDER + ITextRectangle.BOTTOM_BORDER;
                     logTable.AddCell(cell);
@@ -469,7 +469,7 @@ namespace LanroVel.Utils
                             PdfPCell cellTime = new PdfPCell(new Paragraph(str, font));
                             cellTime = new PdfPCell(new Paragraph(str, font));
                             cellTime.Padding = 0.5f;
-                            cellTime.HorizontalAlignment = 2;
+                            cellTime.HorizontalAlignment = Element.ALIGN_RIGHT;
                             cellTime.FixedHeight = 7.7f;
 
                             // In the time column, row 0 closes the top of the group box and row 99
@@ -554,12 +554,12 @@ namespace LanroVel.Utils
                                 }
                                 else
                                 {
-                                    cellTime.Border = 0 + 0 + 0 + 0;
+                                    cellTime.Border = ITextRectangle.NO_BORDER;
                                 }
                             }
 
                             cellTime.Padding = 0.5f;
-                            cellTime.HorizontalAlignment = 0;
+                            cellTime.HorizontalAlignment = Element.ALIGN_LEFT;
                             cellTime.FixedHeight = 7.7f;
                             logTable.AddCell(cellTime);
                             // With three columns and no illumination, the third column is Value2.
@@ -672,7 +672,7 @@ namespace LanroVel.Utils
                                 }
                                 else
                                 {
-                                    cellTime.Border = 0 + 0 + 0 + 0;
+                                    cellTime.Border = ITextRectangle.NO_BORDER;
                                 }
 
 
@@ -760,7 +760,7 @@ namespace LanroVel.Utils
                                     }
                                     else
                                     {
-                                        cellTime.Border = 0 + 0 + 0 + 0;
+                                        cellTime.Border = ITextRectangle.NO_BORDER;
                                     }
                                 }
 

@@ -321,7 +321,7 @@ namespace LanroVel.Utils
                 string txt = string.Empty;
                 // Protocol mode 0 selects the USB layout, and every other mode selects the serial
                 // layout.
-                if (ListPar[0].DeviceProtocolMode == 0)
+                if (ListPar[0].DeviceProtocolMode == Consts.Enums.ProtocolMode.USB)
                 {
                     txt = spliceTxtContentUsb(ListPar[0]);
                 }
@@ -473,7 +473,7 @@ namespace LanroVel.Utils
             {
                 // The text is trimmed only for model value 53256 with an internal temperature
                 // sensor. A mark of exactly two spaces is left as it is.
-                if (uSBParameters.ModelValue == 53256 &&
+                if (uSBParameters.ModelValue == Consts.ModelType.GSP08A &&
                            uSBParameters.SensorTypeTempDesc == T._("内置"))
                 {
                     if (str != "  ")

@@ -103,7 +103,7 @@ namespace LanroVel.Utils
                 // Model 53256 with the sensor type reported as "内置" is treated as
                 // temperature-only. The same test gates the second-sensor alarm rows and the
                 // second column of the data table, so all three must change together.
-                bool isInnerSensor = LanroVelar.ModelValue == 53256 && LanroVelar.SensorTypeTempDesc == T._("内置");
+                bool isInnerSensor = LanroVelar.ModelValue == ModelType.GSP08A && LanroVelar.SensorTypeTempDesc == T._("内置");
                 if (isInnerSensor)
                 {
                     maxContentValue += string.Empty;
@@ -133,7 +133,7 @@ namespace LanroVel.Utils
             }
             else
             {
-                bool isInnerSensor = LanroVelar.ModelValue == 53256 && LanroVelar.SensorTypeTempDesc == T._("内置");
+                bool isInnerSensor = LanroVelar.ModelValue == ModelType.GSP08A && LanroVelar.SensorTypeTempDesc == T._("内置");
                 if (isInnerSensor)
                 {
                     maxContentValue += string.Empty;
@@ -159,7 +159,7 @@ namespace LanroVel.Utils
             }
             else
             {
-                bool isInnerSensor = LanroVelar.ModelValue == 53256 && LanroVelar.SensorTypeTempDesc == T._("内置");
+                bool isInnerSensor = LanroVelar.ModelValue == ModelType.GSP08A && LanroVelar.SensorTypeTempDesc == T._("内置");
                 if (isInnerSensor)
                 {
                     maxContentValue += string.Empty;
@@ -286,7 +286,7 @@ namespace LanroVel.Utils
                 // those arrays is read.
                 if (LanroVelar.Sensor2AlarmAviable)
                 {
-                    if (LanroVelar.ModelValue != 53256 || !(LanroVelar.SensorTypeTempDesc == T._("内置")))
+                    if (LanroVelar.ModelValue != ModelType.GSP08A || !(LanroVelar.SensorTypeTempDesc == T._("内置")))
                     {
                         if (LanroVelar.UpperLimitHumiValue[0] == Consts.Public.UnsedUpperSensor2(LanroVelar))
                         {
@@ -334,7 +334,7 @@ namespace LanroVel.Utils
             {
                 if (LanroVelar.Sensor2AlarmAviable)
                 {
-                    if (LanroVelar.ModelValue == 53256 && LanroVelar.SensorTypeTempDesc == T._("内置"))
+                    if (LanroVelar.ModelValue == ModelType.GSP08A && LanroVelar.SensorTypeTempDesc == T._("内置"))
                     {
                         // This is the model 53256 built-in-sensor case. It shows a temperature
                         // column only, even though the device reports a second-sensor alarm.
@@ -354,7 +354,7 @@ namespace LanroVel.Utils
             {
                 if (LanroVelar.Sensor2AlarmAviable)
                 {
-                    if (LanroVelar.ModelValue == 53256 && LanroVelar.SensorTypeTempDesc == T._("内置"))
+                    if (LanroVelar.ModelValue == ModelType.GSP08A && LanroVelar.SensorTypeTempDesc == T._("内置"))
                     {
                         stringBuilder.Append(T._("序号").ToString().PadLeft(10, ' ') + T._("时间").ToString().PadLeft(IsWin10 ? 25 : 25, ' ') + T._("温度").ToString().PadLeft(IsWin10 ? 18 : 16, ' ') + Consts.Public.Sensor1Unit + "\r\n");
                     }
@@ -402,7 +402,7 @@ namespace LanroVel.Utils
                 // the limit rows. Otherwise rows would have more columns than the header.
                 if (LanroVelar.Sensor2AlarmAviable)
                 {
-                    if (LanroVelar.ModelValue != 53256 || !(LanroVelar.SensorTypeTempDesc == T._("内置")))
+                    if (LanroVelar.ModelValue != ModelType.GSP08A || !(LanroVelar.SensorTypeTempDesc == T._("内置")))
                     {
                         if (row["Value2"] is DBNull)
                         {
