@@ -1995,16 +1995,16 @@ namespace LanroVel.Utils
                 int blockStart = 0;
                 for (int i = 0; i < DL.Count; i++)
                 {
-                    // counte is the width of one device block on the data sheet:
+                    // blockWidth is the width of one device block on the data sheet:
                     // dataTableColumnNumber plus one. Device i's block starts at blockStart, the
                     // sum of the earlier blocks' widths. With widths 4 and 3, device 0 spans
                     // columns 0 to 3 and device 1 spans columns 4 to 6, and the heading merge
                     // covers exactly that span.
-                    int counte = dataTableColumnNumber(DL[i]) + 1;
+                    int blockWidth = dataTableColumnNumber(DL[i]) + 1;
                     cacHSSFRow019.CreateCell(blockStart).SetCellValue(T._("设备型号") + (i + 1).ToString() + ": " + DL[i].SerialNum + DL[i].TravelNum);
                     cacHSSFRow019.GetCell(blockStart).CellStyle = cacCellStyleD18;
-                    cacHSSFSheet2.AddMergedRegion(new Region(rowIndex2, blockStart, rowIndex2, blockStart + (counte - 1)));
-                    blockStart += counte;
+                    cacHSSFSheet2.AddMergedRegion(new Region(rowIndex2, blockStart, rowIndex2, blockStart + (blockWidth - 1)));
+                    blockStart += blockWidth;
                 }
                 HSSFRow cacHSSFRow1910 = (HSSFRow)cacHSSFSheet2.CreateRow(++rowIndex2);
                 // The column-title style is created once here, at 10 points with weight 700
@@ -2018,19 +2018,20 @@ namespace LanroVel.Utils
                 blockStart = 0;
                 for (int i = 0; i < DL.Count; i++)
                 {
-                    // flag is true only when ContainProperty reports IlluminationAviable and that
-                    // property is set. The && short-circuits, so the property is read only after
-                    // the check passes. flag decides which title set a four-column block gets.
-                    bool flag = false;
-                    int counte = dataTableColumnNumber(DL[i]) + 1;
+                    // hasIllumination is true only when ContainProperty reports IlluminationAviable
+                    // and that property is set. The && short-circuits, so the property is read only
+                    // after the check passes. hasIllumination decides which title set a four-column
+                    // block gets.
+                    bool hasIllumination = false;
+                    int blockWidth = dataTableColumnNumber(DL[i]) + 1;
                     if (Public.ContainProperty(DL[i], "IlluminationAviable") && DL[i].IlluminationAviable)
                     {
-                        flag = true;
+                        hasIllumination = true;
                     }
-                    // The branch is chosen from counte and flag. Every branch writes the
-                    // sequence-number title, the time title and the first sensor's name at offsets
-                    // 0, 1 and 2 of the block.
-                    if (counte == 5)
+                    // The branch is chosen from blockWidth and hasIllumination. Every branch writes
+                    // the sequence-number title, the time title and the first sensor's name at
+                    // offsets 0, 1 and 2 of the block.
+                    if (blockWidth == 5)
                     {
                         cacHSSFRow1910.CreateCell(blockStart).SetCellValue(T._("序号"));
                         cacHSSFRow1910.CreateCell(1 + blockStart).SetCellValue(T._("时间"));
@@ -2043,7 +2044,7 @@ namespace LanroVel.Utils
                         cacHSSFRow1910.GetCell(3 + blockStart).CellStyle = cacSetFooterCellStyle20;
                         cacHSSFRow1910.GetCell(4 + blockStart).CellStyle = cacSetFooterCellStyle20;
                     }
-                    else if (counte == 4 && (!flag))
+                    else if (blockWidth == 4 && (!hasIllumination))
                     {
                         cacHSSFRow1910.CreateCell(blockStart).SetCellValue(T._("序号"));
                         cacHSSFRow1910.CreateCell(1 + blockStart).SetCellValue(T._("时间"));
@@ -2054,7 +2055,7 @@ namespace LanroVel.Utils
                         cacHSSFRow1910.GetCell(2 + blockStart).CellStyle = cacSetFooterCellStyle20;
                         cacHSSFRow1910.GetCell(3 + blockStart).CellStyle = cacSetFooterCellStyle20;
                     }
-                    else if (counte == 4 && flag)
+                    else if (blockWidth == 4 && hasIllumination)
                     {
                         cacHSSFRow1910.CreateCell(blockStart).SetCellValue(T._("序号"));
                         cacHSSFRow1910.CreateCell(1 + blockStart).SetCellValue(T._("时间"));
@@ -2065,7 +2066,7 @@ namespace LanroVel.Utils
                         cacHSSFRow1910.GetCell(2 + blockStart).CellStyle = cacSetFooterCellStyle20;
                         cacHSSFRow1910.GetCell(3 + blockStart).CellStyle = cacSetFooterCellStyle20;
                     }
-                    else if (counte == 3)
+                    else if (blockWidth == 3)
                     {
                         cacHSSFRow1910.CreateCell(blockStart).SetCellValue(T._("序号"));
                         cacHSSFRow1910.CreateCell(1 + blockStart).SetCellValue(T._("时间"));
@@ -2074,7 +2075,7 @@ namespace LanroVel.Utils
                         cacHSSFRow1910.GetCell(1 + blockStart).CellStyle = cacSetFooterCellStyle20;
                         cacHSSFRow1910.GetCell(2 + blockStart).CellStyle = cacSetFooterCellStyle20;
                     }
-                    blockStart += counte;
+                    blockStart += blockWidth;
                 }
                 HSSFCellStyle cacCellStyleD28 = (HSSFCellStyle)cacWb.CreateCellStyle();
                 HSSFCellStyle cacCellStyleD29 = (HSSFCellStyle)cacWb.CreateCellStyle();
@@ -2095,7 +2096,7 @@ namespace LanroVel.Utils
                         blockStart = 0;
                         for (int j = 0; j < DL.Count; j++)
                         {
-                            int counte = dataTableColumnNumber(DL[j]) + 1;
+                            int blockWidth = dataTableColumnNumber(DL[j]) + 1;
                             // Device j has a record at position i only when its RecordDT holds
                             // more than i rows.
                             if (DL[j].RecordDT.Rows.Count > i)
@@ -2113,14 +2114,14 @@ namespace LanroVel.Utils
                             }
                             else
                             {
-                                for (int p = 0; p < counte; p++)
+                                for (int p = 0; p < blockWidth; p++)
                                 {
                                     HSSFCell cell = (HSSFCell)cacHSSFRow_Data.CreateCell(blockStart + p);
                                     cell.SetCellValue(string.Empty);
                                     cell.CellStyle = cacCellStyleD28;
                                 }
                             }
-                            blockStart += counte;
+                            blockStart += blockWidth;
                         }
                     }
                 }

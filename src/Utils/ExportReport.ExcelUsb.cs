@@ -18,7 +18,7 @@ namespace LanroVel.Utils
             string str = string.Empty;
             HSSFWorkbook workbook = new HSSFWorkbook();
             HSSFSheet sheet1 = null;
-            HSSFSheet excel = null;
+            HSSFSheet sheet2 = null;
             // Every sheet name goes through the translation catalog. Excel limits sheet names to
             // 31 characters, and NPOI rejects a name already used in the workbook. Translations of
             // the sheet labels must stay short and distinct.
@@ -28,21 +28,21 @@ namespace LanroVel.Utils
             // (rows 0 to 34 with three alarm levels and humidity). Above 65,501 readings the
             // reading table may not fit, so it is split into a "_1" and a "_2" sheet, and only then
             // is the second sheet created; with fewer report rows the "_2" sheet can stay empty. At
-            // 65,501 readings or fewer, excel stays null and every reading goes on the first sheet.
+            // 65,501 readings or fewer, sheet2 stays null and every reading goes on the first sheet.
             if (LanroVelar.RecordDT.Rows.Count > 65536 - 35)
             {
                 str1 = T._("数据表") + "_1";
                 sheet1 = (HSSFSheet)workbook.CreateSheet(str1);
-                excel = (HSSFSheet)workbook.CreateSheet(T._("数据表") + "_2");
+                sheet2 = (HSSFSheet)workbook.CreateSheet(T._("数据表") + "_2");
                 // Column width is in 1/256ths of a character. 80 * 80 = 6400, which is 25
                 // characters. Both data sheets use the same six widths so the split table lines
                 // up.
-                excel.SetColumnWidth(0, 80 * 80);
-                excel.SetColumnWidth(1, 80 * 80);
-                excel.SetColumnWidth(2, 80 * 80);
-                excel.SetColumnWidth(3, 80 * 80);
-                excel.SetColumnWidth(4, 80 * 80);
-                excel.SetColumnWidth(5, 80 * 80);
+                sheet2.SetColumnWidth(0, 80 * 80);
+                sheet2.SetColumnWidth(1, 80 * 80);
+                sheet2.SetColumnWidth(2, 80 * 80);
+                sheet2.SetColumnWidth(3, 80 * 80);
+                sheet2.SetColumnWidth(4, 80 * 80);
+                sheet2.SetColumnWidth(5, 80 * 80);
             }
             if (sheet1 == null)
             {
@@ -130,10 +130,10 @@ namespace LanroVel.Utils
             MarkRecordRed.DataFormat = df.GetFormat(Consts.Default.DateTimeFormat);
             MarkRecordRed.Alignment = HorizontalAlignment.Center;
             MarkRecordRed.SetFont(fontR);
-            HSSFCellStyle MarkRecordRedBlue = (HSSFCellStyle)workbook.CreateCellStyle();
-            MarkRecordRedBlue.DataFormat = df.GetFormat(Consts.Default.DateTimeFormat);
-            MarkRecordRedBlue.Alignment = HorizontalAlignment.Center;
-            MarkRecordRedBlue.SetFont(fontBLU);
+            HSSFCellStyle MarkRecordBlue = (HSSFCellStyle)workbook.CreateCellStyle();
+            MarkRecordBlue.DataFormat = df.GetFormat(Consts.Default.DateTimeFormat);
+            MarkRecordBlue.Alignment = HorizontalAlignment.Center;
+            MarkRecordBlue.SetFont(fontBLU);
             HSSFCellStyle MarkRecordBlack = (HSSFCellStyle)workbook.CreateCellStyle();
             MarkRecordBlack.DataFormat = df.GetFormat(Consts.Default.DateTimeFormat);
             MarkRecordBlack.Alignment = HorizontalAlignment.Center;
@@ -1149,7 +1149,7 @@ namespace LanroVel.Utils
                         // From here on, rowIndex counts rows on the second sheet. Each spilled
                         // reading lands one row below the previous one, starting under the header.
                         rowIndex = 0;
-                        HSSFRow row12 = (HSSFRow)excel.CreateRow(rowIndex);
+                        HSSFRow row12 = (HSSFRow)sheet2.CreateRow(rowIndex);
                         // A separate title style is created once for the second sheet. This code
                         // runs only on the single iteration where the spill begins.
                         HSSFCellStyle titleStyle2 = (HSSFCellStyle)workbook.CreateCellStyle();
@@ -1177,16 +1177,16 @@ namespace LanroVel.Utils
                         }
                         rowIndex++;
                     }
-                    row = (HSSFRow)excel.CreateRow(rowIndex);
+                    row = (HSSFRow)sheet2.CreateRow(rowIndex);
                     // Each reading row receives pairs of number and date styles: grey, red, black,
                     // blue and green. These let DataTableExcel colour a row. The same list is
                     // passed for both sheets so that spilled rows look identical.
-                    DataTableExcel(LanroVelar, excel, rowIndex, dr, style3, styleMarkRecordGrey, style4, MarkRecordRed, style6, MarkRecordBlack, style5, MarkRecordRedBlue, style2, styleMarkRecord, ref row, 0);
+                    DataTableExcel(LanroVelar, sheet2, rowIndex, dr, style3, styleMarkRecordGrey, style4, MarkRecordRed, style6, MarkRecordBlack, style5, MarkRecordBlue, style2, styleMarkRecord, ref row, 0);
                 }
                 else
                 {
                     row = (HSSFRow)sheet1.CreateRow(rowIndex);
-                    DataTableExcel(LanroVelar, sheet1, rowIndex, dr, style3, styleMarkRecordGrey, style4, MarkRecordRed, style6, MarkRecordBlack, style5, MarkRecordRedBlue, style2, styleMarkRecord, ref row, 0);
+                    DataTableExcel(LanroVelar, sheet1, rowIndex, dr, style3, styleMarkRecordGrey, style4, MarkRecordRed, style6, MarkRecordBlack, style5, MarkRecordBlue, style2, styleMarkRecord, ref row, 0);
                 }
                 rowIndex++;
             }

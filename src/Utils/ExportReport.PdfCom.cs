@@ -21,7 +21,7 @@ namespace LanroVel.Utils
         {
             //设置字体
             BaseFont baseFont;
-            var textFont = new Document(PageSize.A4, 5f, 5f, 30f, 30f);
+            var document = new Document(PageSize.A4, 5f, 5f, 30f, 30f);
             var typefaceFamily = "Arial";
             try
             {
@@ -47,14 +47,11 @@ namespace LanroVel.Utils
                 baseFont = BaseFont.CreateFont(BaseFont.HELVETICA, BaseFont.CP1252, BaseFont.NOT_EMBEDDED);
                 typefaceFamily = "Arial";
             }
-            // These names do not match their colours: titleRed is green (50,205,50) and titleGreen
-            // is red (255,0,0). The code below picks fonts by variable, so the colour values are
-            // what the reader sees.
-            var titleRed = new iTextSharp.text.Font(baseFont, fontSize, 0, new BaseColor(50, 205, 50));
+            var titleGreen = new iTextSharp.text.Font(baseFont, fontSize, 0, new BaseColor(50, 205, 50));
             var title1Gray = new iTextSharp.text.Font(baseFont, fontSize, 0, new BaseColor(155, 155, 155));
-            var titleGreen = new iTextSharp.text.Font(baseFont, fontSize, 0, new BaseColor(255, 0, 0));
+            var titleRed = new iTextSharp.text.Font(baseFont, fontSize, 0, new BaseColor(255, 0, 0));
             var titleBlue = new iTextSharp.text.Font(baseFont, fontSize, 0, new BaseColor(0, 0, 255));//蓝色
-            var titleBlue1 = new iTextSharp.text.Font(baseFont, fontSize);
+            var titleBlack = new iTextSharp.text.Font(baseFont, fontSize);
             var titlePlayInfo = new iTextSharp.text.Font(baseFont, 7f);
             var titlePlayInfo1 = new iTextSharp.text.Font(baseFont, 7f, 0, new BaseColor(155, 155, 155));
             var dataTableTitleF = new iTextSharp.text.Font(baseFont, 10f);
@@ -64,14 +61,14 @@ namespace LanroVel.Utils
 
             // FileMode.Create truncates an existing file at this path. The stream is not closed
             // here, so it stays open until Close() on the document finishes the write.
-            PdfWriter fs = PdfWriter.GetInstance(textFont, new FileStream(pdfFile, FileMode.Create));
+            PdfWriter writer = PdfWriter.GetInstance(document, new FileStream(pdfFile, FileMode.Create));
             // The header event takes the serial number and recording time from the first entry, so
             // every page header repeats them.
-            fs.PageEvent = new HeaderEvent(baseFont, ListPar[0].SerialNum, ListPar[0].RecordDT, Public.url);
-            textFont.Open();
+            writer.PageEvent = new HeaderEvent(baseFont, ListPar[0].SerialNum, ListPar[0].RecordDT, Public.url);
+            document.Open();
             // The header template must be created after Open() and before content is added,
             // because the page event draws into it while pages are being written.
-            HeaderEvent.tpl = fs.DirectContent.CreateTemplate(100f, 100f);
+            HeaderEvent.tpl = writer.DirectContent.CreateTemplate(100f, 100f);
             var tabSummarize = new PdfPTable(10);
             tabSummarize.DefaultCell.Border = 0;
             tabSummarize.DefaultCell.BorderWidth = 0.8f;
@@ -310,8 +307,8 @@ namespace LanroVel.Utils
             // label is shown, with an empty status cell, so each row still adds 5+5 columns.
             if (ListPar[0].UpperLimitTempValue[0] == Public.UnsedUpperSensor1(ListPar[0]))
             {
-                tabSummarize.AddCell(new Paragraph(T.@_("高于1:"), titleBlue1));
-                tabSummarize.AddCell(new Paragraph(string.Empty, titleBlue1));
+                tabSummarize.AddCell(new Paragraph(T.@_("高于1:"), titleBlack));
+                tabSummarize.AddCell(new Paragraph(string.Empty, titleBlack));
             }
             else
             {
@@ -322,13 +319,13 @@ namespace LanroVel.Utils
                 // translation table.
                 if (ListPar[0].AlarmStatusUpTempDesc[0] == T.@_("正常"))
                 {
-                    paraMaxTemp = titleBlue1;
+                    paraMaxTemp = titleBlack;
                 }
                 else
                 {
-                    // An exceeded upper limit is shown in red (titleGreen holds 255,0,0), and an
+                    // An exceeded upper limit is shown in red (titleRed holds 255,0,0), and an
                     // exceeded lower limit in blue.
-                    paraMaxTemp = titleGreen;
+                    paraMaxTemp = titleRed;
                 }
 
                 tabSummarize.AddCell(new Paragraph(T.@_("高于1:") + "  " +
@@ -342,8 +339,8 @@ namespace LanroVel.Utils
 
             if (ListPar[0].LowerLimitTempValue[0] == Public.UnsedLowerSensor1(ListPar[0]))
             {
-                tabSummarize.AddCell(new Paragraph(T.@_("低于1:"), titleBlue1));
-                tabSummarize.AddCell(new Paragraph(string.Empty, titleBlue1));
+                tabSummarize.AddCell(new Paragraph(T.@_("低于1:"), titleBlack));
+                tabSummarize.AddCell(new Paragraph(string.Empty, titleBlack));
             }
             else
             {
@@ -351,7 +348,7 @@ namespace LanroVel.Utils
 
                 if (ListPar[0].AlarmStatusDownTempDesc[0] == T.@_("正常"))
                 {
-                    paraMinTemp = titleBlue1;
+                    paraMinTemp = titleBlack;
 
                 }
                 else
@@ -370,7 +367,7 @@ namespace LanroVel.Utils
             {
                 if (ListPar[0].UpperLimitHumiValue[0] == Public.UnsedUpperSensor2(ListPar[0]))
                 {
-                    var paraMaxHumi = titleBlue1;
+                    var paraMaxHumi = titleBlack;
                     tabSummarize.AddCell(new Paragraph(T.@_("高于:"), paraMaxHumi));
                     tabSummarize.AddCell(new Paragraph(string.Empty, paraMaxHumi));
                 }
@@ -379,11 +376,11 @@ namespace LanroVel.Utils
                     Font paraMaxHumi;
                     if (ListPar[0].AlarmStatusUpHumiDesc[0] == T.@_("正常"))
                     {
-                        paraMaxHumi = titleBlue1;
+                        paraMaxHumi = titleBlack;
                     }
                     else
                     {
-                        paraMaxHumi = titleGreen;
+                        paraMaxHumi = titleRed;
                     }
 
                     tabSummarize.AddCell(new Paragraph(T.@_("高于:") + "  " + ListPar[0].UpperLimitHumiValue[0].ToString(Default.OneDecimalPoint) + Public.Sensor2Unit, paraMaxHumi));
@@ -396,7 +393,7 @@ namespace LanroVel.Utils
 
                 if (ListPar[0].LowerLimitHumiValue[0] == Public.UnsedLowerSensor2(ListPar[0]))
                 {
-                    var paraMinHumi = titleBlue1;
+                    var paraMinHumi = titleBlack;
                     tabSummarize.AddCell(new Paragraph(T.@_("低于:"), paraMinHumi));
                     tabSummarize.AddCell(new Paragraph(string.Empty, paraMinHumi));
                 }
@@ -405,7 +402,7 @@ namespace LanroVel.Utils
                     Font paraMinHumi;
                     if (ListPar[0].AlarmStatusDownHumiDesc[0] == T.@_("正常"))
                     {
-                        paraMinHumi = titleBlue1;
+                        paraMinHumi = titleBlack;
 
                     }
                     else
@@ -541,7 +538,7 @@ namespace LanroVel.Utils
             iTextSharp.text.Font titleRed5 = FontFactory.GetFont(typefaceFamily, 5f, 0, new BaseColor(255, 0, 0));
             // All tables are built before anything is added to the document, so the page order
             // below depends only on the Add/NewPage sequence.
-            dataTableForLogList = DataTablePDF(titleBlue1, title1Gray, titleGreen, titleBlue, titleRed, titleRed5, ListPar[0]);
+            dataTableForLogList = DataTablePDF(titleBlack, title1Gray, titleRed, titleBlue, titleGreen, titleRed5, ListPar[0]);
             PdfPTable tabsignTablePdf = signTablePdf(baseFont, ListPar[0]);
             // This empty four-column table is replaced at once by the returned table; only the
             // returned one is added.
@@ -551,28 +548,28 @@ namespace LanroVel.Utils
             // The logo is given a fixed size and a fixed position near the bottom of page one,
             // whatever size it had. It can therefore overlap the summary if that table runs long.
             logo.ScaleAbsolute(465, 300);
-            textFont.Add(tabCoverPage);
-            textFont.Add(tabSummarize);
+            document.Add(tabCoverPage);
+            document.Add(tabSummarize);
             logo.SetAbsolutePosition(65, 80);
-            textFont.Add(logo);
+            document.Add(logo);
             // The data table always begins on its own page after the cover and summary.
-            textFont.NewPage();
-            textFont.Add(dataTableForLogList);
+            document.NewPage();
+            document.Add(dataTableForLogList);
 
             // Signature and recent-log pages exist only in compliance mode. If EltType is true, a
             // blank final page is still created by the second NewPage.
             if (Public.EnableFDAModule)
             {
-                textFont.NewPage();
-                textFont.Add(tabsignTablePdf);
-                textFont.NewPage();
+                document.NewPage();
+                document.Add(tabsignTablePdf);
+                document.NewPage();
                 if (!ListPar[0].EltType)
                 {
-                    textFont.Add(tabrecentLogsTablePDF);
+                    document.Add(tabrecentLogsTablePDF);
                 }
             }
             
-            textFont.Close();
+            document.Close();
 
             return true;
         }

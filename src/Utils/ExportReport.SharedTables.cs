@@ -269,13 +269,13 @@ namespace LanroVel.Utils
             {T._("时间"),Public.Sensor1Unit,Public.Sensor2Unit};
             logTable = new PdfPTable(ColNumber * 6);
             logTable.SetWidths(new int[] { 4,5,5,4,5,5,4,5,5,4,5,5,4,5,5,4,5,5});
-            bool haveAudioTips = false;
+            bool haveIllumination = false;
             // Checks whether the property exists before reading IlluminationAviable. With
             // illumination on and three columns, the third column shows the illumination symbol
             // instead of sensor 2.
             if (Public.ContainProperty(loggerPar, "IlluminationAviable") && loggerPar.IlluminationAviable)
             {
-                haveAudioTips = true;
+                haveIllumination = true;
             }
             // The table built above is only a default. It is rebuilt here to match the column
             // count from dataTableColumnNumber. The widths array must keep ColNumber * 6 entries
@@ -290,7 +290,7 @@ namespace LanroVel.Utils
                     (ColNumber)
                 {T._("时间"),Public.Sensor1Unit,Public.Sensor2Unit, string.Empty};
             }
-            else if (ColNumber == 3 && haveAudioTips == false)
+            else if (ColNumber == 3 && !haveIllumination)
             {
                 logTable = new PdfPTable(ColNumber * 6);
                 logTable.SetWidths(new int[] { 6, 4, 4, 6, 4, 4, 6, 4, 4, 6, 4, 4, 6, 4, 4, 6, 4, 4 });
@@ -298,7 +298,7 @@ namespace LanroVel.Utils
                     (ColNumber)
                     {T._("时间"),Public.Sensor1Unit,Public.Sensor2Unit };
             }
-            else if (ColNumber == 3 && haveAudioTips != false)
+            else if (ColNumber == 3 && haveIllumination)
             {
                 logTable = new PdfPTable(ColNumber * 6);
                 logTable.SetWidths(new int[] { 6, 4, 4, 6, 4, 4, 6, 4, 4, 6, 4, 4, 6, 4, 4, 6, 4, 4 });
@@ -565,7 +565,7 @@ namespace LanroVel.Utils
                             // With three columns and no illumination, the third column is Value2.
                             // It is filled only when SensorNumberValue is 0 or 3, and left blank
                             // otherwise. A Value2 that cannot be read as a float is printed as NC.
-                            if (ColNumber == 3 && haveAudioTips == false)
+                            if (ColNumber == 3 && !haveIllumination)
                             {
                                 if (loggerPar.SensorNumberValue == 0 || loggerPar.SensorNumberValue == 3)
                                 {
@@ -615,7 +615,7 @@ namespace LanroVel.Utils
                                 }
                                 logTable.AddCell(cellTime);
                             }
-                            else if (ColNumber == 3 && haveAudioTips != false)
+                            else if (ColNumber == 3 && haveIllumination)
                             {
                                 // Illumination is compared with the string "1". A stored value of
                                 // any other type or text leaves the cell empty.

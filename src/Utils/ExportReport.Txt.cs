@@ -19,20 +19,20 @@ namespace LanroVel.Utils
             // the export as failed.
             try
             {
-                Encoding uft8 = System.Text.Encoding.GetEncoding("gb2312");
+                Encoding encoding = System.Text.Encoding.GetEncoding("gb2312");
                 string space = " ";
-                char justTwo = ' ';
+                char paddingChar = ' ';
 
                 StringBuilder am_txt = new StringBuilder();
-                int lenth = 40;
+                int lineWidth = 40;
                 // The centring offset is based on the GB2312 byte count of the title, halved, so
                 // it counts wide characters as two columns. The timestamp line is then indented by
                 // the title line's length plus 15 characters.
-                lenth = (space.PadRight(45 - uft8.GetBytes(T._("数据报告")).Length / 2, justTwo) + T._("数据报告")).Length + 15;
-                am_txt.Append(space.PadRight(45 - uft8.GetBytes(T._("数据报告")).Length / 2, justTwo) + T._("数据报告") + Environment.NewLine);
+                lineWidth = (space.PadRight(45 - encoding.GetBytes(T._("数据报告")).Length / 2, paddingChar) + T._("数据报告")).Length + 15;
+                am_txt.Append(space.PadRight(45 - encoding.GetBytes(T._("数据报告")).Length / 2, paddingChar) + T._("数据报告") + Environment.NewLine);
 
                 // The creation time is the moment of export, not a time read from the device.
-                am_txt.Append(space.PadLeft(lenth, justTwo) + T._("文件创建于:") + DateTime.Now.ToString(LanroVel.Consts.Default.DateTimeFormat) + Environment.NewLine);
+                am_txt.Append(space.PadLeft(lineWidth, paddingChar) + T._("文件创建于:") + DateTime.Now.ToString(LanroVel.Consts.Default.DateTimeFormat) + Environment.NewLine);
                 am_txt.Append("\r\n" + formateParStr(T._("设备型号"), LanroVelar.ModelDesc));
                 am_txt.Append("\r\n" + formateParStr(T._("序列号"), LanroVelar.SerialNum));
                 am_txt.Append("\r\n" + formateParStr(T._("行程描述"), LanroVelar.TravelDesc));

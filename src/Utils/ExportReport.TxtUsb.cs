@@ -31,7 +31,7 @@ namespace LanroVel.Utils
         public string spliceTxtContentUsb(Parameters LanroVelar)
         {
             Encoding encoding = Encoding.GetEncoding("gb2312");
-            string empty = " ";
+            string space = " ";
             char paddingChar = ' ';
             StringBuilder stringBuilder = new StringBuilder();
             int lineWidth = 40;
@@ -39,11 +39,11 @@ namespace LanroVel.Utils
             // Chinese character. With the four-character title that is 8 bytes, so the pad is 45 -
             // 8/2 = 41, the title line is 45 chars long and lineWidth becomes 45 + 15 = 60. A
             // different translation changes every value here.
-            lineWidth = (empty.PadRight(45 - encoding.GetBytes(T._("数据报告")).Length / 2, paddingChar) + T._("数据报告")).Length + 15;
-            stringBuilder.Append(empty.PadRight(45 - encoding.GetBytes(T._("数据报告")).Length / 2, paddingChar) + T._("数据报告") + Environment.NewLine);
+            lineWidth = (space.PadRight(45 - encoding.GetBytes(T._("数据报告")).Length / 2, paddingChar) + T._("数据报告")).Length + 15;
+            stringBuilder.Append(space.PadRight(45 - encoding.GetBytes(T._("数据报告")).Length / 2, paddingChar) + T._("数据报告") + Environment.NewLine);
             // The creation-time line starts after lineWidth spaces, so it always begins to the
             // right of where the title ends.
-            stringBuilder.Append((empty).PadLeft(lineWidth, paddingChar) + T._("文件创建于:") + DateTime.Now.ToString(LanroVel.Consts.Default.DateTimeFormat) + Environment.NewLine);
+            stringBuilder.Append(space.PadLeft(lineWidth, paddingChar) + T._("文件创建于:") + DateTime.Now.ToString(LanroVel.Consts.Default.DateTimeFormat) + Environment.NewLine);
             stringBuilder.Append("\r\n" + formateParStr(T._("设备型号"), LanroVelar.ModelDesc));
             stringBuilder.Append("\r\n" + formateParStr(T._("序列号"), LanroVelar.SerialNum));
             stringBuilder.Append("\r\n" + formateParStr(T._("固件版本号"), LanroVelar.FirmwareVersionDesc));
@@ -80,23 +80,23 @@ namespace LanroVel.Utils
             }
             stringBuilder.Append("\r\n" + formateParStr(T._("首条记录时间"), LanroVelar.FirstRecordTimeDSC));
             stringBuilder.Append("\r\n" + formateParStr(T._("末条记录时间"), LanroVelar.LastRecordTIimeDSC));
-            string maxContentValue = string.Empty;
+            string statValue = string.Empty;
             // A value equal to the sensor's unused upper or lower marker means there is no
             // reading, so it prints the not-applicable text instead of a number with a unit.
             if (LanroVelar.MaxTemValue == Public.UnsedUpperSensor1(LanroVelar) || LanroVelar.MaxTemValue == Public.UnsedLowerSensor1(LanroVelar))
             {
-                maxContentValue += Default.NotApplicable;
+                statValue += Default.NotApplicable;
             }
             else
             {
-                maxContentValue += LanroVelar.MaxTemDSC + Public.Sensor1Unit;
+                statValue += LanroVelar.MaxTemDSC + Public.Sensor1Unit;
             }
             // The second sensor's part is left off entirely, with no separator, when its value is
             // an unused marker or the device has no second-sensor alarm. Leaving it off keeps the
             // row as a temperature-only figure.
             if (LanroVelar.MaxHumiValue == Public.UnsedUpperSensor2(LanroVelar) || LanroVelar.MaxHumiValue == Public.UnsedLowerSensor2(LanroVelar) || !LanroVelar.Sensor2AlarmAviable)
             {
-                maxContentValue += string.Empty;
+                statValue += string.Empty;
             }
             else
             {
@@ -106,82 +106,82 @@ namespace LanroVel.Utils
                 bool isInnerSensor = LanroVelar.ModelValue == ModelType.GSP08A && LanroVelar.SensorTypeTempDesc == T._("内置");
                 if (isInnerSensor)
                 {
-                    maxContentValue += string.Empty;
+                    statValue += string.Empty;
                 }
                 else
                 {
                     // The unit is added only when the description is not already the
                     // not-applicable text, so that text never gets a unit after it.
-                    maxContentValue += " / " + LanroVelar.MaxHumiDSC + (LanroVelar.MaxHumiDSC == Default.NotApplicable ? string.Empty : Public.Sensor2Unit);
+                    statValue += " / " + LanroVelar.MaxHumiDSC + (LanroVelar.MaxHumiDSC == Default.NotApplicable ? string.Empty : Public.Sensor2Unit);
                 }
             }
-            stringBuilder.Append("\r\n" + formateParStr(T._("最大值"), maxContentValue));
-            // maxContentValue is reused for each statistic and must be reset first, because the
+            stringBuilder.Append("\r\n" + formateParStr(T._("最大值"), statValue));
+            // statValue is reused for each statistic and must be reset first, because the
             // branches above append to it.
-            maxContentValue = string.Empty;
+            statValue = string.Empty;
             if (LanroVelar.MinTemValue == Public.UnsedUpperSensor1(LanroVelar) || LanroVelar.MinTemValue == Public.UnsedLowerSensor1(LanroVelar))
             {
-                maxContentValue += Default.NotApplicable;
+                statValue += Default.NotApplicable;
             }
             else
             {
-                maxContentValue += LanroVelar.MinTemDSC + Public.Sensor1Unit;
+                statValue += LanroVelar.MinTemDSC + Public.Sensor1Unit;
             }
             if (LanroVelar.MinHumiValue == Public.UnsedUpperSensor2(LanroVelar) || LanroVelar.MinHumiValue == Public.UnsedLowerSensor2(LanroVelar) || !LanroVelar.Sensor2AlarmAviable)
             {
-                maxContentValue += string.Empty;
+                statValue += string.Empty;
             }
             else
             {
                 bool isInnerSensor = LanroVelar.ModelValue == ModelType.GSP08A && LanroVelar.SensorTypeTempDesc == T._("内置");
                 if (isInnerSensor)
                 {
-                    maxContentValue += string.Empty;
+                    statValue += string.Empty;
                 }
                 else
                 {
-                    maxContentValue += " / " + LanroVelar.MinHumiDSC + (LanroVelar.MinHumiDSC == Default.NotApplicable ? string.Empty : Public.Sensor2Unit);
+                    statValue += " / " + LanroVelar.MinHumiDSC + (LanroVelar.MinHumiDSC == Default.NotApplicable ? string.Empty : Public.Sensor2Unit);
                 }
             }
-            stringBuilder.Append("\r\n" + formateParStr(T._("最小值"), maxContentValue));
-            maxContentValue = string.Empty;
+            stringBuilder.Append("\r\n" + formateParStr(T._("最小值"), statValue));
+            statValue = string.Empty;
             if (LanroVelar.AverageTemValue == Public.UnsedUpperSensor1(LanroVelar) || LanroVelar.AverageTemValue == Public.UnsedLowerSensor1(LanroVelar))
             {
-                maxContentValue += Default.NotApplicable;
+                statValue += Default.NotApplicable;
             }
             else
             {
-                maxContentValue += LanroVelar.AverageTemDSC + Public.Sensor1Unit;
+                statValue += LanroVelar.AverageTemDSC + Public.Sensor1Unit;
             }
             if (LanroVelar.AverageHumiValue == Public.UnsedUpperSensor2(LanroVelar) || LanroVelar.AverageHumiValue == Public.UnsedLowerSensor2(LanroVelar) || !LanroVelar.Sensor2AlarmAviable)
             {
-                maxContentValue += string.Empty;
+                statValue += string.Empty;
             }
             else
             {
                 bool isInnerSensor = LanroVelar.ModelValue == ModelType.GSP08A && LanroVelar.SensorTypeTempDesc == T._("内置");
                 if (isInnerSensor)
                 {
-                    maxContentValue += string.Empty;
+                    statValue += string.Empty;
                 }
                 else
                 {
-                    maxContentValue += " / " + LanroVelar.AverageHumiDSC + (LanroVelar.AverageHumiDSC == Default.NotApplicable ? string.Empty : Public.Sensor2Unit);
+                    statValue += " / " + LanroVelar.AverageHumiDSC + (LanroVelar.AverageHumiDSC == Default.NotApplicable ? string.Empty : Public.Sensor2Unit);
                 }
             }
-            stringBuilder.Append("\r\n" + formateParStr(T._("平均值"), maxContentValue));
-            maxContentValue = string.Empty;
+            stringBuilder.Append("\r\n" + formateParStr(T._("平均值"), statValue));
+            statValue = string.Empty;
             // MKT is a single temperature figure with no second-sensor part, so it assigns rather
             // than appends.
             if (LanroVelar.MKTValue == Public.UnsedUpperSensor1(LanroVelar) || LanroVelar.MKTValue == Public.UnsedLowerSensor1(LanroVelar))
             {
-                maxContentValue = Default.NotApplicable;
+                statValue = Default.NotApplicable;
             }
             else
             {
-                maxContentValue = LanroVelar.MKTDSC + Public.Sensor1Unit;
+                statValue = LanroVelar.MKTDSC + Public.Sensor1Unit;
             }
-            stringBuilder.Append("\r\n" + formateParStr(T._("平均动力学温度(MKT)"), maxContentValue));
+            stringBuilder.Append("\r\n" + formateParStr(T._("平均动力学温度(MKT)"), statValue));
             stringBuilder.Append("\r\n" + formateParStr(T._("持续时间"), LanroVelar.ElapsedTimeDesc));
             // Uses RecordsNumberActual, the count the device reports. This count can differ from
             // the number of rows printed from RecordDT below.
