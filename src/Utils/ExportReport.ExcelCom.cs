@@ -1,11 +1,5 @@
 using LanroVel.Consts;
-using LanroVel.Consts;
 using LanroVel.Models;
-using LanroVel.Consts;
-using LanroVel.Consts;
-using LanroVel.Models;
-using LanroVel.Consts;
-using LanroVel.Consts;
 using NPOI.HPSF;
 using NPOI.HSSF.UserModel;
 using NPOI.HSSF.Util;

@@ -32,7 +32,7 @@ namespace LanroVel.Utils
             {
                 // Sentinel checks come before limit checks, so the error value, -1001 (USB) and
                 // paused rows are always styled as paused and never compared against alarm limits.
-                if ((float)row["Value1"] == Default.ErrorValueSoftware || (float)row["Value1"] == -1001f || (bool)row["Pause"] == true)
+                if ((float)row["Value1"] == Default.ErrorValueSoftware || (float)row["Value1"] == -1001f || (bool)row["Pause"])
                 {
                     cellStyle = cellStylePause;
                     dateStyle = dateStylePause;
@@ -111,7 +111,7 @@ namespace LanroVel.Utils
 
             // Mark is applied last and overrides every other style, including paused and alarm
             // colours.
-            if ((bool)row["Mark"] == true)
+            if ((bool)row["Mark"])
             {
                 cellStyle = cellStyleMark;
                 dateStyle = dateStyleMark;
@@ -149,7 +149,7 @@ namespace LanroVel.Utils
             hCellTime.CellStyle = dateStyle;
             // Pause is checked before the DBNull test, so a paused row with no Value1 shows the
             // pause text rather than the low-voltage text.
-            if ((bool)row["Pause"] == true)
+            if ((bool)row["Pause"])
             {
                 excelColumnIndex++;
                 NPOI.HSSF.UserModel.HSSFCell hCellpausecommand = (HSSFCell)hr.CreateCell(excelColumnIndex);
@@ -200,7 +200,7 @@ namespace LanroVel.Utils
                 {
                     excelColumnIndex++;
                     NPOI.HSSF.UserModel.HSSFCell hCellval2 = (HSSFCell)hr.CreateCell(excelColumnIndex);
-                    if ((bool)row["Pause"] == true)
+                    if ((bool)row["Pause"])
                     {
                         hCellval2.SetCellValue(T._("暂停"));
                         hCellval2.CellStyle = cellStyle;

@@ -947,7 +947,7 @@ namespace LanroVel.Utils
                     if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         cacHSSFRow98.CreateCell(i * 2).SetCellValue(T._("低于2:") + "(" + T._("临时") + ")");
-                        if ((decimal)DL[i].AlarmModeTempValue == 0.00M)
+                        if (DL[i].AlarmModeTempValue == 0)
                         {
                             cacHSSFRow98.CreateCell(1 + i * 2).SetCellValue(Default.NotApplicable);
                         }

@@ -247,7 +247,7 @@ namespace LanroVel.Utils
                 }
                 else
                 {
-                    if (par.Sensor2AlarmAviable == false)
+                    if (!par.Sensor2AlarmAviable)
                     {
                         table.AddCell(new Paragraph(Public.Sensor1Name + "(" + par.SensorTypeTempDesc + ")", font101));
                     }
@@ -901,7 +901,7 @@ namespace LanroVel.Utils
 
 
                     // The recent-log page is added only when EltType is false.
-                    if (par.EltType == false)
+                    if (!par.EltType)
                     {
                         document.NewPage(); 
                         document.Add(pdfRecentTable);

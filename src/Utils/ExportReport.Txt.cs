@@ -225,16 +225,16 @@ namespace LanroVel.Utils
                 // time to 30 characters whatever the version.
                 if (LanroVelar.Sensor2AlarmAviable)
                 {
-                    am_txt.Append(T._("序号").ToString().PadLeft(10, ' ')
-                    + T._("时间").ToString().PadLeft(IsWin10 ? 30 : 26, ' ')
-                    + T._("温度").ToString().PadLeft(7, ' ')
-                    + Consts.Public.Sensor1Unit + T._("湿度").ToString().PadLeft(10, ' ') + Consts.Public.Sensor2Unit + "\r\n");
+                    am_txt.Append(T._("序号").PadLeft(10, ' ')
+                    + T._("时间").PadLeft(IsWin10 ? 30 : 26, ' ')
+                    + T._("温度").PadLeft(7, ' ')
+                    + Consts.Public.Sensor1Unit + T._("湿度").PadLeft(10, ' ') + Consts.Public.Sensor2Unit + "\r\n");
                 }
                 else
                 {
-                    am_txt.Append(T._("序号").ToString().PadLeft(10, ' ')
-                    + T._("时间").ToString().PadLeft(IsWin10 ? 30 : 26, ' ')
-                    + T._("温度").ToString().PadLeft(IsWin10 ? 10 : 8, ' ')
+                    am_txt.Append(T._("序号").PadLeft(10, ' ')
+                    + T._("时间").PadLeft(IsWin10 ? 30 : 26, ' ')
+                    + T._("温度").PadLeft(IsWin10 ? 10 : 8, ' ')
                     + Consts.Public.Sensor1Unit + "\r\n");
                 }
 

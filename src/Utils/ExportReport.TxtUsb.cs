@@ -338,16 +338,16 @@ namespace LanroVel.Utils
                     {
                         // This is the model 53256 built-in-sensor case. It shows a temperature
                         // column only, even though the device reports a second-sensor alarm.
-                        stringBuilder.Append(T._("序号").ToString().PadLeft(10, ' ') + T._("时间").ToString().PadLeft(IsWin10 ? 20 : 16, ' ') + T._("温度").ToString().PadLeft(IsWin10 ? 17 : 8, ' ') + Consts.Public.Sensor1Unit + "\r\n");
+                        stringBuilder.Append(T._("序号").PadLeft(10, ' ') + T._("时间").PadLeft(IsWin10 ? 20 : 16, ' ') + T._("温度").PadLeft(IsWin10 ? 17 : 8, ' ') + Consts.Public.Sensor1Unit + "\r\n");
                     }
                     else
                     {
-                        stringBuilder.Append(T._("序号").ToString().PadLeft(10, ' ') + T._("时间").ToString().PadLeft(IsWin10 ? 20 : 16, ' ') + T._("温度").ToString().PadLeft(17, ' ') + Consts.Public.Sensor1Unit + T._("湿度").ToString().PadLeft(10, ' ') + Consts.Public.Sensor2Unit + "\r\n");
+                        stringBuilder.Append(T._("序号").PadLeft(10, ' ') + T._("时间").PadLeft(IsWin10 ? 20 : 16, ' ') + T._("温度").PadLeft(17, ' ') + Consts.Public.Sensor1Unit + T._("湿度").PadLeft(10, ' ') + Consts.Public.Sensor2Unit + "\r\n");
                     }
                 }
                 else
                 {
-                    stringBuilder.Append(T._("序号").ToString().PadLeft(10, ' ') + T._("时间").ToString().PadLeft(IsWin10 ? 20 : 16, ' ') + T._("温度").ToString().PadLeft(IsWin10 ? 20 : 16, ' ') + Consts.Public.Sensor1Unit + "\r\n");
+                    stringBuilder.Append(T._("序号").PadLeft(10, ' ') + T._("时间").PadLeft(IsWin10 ? 20 : 16, ' ') + T._("温度").PadLeft(IsWin10 ? 20 : 16, ' ') + Consts.Public.Sensor1Unit + "\r\n");
                 }
             }
             else
@@ -356,16 +356,16 @@ namespace LanroVel.Utils
                 {
                     if (LanroVelar.ModelValue == ModelType.GSP08A && LanroVelar.SensorTypeTempDesc == T._("内置"))
                     {
-                        stringBuilder.Append(T._("序号").ToString().PadLeft(10, ' ') + T._("时间").ToString().PadLeft(IsWin10 ? 25 : 25, ' ') + T._("温度").ToString().PadLeft(IsWin10 ? 18 : 16, ' ') + Consts.Public.Sensor1Unit + "\r\n");
+                        stringBuilder.Append(T._("序号").PadLeft(10, ' ') + T._("时间").PadLeft(IsWin10 ? 25 : 25, ' ') + T._("温度").PadLeft(IsWin10 ? 18 : 16, ' ') + Consts.Public.Sensor1Unit + "\r\n");
                     }
                     else
                     {
-                        stringBuilder.Append(T._("序号").ToString().PadLeft(10, ' ') + T._("时间").ToString().PadLeft(IsWin10 ? 25 : 25, ' ') + T._("温度").ToString().PadLeft(18, ' ') + Consts.Public.Sensor1Unit + T._("湿度").ToString().PadLeft(10, ' ') + Consts.Public.Sensor2Unit + "\r\n");
+                        stringBuilder.Append(T._("序号").PadLeft(10, ' ') + T._("时间").PadLeft(IsWin10 ? 25 : 25, ' ') + T._("温度").PadLeft(18, ' ') + Consts.Public.Sensor1Unit + T._("湿度").PadLeft(10, ' ') + Consts.Public.Sensor2Unit + "\r\n");
                     }
                 }
                 else
                 {
-                    stringBuilder.Append(T._("序号").ToString().PadLeft(10, ' ') + T._("时间").ToString().PadLeft(IsWin10 ? 25 : 26, ' ') + T._("温度").ToString().PadLeft(IsWin10 ? 18 : 16, ' ') + Consts.Public.Sensor1Unit + "\r\n");
+                    stringBuilder.Append(T._("序号").PadLeft(10, ' ') + T._("时间").PadLeft(IsWin10 ? 25 : 26, ' ') + T._("温度").PadLeft(IsWin10 ? 18 : 16, ' ') + Consts.Public.Sensor1Unit + "\r\n");
                 }
             }
 
