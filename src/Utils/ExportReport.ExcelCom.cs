@@ -553,7 +553,7 @@ namespace LanroVel.Utils
             hSSFRow25.CreateCell(0).SetCellValue(T._("最大值") + "(" + Public.Sensor1Name + ")");
             // A statistic equal to Default.ErrorValueSoftware is shown as Default.NotApplicable
             // instead of a number.
-            if (LanroVelar.MaxTemValue != Default.ErrorValueSoftware && LanroVelar.MaxTemValue != Default.ErrorValueSoftware)
+            if (LanroVelar.MaxTemValue != Default.ErrorValueSoftware)
             {
                 hSSFRow25.CreateCell(1).SetCellValue(LanroVelar.MaxTemDSC + Public.Sensor1Unit);
             }
@@ -563,7 +563,7 @@ namespace LanroVel.Utils
             }
             hSSFRow25.CreateCell(2).SetCellValue("");
             hSSFRow25.CreateCell(3).SetCellValue(T._("最小值") + "(" + Public.Sensor1Name + ")");
-            if (LanroVelar.MinTemValue != Default.ErrorValueSoftware && LanroVelar.MinTemValue != Default.ErrorValueSoftware)
+            if (LanroVelar.MinTemValue != Default.ErrorValueSoftware)
             {
                 hSSFRow25.CreateCell(4).SetCellValue(LanroVelar.MinTemDSC + Public.Sensor1Unit);
             }
@@ -816,7 +816,7 @@ namespace LanroVel.Utils
                 {
                     // An error reading is shown as NC text rather than a number, so it does not
                     // appear as a numeric value in the sheet.
-                    if ((float)dataRow["Value1"] == Default.ErrorValueSoftware || (float)dataRow["Value1"] == Default.ErrorValueSoftware)
+                    if ((float)dataRow["Value1"] == Default.ErrorValueSoftware)
                     {
                         HSSFCell hSSFCell4 = (HSSFCell)hSSFRow32.CreateCell(2);
                         hSSFCell4.SetCellValue(T._("NC"));
@@ -838,7 +838,7 @@ namespace LanroVel.Utils
                         // stopping the export.
                         try
                         {
-                            if ((float)dataRow["Value2"] == Default.ErrorValueSoftware || (float)dataRow["Value2"] == Default.ErrorValueSoftware)
+                            if ((float)dataRow["Value2"] == Default.ErrorValueSoftware)
                             {
                                 HSSFCell hSSFCell6 = (HSSFCell)hSSFRow32.CreateCell(3);
                                 hSSFCell6.SetCellValue(T._("NC"));

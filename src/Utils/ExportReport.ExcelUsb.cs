@@ -217,10 +217,6 @@ namespace LanroVel.Utils
             pict.Resize();
 
 
-            // Both lists are replaced before use, at 1075 and 1083.
-            List<SignInfo> signInfos = new List<SignInfo>();
-            List<UserLog> logInfos = new List<UserLog>();
-
             #region 添加Excel文档属性信息
             // Document properties are set to empty strings. Only the creation time is filled, with
             // local time at export.
@@ -1106,8 +1102,7 @@ namespace LanroVel.Utils
             #region 测点表
             // The reading table header goes at the current rowIndex, and readings start on the row
             // after it. This is why rowIndex is advanced at 1029.
-            int column = rowIndex;
-            HSSFRow row1 = (HSSFRow)sheet1.CreateRow(column);
+            HSSFRow row1 = (HSSFRow)sheet1.CreateRow(rowIndex);
             HSSFCellStyle titleStyle = (HSSFCellStyle)workbook.CreateCellStyle();
             HSSFFont titleFont = (HSSFFont)workbook.CreateFont();
             titleFont.FontHeightInPoints = 10;//设置字体大小
@@ -1194,7 +1189,7 @@ namespace LanroVel.Utils
 
 
             #region 签名
-            signInfos = getSignInfos(LanroVelar);
+            List<SignInfo> signInfos = getSignInfos(LanroVelar);
             // The signature sheet is added only when there is at least one signature. The audit
             // sheet at 1084 follows the same rule, so a report may have neither.
             if (signInfos.Count > 0)
@@ -1204,7 +1199,7 @@ namespace LanroVel.Utils
             }
             #endregion
             #region 运营商记录
-            logInfos = getLogInfos(LanroVelar);
+            List<UserLog> logInfos = getLogInfos(LanroVelar);
             if (logInfos.Count > 0)
             {
                 HSSFSheet SheetLog = (HSSFSheet)workbook.CreateSheet(T._("审计信息"));

@@ -81,8 +81,6 @@ namespace LanroVel.Utils
             // exactly 10 per row or the row stays open.
             tabCoverPage.SetWidths(new int[] { 10, 10, 10, 10, 10, 10, 6, 0, 32, 2 });
             tabCoverPage.DefaultCell.Border = 0;
-            PdfPTable dataTableForLogList = new PdfPTable(18);
-            dataTableForLogList.SetWidths(new int[] { 6,5,5, 6, 5, 5, 6, 5, 5, 6, 5, 5, 6, 5, 5, 6, 5,5});
 
             PdfPCell cell;
 
@@ -440,9 +438,8 @@ namespace LanroVel.Utils
 
             tabSummarize.DefaultCell.Colspan = 3;
 
-            // Both sides of this check compare the same value, so it acts as one equality test.
             // ErrorValueSoftware marks a missing statistic and prints "--".
-            if (ListPar[0].MaxTemValue == Default.ErrorValueSoftware || ListPar[0].MaxTemValue== Default.ErrorValueSoftware)
+            if (ListPar[0].MaxTemValue == Default.ErrorValueSoftware)
             {
                 tabSummarize.AddCell(new Paragraph(T.@_("最大值") +"("+ Public.Sensor1Name +"): --", titlePlayInfo));
             }
@@ -452,7 +449,7 @@ namespace LanroVel.Utils
             }
             
             tabSummarize.DefaultCell.Colspan = 3;
-            if (ListPar[0].MinTemValue == Default.ErrorValueSoftware || ListPar[0].MinTemValue == Default.ErrorValueSoftware)
+            if (ListPar[0].MinTemValue == Default.ErrorValueSoftware)
             {
                 tabSummarize.AddCell(new Paragraph(T.@_("最小值") + "(" + Public.Sensor1Name + "): --", titlePlayInfo));
             }
@@ -462,7 +459,7 @@ namespace LanroVel.Utils
             }
 
             tabSummarize.DefaultCell.Colspan = 4;
-            if (ListPar[0].AverageTemValue == Default.ErrorValueSoftware || ListPar[0].AverageTemValue == Default.ErrorValueSoftware)
+            if (ListPar[0].AverageTemValue == Default.ErrorValueSoftware)
             {
                 tabSummarize.AddCell(new Paragraph(T.@_("平均值") + "(" + Public.Sensor1Name + "): --", titlePlayInfo));
             }
@@ -484,7 +481,7 @@ namespace LanroVel.Utils
             {
                 tabSummarize.AddCell(new Paragraph(T.@_("最大值") + "(" + Public.Sensor2Name + "): --", titlePlayInfo1));
             }
-            else if(ListPar[0].MaxHumiValue == Default.ErrorValueSoftware || ListPar[0].MaxHumiValue == Default.ErrorValueSoftware)
+            else if(ListPar[0].MaxHumiValue == Default.ErrorValueSoftware)
             {
                 tabSummarize.AddCell(new Paragraph(T.@_("最大值") + "(" + Public.Sensor2Name + "): --", titlePlayInfo));
             }
@@ -497,7 +494,7 @@ namespace LanroVel.Utils
             {
                 tabSummarize.AddCell(new Paragraph(T.@_("最小值") + "(" + Public.Sensor2Name + "): --", titlePlayInfo1));
             }
-            else if (ListPar[0].MinHumiValue == Default.ErrorValueSoftware || ListPar[0].MinHumiValue == Default.ErrorValueSoftware)
+            else if (ListPar[0].MinHumiValue == Default.ErrorValueSoftware)
             {
                 tabSummarize.AddCell(new Paragraph(T.@_("最小值") + "(" + Public.Sensor2Name + "): --", titlePlayInfo));
             }
@@ -510,7 +507,7 @@ namespace LanroVel.Utils
             {
                 tabSummarize.AddCell(new Paragraph(T.@_("平均值") + "(" + Public.Sensor2Name + "): --", titlePlayInfo1));
             }
-            else if (ListPar[0].AverageHumiValue == Default.ErrorValueSoftware || ListPar[0].AverageHumiValue == Default.ErrorValueSoftware)
+            else if (ListPar[0].AverageHumiValue == Default.ErrorValueSoftware)
             {
                 tabSummarize.AddCell(new Paragraph(T.@_("平均值") + "(" + Public.Sensor2Name + "): --", titlePlayInfo));
             }
@@ -538,12 +535,9 @@ namespace LanroVel.Utils
             iTextSharp.text.Font titleRed5 = FontFactory.GetFont(typefaceFamily, 5f, 0, new BaseColor(255, 0, 0));
             // All tables are built before anything is added to the document, so the page order
             // below depends only on the Add/NewPage sequence.
-            dataTableForLogList = DataTablePDF(titleBlack, title1Gray, titleRed, titleBlue, titleGreen, titleRed5, ListPar[0]);
+            PdfPTable dataTableForLogList = DataTablePDF(titleBlack, title1Gray, titleRed, titleBlue, titleGreen, titleRed5, ListPar[0]);
             PdfPTable tabsignTablePdf = signTablePdf(baseFont, ListPar[0]);
-            // This empty four-column table is replaced at once by the returned table; only the
-            // returned one is added.
-            PdfPTable tabrecentLogsTablePDF = new PdfPTable(4);
-            tabrecentLogsTablePDF = recentLogsTablePDF(baseFont, ListPar[0]);
+            PdfPTable tabrecentLogsTablePDF = recentLogsTablePDF(baseFont, ListPar[0]);
 
             // The logo is given a fixed size and a fixed position near the bottom of page one,
             // whatever size it had. It can therefore overlap the summary if that table runs long.

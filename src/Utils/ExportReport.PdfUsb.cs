@@ -881,8 +881,7 @@ namespace LanroVel.Utils
                 PdfPTable pdfDataTable_1 = DataTablePDF(font100, font610, font107, font104, font803, font106, par);
                 PdfPTable pdfSignTable = signTablePdf(baseFont, par);
 
-                PdfPTable pdfRecentTable = new PdfPTable(4);
-                pdfRecentTable= recentLogsTablePDF(baseFont, par);
+                PdfPTable pdfRecentTable = recentLogsTablePDF(baseFont, par);
 
 
                 // Page order: header and summary with the chart, then data tables on a new page.

@@ -467,7 +467,6 @@ namespace LanroVel.Utils
                             }
 
                             PdfPCell cellTime = new PdfPCell(new Paragraph(str, font));
-                            cellTime = new PdfPCell(new Paragraph(str, font));
                             cellTime.Padding = 0.5f;
                             cellTime.HorizontalAlignment = Element.ALIGN_RIGHT;
                             cellTime.FixedHeight = 7.7f;

@@ -78,7 +78,7 @@ namespace LanroVel.Utils
                 // then "/", then "60.1" plus the unit.
                 string strValue = string.Empty;
                 // 最大值
-                if (LanroVelar.MaxTemValue == Consts.Default.ErrorValueSoftware || LanroVelar.MaxTemValue == Consts.Default.ErrorValueSoftware)
+                if (LanroVelar.MaxTemValue == Consts.Default.ErrorValueSoftware)
                 {
                     strValue = Consts.Default.NotApplicable;
                 }
@@ -89,7 +89,7 @@ namespace LanroVel.Utils
 
                 if (LanroVelar.Sensor2AlarmAviable)
                 {
-                    if (LanroVelar.MaxHumiValue == Consts.Default.ErrorValueSoftware || LanroVelar.MaxHumiValue == Consts.Default.ErrorValueSoftware)
+                    if (LanroVelar.MaxHumiValue == Consts.Default.ErrorValueSoftware)
                     {
                         strValue += "/" + Consts.Default.NotApplicable;
                     }
@@ -101,7 +101,7 @@ namespace LanroVel.Utils
                 am_txt.Append("\r\n" + formateParStr(T._("最大值") + "(" + Consts.Public.Sensor1Name + ")", strValue));
                 // 最小值
                 strValue = string.Empty;
-                if (LanroVelar.MinTemValue == Consts.Default.ErrorValueSoftware || LanroVelar.MinTemValue == Consts.Default.ErrorValueSoftware)
+                if (LanroVelar.MinTemValue == Consts.Default.ErrorValueSoftware)
                 {
                     strValue = Consts.Default.NotApplicable;
                 }
@@ -112,7 +112,7 @@ namespace LanroVel.Utils
 
                 if (LanroVelar.Sensor2AlarmAviable)
                 {
-                    if (LanroVelar.MinHumiValue == Consts.Default.ErrorValueSoftware || LanroVelar.MinHumiValue == Consts.Default.ErrorValueSoftware)
+                    if (LanroVelar.MinHumiValue == Consts.Default.ErrorValueSoftware)
                     {
                         strValue += "/" + Consts.Default.NotApplicable;
                     }
@@ -259,7 +259,7 @@ namespace LanroVel.Utils
                         // The direct float cast assumes the column holds float values, and a
                         // different numeric type throws. That throw is passed on by the outer
                         // handler.
-                        if ((float)row["Value1"] == Consts.Default.ErrorValueSoftware || (float)row["Value1"] == Consts.Default.ErrorValueSoftware)
+                        if ((float)row["Value1"] == Consts.Default.ErrorValueSoftware)
                         {
                             columeValue = T._("NC");
                         }
@@ -278,7 +278,7 @@ namespace LanroVel.Utils
                         }
                         else
                         {
-                            if ((float)row["Value2"] == Consts.Default.ErrorValueSoftware || (float)row["Value2"] == Consts.Default.ErrorValueSoftware)
+                            if ((float)row["Value2"] == Consts.Default.ErrorValueSoftware)
                             {
                                 columeValue = T._("NC");
                             }

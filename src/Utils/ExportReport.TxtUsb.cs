@@ -383,7 +383,7 @@ namespace LanroVel.Utils
                 {
                     str = T._("NC");
                 }
-                else if ((float)row["Value1"] == LanroVel.Consts.Default.ErrorValueSoftware || (float)row["Value1"] == LanroVel.Consts.Default.ErrorValueSoftware)
+                else if ((float)row["Value1"] == LanroVel.Consts.Default.ErrorValueSoftware)
                 {
                     str = T._("NC");
                 }
@@ -408,7 +408,7 @@ namespace LanroVel.Utils
                         {
                             str = T._("NC");
                         }
-                        else if ((float)row["Value2"] == LanroVel.Consts.Default.ErrorValueSoftware || (float)row["Value2"] == LanroVel.Consts.Default.ErrorValueSoftware)
+                        else if ((float)row["Value2"] == LanroVel.Consts.Default.ErrorValueSoftware)
                         {
                             str = T._("NC");
                         }
