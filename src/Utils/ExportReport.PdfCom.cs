@@ -47,13 +47,13 @@ namespace LanroVel.Utils
                 baseFont = BaseFont.CreateFont(BaseFont.HELVETICA, BaseFont.CP1252, BaseFont.NOT_EMBEDDED);
                 typefaceFamily = "Arial";
             }
-            var titleGreen = new iTextSharp.text.Font(baseFont, fontSize, 0, new BaseColor(50, 205, 50));
-            var title1Gray = new iTextSharp.text.Font(baseFont, fontSize, 0, new BaseColor(155, 155, 155));
-            var titleRed = new iTextSharp.text.Font(baseFont, fontSize, 0, new BaseColor(255, 0, 0));
-            var titleBlue = new iTextSharp.text.Font(baseFont, fontSize, 0, new BaseColor(0, 0, 255));//蓝色
+            var titleGreen = new iTextSharp.text.Font(baseFont, fontSize, Font.NORMAL, new BaseColor(50, 205, 50));
+            var title1Gray = new iTextSharp.text.Font(baseFont, fontSize, Font.NORMAL, new BaseColor(155, 155, 155));
+            var titleRed = new iTextSharp.text.Font(baseFont, fontSize, Font.NORMAL, new BaseColor(255, 0, 0));
+            var titleBlue = new iTextSharp.text.Font(baseFont, fontSize, Font.NORMAL, new BaseColor(0, 0, 255));//蓝色
             var titleBlack = new iTextSharp.text.Font(baseFont, fontSize);
             var titlePlayInfo = new iTextSharp.text.Font(baseFont, 7f);
-            var titlePlayInfo1 = new iTextSharp.text.Font(baseFont, 7f, 0, new BaseColor(155, 155, 155));
+            var titlePlayInfo1 = new iTextSharp.text.Font(baseFont, 7f, Font.NORMAL, new BaseColor(155, 155, 155));
             var dataTableTitleF = new iTextSharp.text.Font(baseFont, 10f);
             var pFont = new iTextSharp.text.Font(baseFont, 10f);
 
@@ -96,10 +96,10 @@ namespace LanroVel.Utils
             paraEmptyRow = new Paragraph("", new iTextSharp.text.Font(baseFont, 16));
             // All chunks are empty strings, so this three-row cell only reserves space on the
             // right of the cover.
-            paraEmptyRow.Add(new Chunk("", iTextSharp.text.FontFactory.GetFont("Arial", 32, 1, new BaseColor(0,112,165))));
-            paraEmptyRow.Add(new Chunk("", iTextSharp.text.FontFactory.GetFont("Arial", 32, 1, new BaseColor(0, 112, 165))));
-            paraEmptyRow.Add(new Chunk("", iTextSharp.text.FontFactory.GetFont("Arial", 32, 0, new BaseColor(0, 112, 165))));
-            paraEmptyRow.Add(new Chunk("", iTextSharp.text.FontFactory.GetFont("Arial", 32, 0, new BaseColor(0, 112, 165))));
+            paraEmptyRow.Add(new Chunk("", iTextSharp.text.FontFactory.GetFont("Arial", 32, Font.BOLD, new BaseColor(0,112,165))));
+            paraEmptyRow.Add(new Chunk("", iTextSharp.text.FontFactory.GetFont("Arial", 32, Font.BOLD, new BaseColor(0, 112, 165))));
+            paraEmptyRow.Add(new Chunk("", iTextSharp.text.FontFactory.GetFont("Arial", 32, Font.NORMAL, new BaseColor(0, 112, 165))));
+            paraEmptyRow.Add(new Chunk("", iTextSharp.text.FontFactory.GetFont("Arial", 32, Font.NORMAL, new BaseColor(0, 112, 165))));
 
             cell = new PdfPCell(paraEmptyRow);
             cell.Padding = 0;
@@ -114,14 +114,14 @@ namespace LanroVel.Utils
             tabInner.DefaultCell.Border = 0;
 
 
-            cell = new PdfPCell(new Paragraph("", iTextSharp.text.FontFactory.GetFont("Arial", 12, 1, new BaseColor(0, 112, 165))));
+            cell = new PdfPCell(new Paragraph("", iTextSharp.text.FontFactory.GetFont("Arial", 12, Font.BOLD, new BaseColor(0, 112, 165))));
             cell.Padding = 0;
             cell.Border = 0;
             cell.Colspan = 1;
             cell.Rowspan = 1;
             tabInner.AddCell(cell);
 
-            PdfPCell cell7= new PdfPCell(new Paragraph("", iTextSharp.text.FontFactory.GetFont("Arial", 25, 1, new BaseColor(204, 0, 0))));
+            PdfPCell cell7= new PdfPCell(new Paragraph("", iTextSharp.text.FontFactory.GetFont("Arial", 25, Font.BOLD, new BaseColor(204, 0, 0))));
             cell7.Padding = 0;
             cell7.Border = 0;
             tabInner.AddCell(cell7);
@@ -150,11 +150,11 @@ namespace LanroVel.Utils
             // a single one.
             if (ListPar.Count > 1)
             {
-                paraEmptyRow.Add(new Chunk(T.@_("数据报告"), new iTextSharp.text.Font(baseFont, 24, 1)));//多
+                paraEmptyRow.Add(new Chunk(T.@_("数据报告"), new iTextSharp.text.Font(baseFont, 24, Font.BOLD)));//多
             }
             else
             {
-                paraEmptyRow.Add(new Chunk(T.@_("数据报告"), new iTextSharp.text.Font(baseFont, 24, 1)));
+                paraEmptyRow.Add(new Chunk(T.@_("数据报告"), new iTextSharp.text.Font(baseFont, 24, Font.BOLD)));
             }
             cell = new PdfPCell(paraEmptyRow);
             cell.Border = 0;
@@ -532,7 +532,7 @@ namespace LanroVel.Utils
 
             // typefaceFamily is either the font file path or "Arial", and FontFactory resolves
             // that name itself, so this font is built separately from baseFont.
-            iTextSharp.text.Font titleRed5 = FontFactory.GetFont(typefaceFamily, 5f, 0, new BaseColor(255, 0, 0));
+            iTextSharp.text.Font titleRed5 = FontFactory.GetFont(typefaceFamily, 5f, Font.NORMAL, new BaseColor(255, 0, 0));
             // All tables are built before anything is added to the document, so the page order
             // below depends only on the Add/NewPage sequence.
             PdfPTable dataTableForLogList = DataTablePDF(titleBlack, title1Gray, titleRed, titleBlue, titleGreen, titleRed5, ListPar[0]);
