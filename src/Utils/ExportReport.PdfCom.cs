@@ -127,21 +127,21 @@ namespace LanroVel.Utils
             tabInner.AddCell(cell7);
             tabCoverPage.AddCell(tabInner);
 
-            Image noAlarm = Image.GetInstance(System.Windows.Forms.Application.StartupPath + "\\Resource\\noAlarm.png");
+            Image statusIcon = Image.GetInstance(System.Windows.Forms.Application.StartupPath + "\\Resource\\noAlarm.png");
 
             // A status value of exactly 1 shows the alarm icon. Any other value shows the OK icon,
             // so noAlarm.png is loaded first but never placed.
             if (ListPar[0].DeviceAlarmStatusValue == 1)
             {
-                noAlarm = Image.GetInstance(System.Windows.Forms.Application.StartupPath + "\\Resource\\alarm.png");
+                statusIcon = Image.GetInstance(System.Windows.Forms.Application.StartupPath + "\\Resource\\alarm.png");
             }
             else
             {
-                noAlarm = Image.GetInstance(System.Windows.Forms.Application.StartupPath + "\\Resource\\ok.png");
+                statusIcon = Image.GetInstance(System.Windows.Forms.Application.StartupPath + "\\Resource\\ok.png");
             }
             // The icon is forced to 30x30 points whatever the file's size, and may be stretched.
-            noAlarm.ScaleAbsolute(30, 30);
-            tabCoverPage.AddCell(noAlarm);
+            statusIcon.ScaleAbsolute(30, 30);
+            tabCoverPage.AddCell(statusIcon);
 
             paraEmptyRow = new Paragraph("\n", new iTextSharp.text.Font(baseFont, 12));
             paraEmptyRow.Add(new Chunk(T.@_("文件创建于:") + time + "\n", pFont));
@@ -535,7 +535,7 @@ namespace LanroVel.Utils
             iTextSharp.text.Font titleRed5 = FontFactory.GetFont(typefaceFamily, 5f, Font.NORMAL, new BaseColor(255, 0, 0));
             // All tables are built before anything is added to the document, so the page order
             // below depends only on the Add/NewPage sequence.
-            PdfPTable dataTableForLogList = DataTablePDF(titleBlack, title1Gray, titleRed, titleBlue, titleGreen, titleRed5, ListPar[0]);
+            PdfPTable dataTable = DataTablePDF(titleBlack, title1Gray, titleRed, titleBlue, titleGreen, titleRed5, ListPar[0]);
             PdfPTable tabsignTablePdf = signTablePdf(baseFont, ListPar[0]);
             PdfPTable tabrecentLogsTablePDF = recentLogsTablePDF(baseFont, ListPar[0]);
 
@@ -548,7 +548,7 @@ namespace LanroVel.Utils
             document.Add(logo);
             // The data table always begins on its own page after the cover and summary.
             document.NewPage();
-            document.Add(dataTableForLogList);
+            document.Add(dataTable);
 
             // Signature and recent-log pages exist only in compliance mode. If EltType is true, a
             // blank final page is still created by the second NewPage.

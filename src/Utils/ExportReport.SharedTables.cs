@@ -258,7 +258,7 @@ namespace LanroVel.Utils
         /// starts with the time column. Cell fonts encode state: pause or error, above limit, below
         /// limit, mark, or normal.
         /// </summary>
-        private PdfPTable DataTablePDF(Font fontNormal, Font fontPause, Font fontUp, Font fontDown, Font fontMark, Font fontBatter, Parameters loggerPar)
+        private PdfPTable DataTablePDF(Font fontNormal, Font fontPause, Font fontUp, Font fontDown, Font fontMark, Font fontBattery, Parameters loggerPar)
         {
             Font font;
             string str = string.Empty;
