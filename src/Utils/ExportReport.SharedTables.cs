@@ -258,7 +258,7 @@ namespace LanroVel.Utils
         /// starts with the time column. Cell fonts encode state: pause or error, above limit, below
         /// limit, mark, or normal.
         /// </summary>
-        private PdfPTable DataTablePDF(Font fontNormal, Font fontPause, Font fontUp, Font fontDown, Font fontMark, Font fontBatter, Parameters loggerPar)
+        private PdfPTable DataTablePDF(Font fontNormal, Font fontPause, Font fontUp, Font fontDown, Font fontMark, Font fontBattery, Parameters loggerPar)
         {
             Font font;
             string str = string.Empty;
@@ -269,13 +269,13 @@ namespace LanroVel.Utils
             {T._("时间"),Public.Sensor1Unit,Public.Sensor2Unit};
             logTable = new PdfPTable(ColNumber * 6);
             logTable.SetWidths(new int[] { 4,5,5,4,5,5,4,5,5,4,5,5,4,5,5,4,5,5});
-            bool haveAudioTips = false;
+            bool haveIllumination = false;
             // Checks whether the property exists before reading IlluminationAviable. With
             // illumination on and three columns, the third column shows the illumination symbol
             // instead of sensor 2.
             if (Public.ContainProperty(loggerPar, "IlluminationAviable") && loggerPar.IlluminationAviable)
             {
-                haveAudioTips = true;
+                haveIllumination = true;
             }
             // The table built above is only a default. It is rebuilt here to match the column
             // count from dataTableColumnNumber. The widths array must keep ColNumber * 6 entries
@@ -290,7 +290,7 @@ namespace LanroVel.Utils
                     (ColNumber)
                 {T._("时间"),Public.Sensor1Unit,Public.Sensor2Unit, string.Empty};
             }
-            else if (ColNumber == 3 && haveAudioTips == false)
+            else if (ColNumber == 3 && !haveIllumination)
             {
                 logTable = new PdfPTable(ColNumber * 6);
                 logTable.SetWidths(new int[] { 6, 4, 4, 6, 4, 4, 6, 4, 4, 6, 4, 4, 6, 4, 4, 6, 4, 4 });
@@ -298,7 +298,7 @@ namespace LanroVel.Utils
                     (ColNumber)
                     {T._("时间"),Public.Sensor1Unit,Public.Sensor2Unit };
             }
-            else if (ColNumber == 3 && haveAudioTips != false)
+            else if (ColNumber == 3 && haveIllumination)
             {
                 logTable = new PdfPTable(ColNumber * 6);
                 logTable.SetWidths(new int[] { 6, 4, 4, 6, 4, 4, 6, 4, 4, 6, 4, 4, 6, 4, 4, 6, 4, 4 });
@@ -329,7 +329,7 @@ namespace LanroVel.Utils
                 {
                     PdfPCell cell = new PdfPCell(new Paragraph(headerList[0], fontNormal));
                     cell.Padding = 0.5f;
-                    cell.HorizontalAlignment = 1;
+                    cell.HorizontalAlignment = Element.ALIGN_CENTER;
                     cell.FixedHeight = 7.7f;
                     cell.Border = ITextRectangle.LEFT_BORDER + ITextRectangle.TOP_BORDER + ITextRectangle.BOTTOM_BORDER;
                     logTable.AddCell(cell);
@@ -338,7 +338,7 @@ namespace LanroVel.Utils
                 {
                     PdfPCell cell = new PdfPCell(new Paragraph(headerList[ColNumber - 1], fontNormal));
                     cell.Padding = 0.5f;
-                    cell.HorizontalAlignment = 1;
+                    cell.HorizontalAlignment = Element.ALIGN_CENTER;
                     cell.FixedHeight = 7.7f;
                     cell.Border = ITextRectangle.RIGHT_BORDER + ITextRectangle.TOP_BORDER + ITextRectangle.BOTTOM_BORDER;
                     logTable.AddCell(cell);
@@ -347,7 +347,7 @@ namespace LanroVel.Utils
                 {
                     PdfPCell cell = new PdfPCell(new Paragraph(headerList[i % ColNumber - 1], fontNormal));
                     cell.Padding = 0.5f;
-                    cell.HorizontalAlignment = 1;
+                    cell.HorizontalAlignment = Element.ALIGN_CENTER;
                     cell.FixedHeight = 7.7f;
                     cell.Border = ITextRectangle.TOP_BORDER + ITextRectangle.BOTTOM_BORDER;
                     logTable.AddCell(cell);
@@ -467,9 +467,8 @@ namespace LanroVel.Utils
                             }
 
                             PdfPCell cellTime = new PdfPCell(new Paragraph(str, font));
-                            cellTime = new PdfPCell(new Paragraph(str, font));
                             cellTime.Padding = 0.5f;
-                            cellTime.HorizontalAlignment = 2;
+                            cellTime.HorizontalAlignment = Element.ALIGN_RIGHT;
                             cellTime.FixedHeight = 7.7f;
 
                             // In the time column, row 0 closes the top of the group box and row 99
@@ -554,18 +553,18 @@ namespace LanroVel.Utils
                                 }
                                 else
                                 {
-                                    cellTime.Border = 0 + 0 + 0 + 0;
+                                    cellTime.Border = ITextRectangle.NO_BORDER;
                                 }
                             }
 
                             cellTime.Padding = 0.5f;
-                            cellTime.HorizontalAlignment = 0;
+                            cellTime.HorizontalAlignment = Element.ALIGN_LEFT;
                             cellTime.FixedHeight = 7.7f;
                             logTable.AddCell(cellTime);
                             // With three columns and no illumination, the third column is Value2.
                             // It is filled only when SensorNumberValue is 0 or 3, and left blank
                             // otherwise. A Value2 that cannot be read as a float is printed as NC.
-                            if (ColNumber == 3 && haveAudioTips == false)
+                            if (ColNumber == 3 && !haveIllumination)
                             {
                                 if (loggerPar.SensorNumberValue == 0 || loggerPar.SensorNumberValue == 3)
                                 {
@@ -615,7 +614,7 @@ namespace LanroVel.Utils
                                 }
                                 logTable.AddCell(cellTime);
                             }
-                            else if (ColNumber == 3 && haveAudioTips != false)
+                            else if (ColNumber == 3 && haveIllumination)
                             {
                                 // Illumination is compared with the string "1". A stored value of
                                 // any other type or text leaves the cell empty.
@@ -672,7 +671,7 @@ namespace LanroVel.Utils
                                 }
                                 else
                                 {
-                                    cellTime.Border = 0 + 0 + 0 + 0;
+                                    cellTime.Border = ITextRectangle.NO_BORDER;
                                 }
 
 
@@ -760,7 +759,7 @@ namespace LanroVel.Utils
                                     }
                                     else
                                     {
-                                        cellTime.Border = 0 + 0 + 0 + 0;
+                                        cellTime.Border = ITextRectangle.NO_BORDER;
                                     }
                                 }
 

@@ -18,7 +18,7 @@ namespace LanroVel.Utils
             string str = string.Empty;
             HSSFWorkbook workbook = new HSSFWorkbook();
             HSSFSheet sheet1 = null;
-            HSSFSheet excel = null;
+            HSSFSheet sheet2 = null;
             // Every sheet name goes through the translation catalog. Excel limits sheet names to
             // 31 characters, and NPOI rejects a name already used in the workbook. Translations of
             // the sheet labels must stay short and distinct.
@@ -28,21 +28,21 @@ namespace LanroVel.Utils
             // (rows 0 to 34 with three alarm levels and humidity). Above 65,501 readings the
             // reading table may not fit, so it is split into a "_1" and a "_2" sheet, and only then
             // is the second sheet created; with fewer report rows the "_2" sheet can stay empty. At
-            // 65,501 readings or fewer, excel stays null and every reading goes on the first sheet.
+            // 65,501 readings or fewer, sheet2 stays null and every reading goes on the first sheet.
             if (LanroVelar.RecordDT.Rows.Count > 65536 - 35)
             {
                 str1 = T._("数据表") + "_1";
                 sheet1 = (HSSFSheet)workbook.CreateSheet(str1);
-                excel = (HSSFSheet)workbook.CreateSheet(T._("数据表") + "_2");
+                sheet2 = (HSSFSheet)workbook.CreateSheet(T._("数据表") + "_2");
                 // Column width is in 1/256ths of a character. 80 * 80 = 6400, which is 25
                 // characters. Both data sheets use the same six widths so the split table lines
                 // up.
-                excel.SetColumnWidth(0, 80 * 80);
-                excel.SetColumnWidth(1, 80 * 80);
-                excel.SetColumnWidth(2, 80 * 80);
-                excel.SetColumnWidth(3, 80 * 80);
-                excel.SetColumnWidth(4, 80 * 80);
-                excel.SetColumnWidth(5, 80 * 80);
+                sheet2.SetColumnWidth(0, 80 * 80);
+                sheet2.SetColumnWidth(1, 80 * 80);
+                sheet2.SetColumnWidth(2, 80 * 80);
+                sheet2.SetColumnWidth(3, 80 * 80);
+                sheet2.SetColumnWidth(4, 80 * 80);
+                sheet2.SetColumnWidth(5, 80 * 80);
             }
             if (sheet1 == null)
             {
@@ -130,10 +130,10 @@ namespace LanroVel.Utils
             MarkRecordRed.DataFormat = df.GetFormat(Consts.Default.DateTimeFormat);
             MarkRecordRed.Alignment = HorizontalAlignment.Center;
             MarkRecordRed.SetFont(fontR);
-            HSSFCellStyle MarkRecordRedBlue = (HSSFCellStyle)workbook.CreateCellStyle();
-            MarkRecordRedBlue.DataFormat = df.GetFormat(Consts.Default.DateTimeFormat);
-            MarkRecordRedBlue.Alignment = HorizontalAlignment.Center;
-            MarkRecordRedBlue.SetFont(fontBLU);
+            HSSFCellStyle MarkRecordBlue = (HSSFCellStyle)workbook.CreateCellStyle();
+            MarkRecordBlue.DataFormat = df.GetFormat(Consts.Default.DateTimeFormat);
+            MarkRecordBlue.Alignment = HorizontalAlignment.Center;
+            MarkRecordBlue.SetFont(fontBLU);
             HSSFCellStyle MarkRecordBlack = (HSSFCellStyle)workbook.CreateCellStyle();
             MarkRecordBlack.DataFormat = df.GetFormat(Consts.Default.DateTimeFormat);
             MarkRecordBlack.Alignment = HorizontalAlignment.Center;
@@ -217,10 +217,6 @@ namespace LanroVel.Utils
             pict.Resize();
 
 
-            // Both lists are replaced before use, at 1075 and 1083.
-            List<SignInfo> signInfos = new List<SignInfo>();
-            List<UserLog> logInfos = new List<UserLog>();
-
             #region 添加Excel文档属性信息
             // Document properties are set to empty strings. Only the creation time is filled, with
             // local time at export.
@@ -282,7 +278,7 @@ namespace LanroVel.Utils
             {
                 deviceD.CreateCell(4).SetCellValue(Consts.Public.Sensor1Name + "(" + LanroVelar.SensorTypeTempDesc + ")");
             }
-            else if (LanroVelar.ModelValue == 53256 && LanroVelar.SensorTypeTempDesc == T._("内置"))
+            else if (LanroVelar.ModelValue == Consts.ModelType.GSP08A && LanroVelar.SensorTypeTempDesc == T._("内置"))
             {
                 deviceD.CreateCell(4).SetCellValue(Consts.Public.Sensor1Name + "(" + LanroVelar.SensorTypeTempDesc + ")");
             }
@@ -665,7 +661,7 @@ namespace LanroVel.Utils
                     firstrowAlarmL2.GetCell(3).CellStyle = stylehj;
                     firstrowAlarmL2.GetCell(4).CellStyle = stylehj;
                 }
-                if (LanroVelar.Sensor2AlarmAviable && !(LanroVelar.ModelValue == 53256 && LanroVelar.SensorTypeTempDesc == T._("内置")))
+                if (LanroVelar.Sensor2AlarmAviable && !(LanroVelar.ModelValue == Consts.ModelType.GSP08A && LanroVelar.SensorTypeTempDesc == T._("内置")))
                 {
                     // The humidity upper limit is checked against the sensor 2 sentinels, so an
                     // unset humidity limit shows only the "高于:" label.
@@ -939,7 +935,7 @@ namespace LanroVel.Utils
             }
             if (LanroVelar.Sensor2AlarmAviable)
             {
-                if (!(LanroVelar.ModelValue == 53256 && LanroVelar.SensorTypeTempDesc == T._("内置")))
+                if (!(LanroVelar.ModelValue == Consts.ModelType.GSP08A && LanroVelar.SensorTypeTempDesc == T._("内置")))
                 {
                     if (LanroVelar.MaxHumiValue == Consts.Public.UnsedUpperSensor2(LanroVelar) || LanroVelar.MaxHumiValue == Consts.Public.UnsedLowerSensor2(LanroVelar))
                     {
@@ -978,7 +974,7 @@ namespace LanroVel.Utils
             }
             if (LanroVelar.Sensor2AlarmAviable)
             {
-                if (!(LanroVelar.ModelValue == 53256 && LanroVelar.SensorTypeTempDesc == T._("内置")))
+                if (!(LanroVelar.ModelValue == Consts.ModelType.GSP08A && LanroVelar.SensorTypeTempDesc == T._("内置")))
                 {
                     if (LanroVelar.MinHumiValue == Consts.Public.UnsedUpperSensor2(LanroVelar) || LanroVelar.MinHumiValue == Consts.Public.UnsedLowerSensor2(LanroVelar))
                     {
@@ -1016,7 +1012,7 @@ namespace LanroVel.Utils
             }
             if (LanroVelar.Sensor2AlarmAviable)
             {
-                if (!(LanroVelar.ModelValue == 53256 && LanroVelar.SensorTypeTempDesc == T._("内置")))
+                if (!(LanroVelar.ModelValue == Consts.ModelType.GSP08A && LanroVelar.SensorTypeTempDesc == T._("内置")))
                 {
                     if (LanroVelar.AverageHumiValue == Consts.Public.UnsedUpperSensor2(LanroVelar) || LanroVelar.AverageHumiValue == Consts.Public.UnsedLowerSensor2(LanroVelar))
                     {
@@ -1106,8 +1102,7 @@ namespace LanroVel.Utils
             #region 测点表
             // The reading table header goes at the current rowIndex, and readings start on the row
             // after it. This is why rowIndex is advanced at 1029.
-            int column = rowIndex;
-            HSSFRow row1 = (HSSFRow)sheet1.CreateRow(column);
+            HSSFRow row1 = (HSSFRow)sheet1.CreateRow(rowIndex);
             HSSFCellStyle titleStyle = (HSSFCellStyle)workbook.CreateCellStyle();
             HSSFFont titleFont = (HSSFFont)workbook.CreateFont();
             titleFont.FontHeightInPoints = 10;//设置字体大小
@@ -1125,7 +1120,7 @@ namespace LanroVel.Utils
             // device line and the statistics.
             if (LanroVelar.Sensor2AlarmAviable)
             {
-                if (!(LanroVelar.ModelValue == 53256 && LanroVelar.SensorTypeTempDesc == T._("内置")))
+                if (!(LanroVelar.ModelValue == Consts.ModelType.GSP08A && LanroVelar.SensorTypeTempDesc == T._("内置")))
                 {
                     row1.CreateCell(3).SetCellValue(Consts.Public.Sensor2Name + Consts.Public.Sensor2Unit);
                     row1.GetCell(3).CellStyle = titleStyle;
@@ -1149,7 +1144,7 @@ namespace LanroVel.Utils
                         // From here on, rowIndex counts rows on the second sheet. Each spilled
                         // reading lands one row below the previous one, starting under the header.
                         rowIndex = 0;
-                        HSSFRow row12 = (HSSFRow)excel.CreateRow(rowIndex);
+                        HSSFRow row12 = (HSSFRow)sheet2.CreateRow(rowIndex);
                         // A separate title style is created once for the second sheet. This code
                         // runs only on the single iteration where the spill begins.
                         HSSFCellStyle titleStyle2 = (HSSFCellStyle)workbook.CreateCellStyle();
@@ -1169,7 +1164,7 @@ namespace LanroVel.Utils
                         // column sets.
                         if (LanroVelar.Sensor2AlarmAviable)
                         {
-                            if (!(LanroVelar.ModelValue == 53256 && LanroVelar.SensorTypeTempDesc == T._("内置")))
+                            if (!(LanroVelar.ModelValue == Consts.ModelType.GSP08A && LanroVelar.SensorTypeTempDesc == T._("内置")))
                             {
                                 row12.CreateCell(3).SetCellValue(Consts.Public.Sensor2Name + Consts.Public.Sensor2Unit);
                                 row12.GetCell(3).CellStyle = titleStyle2;
@@ -1177,16 +1172,16 @@ namespace LanroVel.Utils
                         }
                         rowIndex++;
                     }
-                    row = (HSSFRow)excel.CreateRow(rowIndex);
+                    row = (HSSFRow)sheet2.CreateRow(rowIndex);
                     // Each reading row receives pairs of number and date styles: grey, red, black,
                     // blue and green. These let DataTableExcel colour a row. The same list is
                     // passed for both sheets so that spilled rows look identical.
-                    DataTableExcel(LanroVelar, excel, rowIndex, dr, style3, styleMarkRecordGrey, style4, MarkRecordRed, style6, MarkRecordBlack, style5, MarkRecordRedBlue, style2, styleMarkRecord, ref row, 0);
+                    DataTableExcel(LanroVelar, sheet2, rowIndex, dr, style3, styleMarkRecordGrey, style4, MarkRecordRed, style6, MarkRecordBlack, style5, MarkRecordBlue, style2, styleMarkRecord, ref row, 0);
                 }
                 else
                 {
                     row = (HSSFRow)sheet1.CreateRow(rowIndex);
-                    DataTableExcel(LanroVelar, sheet1, rowIndex, dr, style3, styleMarkRecordGrey, style4, MarkRecordRed, style6, MarkRecordBlack, style5, MarkRecordRedBlue, style2, styleMarkRecord, ref row, 0);
+                    DataTableExcel(LanroVelar, sheet1, rowIndex, dr, style3, styleMarkRecordGrey, style4, MarkRecordRed, style6, MarkRecordBlack, style5, MarkRecordBlue, style2, styleMarkRecord, ref row, 0);
                 }
                 rowIndex++;
             }
@@ -1194,7 +1189,7 @@ namespace LanroVel.Utils
 
 
             #region 签名
-            signInfos = getSignInfos(LanroVelar);
+            List<SignInfo> signInfos = getSignInfos(LanroVelar);
             // The signature sheet is added only when there is at least one signature. The audit
             // sheet at 1084 follows the same rule, so a report may have neither.
             if (signInfos.Count > 0)
@@ -1204,7 +1199,7 @@ namespace LanroVel.Utils
             }
             #endregion
             #region 运营商记录
-            logInfos = getLogInfos(LanroVelar);
+            List<UserLog> logInfos = getLogInfos(LanroVelar);
             if (logInfos.Count > 0)
             {
                 HSSFSheet SheetLog = (HSSFSheet)workbook.CreateSheet(T._("审计信息"));

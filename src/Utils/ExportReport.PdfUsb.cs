@@ -234,7 +234,7 @@ namespace LanroVel.Utils
                 // second sensor alarm is available. The comparison is against the translated text
                 // of "内置", so it relies on SensorTypeTempDesc being produced in the same UI
                 // language.
-                if (par.ModelValue == 53256)
+                if (par.ModelValue == ModelType.GSP08A)
                 {
                     if (par.SensorTypeTempDesc == T._("内置"))
                     {
@@ -247,7 +247,7 @@ namespace LanroVel.Utils
                 }
                 else
                 {
-                    if (par.Sensor2AlarmAviable == false)
+                    if (!par.Sensor2AlarmAviable)
                     {
                         table.AddCell(new Paragraph(Public.Sensor1Name + "(" + par.SensorTypeTempDesc + ")", font101));
                     }
@@ -554,7 +554,7 @@ namespace LanroVel.Utils
                     }
 
                     //30
-                    if (par.Sensor2AlarmAviable && (!((par.ModelValue == 53256) && (par.SensorTypeTempDesc == T._("内置")))))
+                    if (par.Sensor2AlarmAviable && (!((par.ModelValue == ModelType.GSP08A) && (par.SensorTypeTempDesc == T._("内置")))))
                     {
                         if (par.UpperLimitHumiValue[0] == Public.UnsedUpperSensor2(par))
                         {
@@ -746,7 +746,7 @@ namespace LanroVel.Utils
                 {
                     strTemp += string.Empty;
                 }
-                else if ((par.ModelValue == 53256) && par.SensorTypeTempDesc == T._("内置"))
+                else if ((par.ModelValue == ModelType.GSP08A) && par.SensorTypeTempDesc == T._("内置"))
                 {
                     strTemp += string.Empty;
                 }
@@ -783,7 +783,7 @@ namespace LanroVel.Utils
                 {
                     strTemp += string.Empty;
                 }
-                else if ((par.ModelValue == 53256) && par.SensorTypeTempDesc == T._("内置"))
+                else if ((par.ModelValue == ModelType.GSP08A) && par.SensorTypeTempDesc == T._("内置"))
                 {
                     strTemp += string.Empty;
                 }
@@ -818,7 +818,7 @@ namespace LanroVel.Utils
                 {
                     strTemp += string.Empty;
                 }
-                else if ((par.ModelValue == 53256) && par.SensorTypeTempDesc == T._("内置"))
+                else if ((par.ModelValue == ModelType.GSP08A) && par.SensorTypeTempDesc == T._("内置"))
                 {
                     strTemp += string.Empty;
                 }
@@ -881,8 +881,7 @@ namespace LanroVel.Utils
                 PdfPTable pdfDataTable_1 = DataTablePDF(font100, font610, font107, font104, font803, font106, par);
                 PdfPTable pdfSignTable = signTablePdf(baseFont, par);
 
-                PdfPTable pdfRecentTable = new PdfPTable(4);
-                pdfRecentTable= recentLogsTablePDF(baseFont, par);
+                PdfPTable pdfRecentTable = recentLogsTablePDF(baseFont, par);
 
 
                 // Page order: header and summary with the chart, then data tables on a new page.
@@ -901,7 +900,7 @@ namespace LanroVel.Utils
 
 
                     // The recent-log page is added only when EltType is false.
-                    if (par.EltType == false)
+                    if (!par.EltType)
                     {
                         document.NewPage(); 
                         document.Add(pdfRecentTable);

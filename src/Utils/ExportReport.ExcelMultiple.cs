@@ -725,7 +725,7 @@ namespace LanroVel.Utils
                 {
                     // Only DeviceProtocolMode 0 reports first-alarm times. Any other mode shows
                     // grey NotApplicable.
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         cacHSSFRow90.CreateCell(i * 2).SetCellValue(T._("首次报警") + "(" + Public.Sensor1Name + ")");
                         cacHSSFRow90.CreateCell(1 + i * 2).SetCellValue(DL[i].FirstTiggeredTempDSC);
@@ -744,7 +744,7 @@ namespace LanroVel.Utils
                 cacHSSFRow91.HeightInPoints = 25;
                 for (int i = 0; i < DL.Count; i++)
                 {
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         cacHSSFRow91.CreateCell(i * 2).SetCellValue(T._("首次报警") + "(" + Public.Sensor2Name + ")");
                         cacHSSFRow91.CreateCell(1 + i * 2).SetCellValue(DL[i].FirstTiggeredHumiDSC);
@@ -771,7 +771,7 @@ namespace LanroVel.Utils
                 cacHSSFRow93.HeightInPoints = 25;
                 for (int i = 0; i < DL.Count; i++)
                 {
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         // Index 2 is the third upper limit level. Under protocol mode 0, levels 2
                         // and 3 appear only when AlarmModeTempValue is neither 0 nor 1. A slot
@@ -810,7 +810,7 @@ namespace LanroVel.Utils
                 cacHSSFRow94.HeightInPoints = 25;
                 for (int i = 0; i < DL.Count; i++)
                 {
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         cacHSSFRow94.CreateCell(i * 2).SetCellValue(T._("高于2:") + "(" + T._("临时") + ")");
                         if (DL[i].AlarmModeTempValue == 0)
@@ -844,7 +844,7 @@ namespace LanroVel.Utils
                 cacHSSFRow95.HeightInPoints = 25;
                 for (int i = 0; i < DL.Count; i++)
                 {
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         // Level 1 is hidden only when AlarmModeTempValue is 0, so
                         // AlarmModeTempValue 1 already shows it.
@@ -905,7 +905,7 @@ namespace LanroVel.Utils
                 cacHSSFRow97.HeightInPoints = 25;
                 for (int i = 0; i < DL.Count; i++)
                 {
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         cacHSSFRow97.CreateCell(i * 2).SetCellValue(T._("低于1:") + "(" + T._("临时") + ")");
                         if (DL[i].AlarmModeTempValue == 0)
@@ -944,10 +944,10 @@ namespace LanroVel.Utils
                 cacHSSFRow98.HeightInPoints = 25;
                 for (int i = 0; i < DL.Count; i++)
                 {
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         cacHSSFRow98.CreateCell(i * 2).SetCellValue(T._("低于2:") + "(" + T._("临时") + ")");
-                        if ((decimal)DL[i].AlarmModeTempValue == 0.00M)
+                        if (DL[i].AlarmModeTempValue == 0)
                         {
                             cacHSSFRow98.CreateCell(1 + i * 2).SetCellValue(Default.NotApplicable);
                         }
@@ -1053,7 +1053,7 @@ namespace LanroVel.Utils
                 for (int i = 0; i < DL.Count; i++)
                 {
                     cacHSSFRow102.CreateCell(i * 2).SetCellValue(T._("高于3:") + "(" + T._("临时") + ")");
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         if (DL[i].AlarmModeTempValue == 0)
                         {
@@ -1088,7 +1088,7 @@ namespace LanroVel.Utils
                 for (int i = 0; i < DL.Count; i++)
                 {
                     cacHSSFRow103.CreateCell(i * 2).SetCellValue(T._("高于2:") + "(" + T._("临时") + ")");
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         if (DL[i].AlarmModeTempValue == 0)
                         {
@@ -1121,7 +1121,7 @@ namespace LanroVel.Utils
                 for (int i = 0; i < DL.Count; i++)
                 {
                     cacHSSFRow104.CreateCell(i * 2).SetCellValue(T._("高于1:") + "(" + T._("临时") + ")");
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         if (DL[i].AlarmModeTempValue == 0)
                         {
@@ -1150,7 +1150,7 @@ namespace LanroVel.Utils
                 for (int i = 0; i < DL.Count; i++)
                 {
                     cacHSSFRow105.CreateCell(i * 2).SetCellValue(T._("低于1:") + "(" + T._("临时") + ")");
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         if (DL[i].AlarmModeTempValue == 0)
                         {
@@ -1179,7 +1179,7 @@ namespace LanroVel.Utils
                 for (int i = 0; i < DL.Count; i++)
                 {
                     cacHSSFRow106.CreateCell(i * 2).SetCellValue(T._("低于2:") + "(" + T._("临时") + ")");
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         if (DL[i].AlarmModeTempValue == 0)
                         {
@@ -1214,7 +1214,7 @@ namespace LanroVel.Utils
                     // Unlike the humidity limit rows, the humidity delay rows are gated by
                     // DeviceProtocolMode 0 rather than by Sensor2AlarmAviable.
                     cacHSSFRow107.CreateCell(i * 2).SetCellValue(T._("高于1:") + "(" + Public.Sensor2Name + ")");
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         if (DL[i].AlarmModeTempValue == 0)
                         {
@@ -1247,7 +1247,7 @@ namespace LanroVel.Utils
                 for (int i = 0; i < DL.Count; i++)
                 {
                     cacHSSFRow108.CreateCell(i * 2).SetCellValue(T._("低于1:") + "(" + Public.Sensor2Name + ")");
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         if (DL[i].AlarmModeTempValue == 0)
                         {
@@ -1291,7 +1291,7 @@ namespace LanroVel.Utils
                 for (int i = 0; i < DL.Count; i++)
                 {
                     cacHSSFRow110.CreateCell(i * 2).SetCellValue(T._("高于3:") + "(" + T._("临时") + ")");
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         if (DL[i].AlarmModeTempValue == 0)
                         {
@@ -1324,7 +1324,7 @@ namespace LanroVel.Utils
                 for (int i = 0; i < DL.Count; i++)
                 {
                     cacHSSFRow111.CreateCell(i * 2).SetCellValue(T._("高于2:") + "(" + T._("临时") + ")");
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         if (DL[i].AlarmModeTempValue == 0)
                         {
@@ -1357,7 +1357,7 @@ namespace LanroVel.Utils
                 for (int i = 0; i < DL.Count; i++)
                 {
                     cacHSSFRow112.CreateCell(i * 2).SetCellValue(T._("高于1:") + "(" + T._("临时") + ")");
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         if (DL[i].AlarmModeTempValue == 0)
                         {
@@ -1386,7 +1386,7 @@ namespace LanroVel.Utils
                 for (int i = 0; i < DL.Count; i++)
                 {
                     cacHSSFRow113.CreateCell(i * 2).SetCellValue(T._("理想区域"));
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         if (DL[i].AlarmModeTempValue == 0)
                         {
@@ -1413,7 +1413,7 @@ namespace LanroVel.Utils
                 for (int i = 0; i < DL.Count; i++)
                 {
                     cacHSSFRow114.CreateCell(i * 2).SetCellValue(T._("低于1:") + "(" + T._("临时") + ")");
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         if (DL[i].AlarmModeTempValue == 0)
                         {
@@ -1442,7 +1442,7 @@ namespace LanroVel.Utils
                 for (int i = 0; i < DL.Count; i++)
                 {
                     cacHSSFRow115.CreateCell(i * 2).SetCellValue(T._("低于2:") + "(" + T._("临时") + ")");
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         if (DL[i].AlarmModeTempValue == 0)
                         {
@@ -1552,7 +1552,7 @@ namespace LanroVel.Utils
                 for (int i = 0; i < DL.Count; i++)
                 {
                     cacHSSFRow119.CreateCell(i * 2).SetCellValue(T._("高于3:") + "(" + T._("临时") + ")");
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         if (DL[i].AlarmModeTempValue == 0)
                         {
@@ -1588,7 +1588,7 @@ namespace LanroVel.Utils
                 for (int i = 0; i < DL.Count; i++)
                 {
                     cacHSSFRow120.CreateCell(i * 2).SetCellValue(T._("高于2:") + "(" + T._("临时") + ")");
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         if (DL[i].AlarmModeTempValue == 0)
                         {
@@ -1665,7 +1665,7 @@ namespace LanroVel.Utils
                 for (int i = 0; i < DL.Count; i++)
                 {
                     cacHSSFRow123.CreateCell(i * 2).SetCellValue(T._("低于2:") + "(" + T._("临时") + ")");
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         if (DL[i].AlarmModeTempValue == 0)
                         {
@@ -1773,7 +1773,7 @@ namespace LanroVel.Utils
                 for (int i = 0; i < DL.Count; i++)
                 {
                     cacHSSFRow127.CreateCell(i * 2).SetCellValue(T._("高于3:") + "(" + T._("临时") + ")");
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         if (DL[i].AlarmModeTempValue == 0)
                         {
@@ -1807,7 +1807,7 @@ namespace LanroVel.Utils
                 for (int i = 0; i < DL.Count; i++)
                 {
                     cacHSSFRow128.CreateCell(i * 2).SetCellValue(T._("高于2:") + "(" + T._("临时") + ")");
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         if (DL[i].AlarmModeTempValue == 0)
                         {
@@ -1882,7 +1882,7 @@ namespace LanroVel.Utils
                 for (int i = 0; i < DL.Count; i++)
                 {
                     cacHSSFRow131.CreateCell(i * 2).SetCellValue(T._("低于2:") + "(" + T._("临时") + ")");
-                    if (DL[i].DeviceProtocolMode == 0)
+                    if (DL[i].DeviceProtocolMode == Enums.ProtocolMode.USB)
                     {
                         if (DL[i].AlarmModeTempValue == 0)
                         {
@@ -1995,16 +1995,16 @@ namespace LanroVel.Utils
                 int blockStart = 0;
                 for (int i = 0; i < DL.Count; i++)
                 {
-                    // counte is the width of one device block on the data sheet:
+                    // blockWidth is the width of one device block on the data sheet:
                     // dataTableColumnNumber plus one. Device i's block starts at blockStart, the
                     // sum of the earlier blocks' widths. With widths 4 and 3, device 0 spans
                     // columns 0 to 3 and device 1 spans columns 4 to 6, and the heading merge
                     // covers exactly that span.
-                    int counte = dataTableColumnNumber(DL[i]) + 1;
+                    int blockWidth = dataTableColumnNumber(DL[i]) + 1;
                     cacHSSFRow019.CreateCell(blockStart).SetCellValue(T._("设备型号") + (i + 1).ToString() + ": " + DL[i].SerialNum + DL[i].TravelNum);
                     cacHSSFRow019.GetCell(blockStart).CellStyle = cacCellStyleD18;
-                    cacHSSFSheet2.AddMergedRegion(new Region(rowIndex2, blockStart, rowIndex2, blockStart + (counte - 1)));
-                    blockStart += counte;
+                    cacHSSFSheet2.AddMergedRegion(new Region(rowIndex2, blockStart, rowIndex2, blockStart + (blockWidth - 1)));
+                    blockStart += blockWidth;
                 }
                 HSSFRow cacHSSFRow1910 = (HSSFRow)cacHSSFSheet2.CreateRow(++rowIndex2);
                 // The column-title style is created once here, at 10 points with weight 700
@@ -2018,19 +2018,20 @@ namespace LanroVel.Utils
                 blockStart = 0;
                 for (int i = 0; i < DL.Count; i++)
                 {
-                    // flag is true only when ContainProperty reports IlluminationAviable and that
-                    // property is set. The && short-circuits, so the property is read only after
-                    // the check passes. flag decides which title set a four-column block gets.
-                    bool flag = false;
-                    int counte = dataTableColumnNumber(DL[i]) + 1;
+                    // hasIllumination is true only when ContainProperty reports IlluminationAviable
+                    // and that property is set. The && short-circuits, so the property is read only
+                    // after the check passes. hasIllumination decides which title set a four-column
+                    // block gets.
+                    bool hasIllumination = false;
+                    int blockWidth = dataTableColumnNumber(DL[i]) + 1;
                     if (Public.ContainProperty(DL[i], "IlluminationAviable") && DL[i].IlluminationAviable)
                     {
-                        flag = true;
+                        hasIllumination = true;
                     }
-                    // The branch is chosen from counte and flag. Every branch writes the
-                    // sequence-number title, the time title and the first sensor's name at offsets
-                    // 0, 1 and 2 of the block.
-                    if (counte == 5)
+                    // The branch is chosen from blockWidth and hasIllumination. Every branch writes
+                    // the sequence-number title, the time title and the first sensor's name at
+                    // offsets 0, 1 and 2 of the block.
+                    if (blockWidth == 5)
                     {
                         cacHSSFRow1910.CreateCell(blockStart).SetCellValue(T._("序号"));
                         cacHSSFRow1910.CreateCell(1 + blockStart).SetCellValue(T._("时间"));
@@ -2043,7 +2044,7 @@ namespace LanroVel.Utils
                         cacHSSFRow1910.GetCell(3 + blockStart).CellStyle = cacSetFooterCellStyle20;
                         cacHSSFRow1910.GetCell(4 + blockStart).CellStyle = cacSetFooterCellStyle20;
                     }
-                    else if (counte == 4 && (!flag))
+                    else if (blockWidth == 4 && (!hasIllumination))
                     {
                         cacHSSFRow1910.CreateCell(blockStart).SetCellValue(T._("序号"));
                         cacHSSFRow1910.CreateCell(1 + blockStart).SetCellValue(T._("时间"));
@@ -2054,7 +2055,7 @@ namespace LanroVel.Utils
                         cacHSSFRow1910.GetCell(2 + blockStart).CellStyle = cacSetFooterCellStyle20;
                         cacHSSFRow1910.GetCell(3 + blockStart).CellStyle = cacSetFooterCellStyle20;
                     }
-                    else if (counte == 4 && flag)
+                    else if (blockWidth == 4 && hasIllumination)
                     {
                         cacHSSFRow1910.CreateCell(blockStart).SetCellValue(T._("序号"));
                         cacHSSFRow1910.CreateCell(1 + blockStart).SetCellValue(T._("时间"));
@@ -2065,7 +2066,7 @@ namespace LanroVel.Utils
                         cacHSSFRow1910.GetCell(2 + blockStart).CellStyle = cacSetFooterCellStyle20;
                         cacHSSFRow1910.GetCell(3 + blockStart).CellStyle = cacSetFooterCellStyle20;
                     }
-                    else if (counte == 3)
+                    else if (blockWidth == 3)
                     {
                         cacHSSFRow1910.CreateCell(blockStart).SetCellValue(T._("序号"));
                         cacHSSFRow1910.CreateCell(1 + blockStart).SetCellValue(T._("时间"));
@@ -2074,7 +2075,7 @@ namespace LanroVel.Utils
                         cacHSSFRow1910.GetCell(1 + blockStart).CellStyle = cacSetFooterCellStyle20;
                         cacHSSFRow1910.GetCell(2 + blockStart).CellStyle = cacSetFooterCellStyle20;
                     }
-                    blockStart += counte;
+                    blockStart += blockWidth;
                 }
                 HSSFCellStyle cacCellStyleD28 = (HSSFCellStyle)cacWb.CreateCellStyle();
                 HSSFCellStyle cacCellStyleD29 = (HSSFCellStyle)cacWb.CreateCellStyle();
@@ -2095,7 +2096,7 @@ namespace LanroVel.Utils
                         blockStart = 0;
                         for (int j = 0; j < DL.Count; j++)
                         {
-                            int counte = dataTableColumnNumber(DL[j]) + 1;
+                            int blockWidth = dataTableColumnNumber(DL[j]) + 1;
                             // Device j has a record at position i only when its RecordDT holds
                             // more than i rows.
                             if (DL[j].RecordDT.Rows.Count > i)
@@ -2113,14 +2114,14 @@ namespace LanroVel.Utils
                             }
                             else
                             {
-                                for (int p = 0; p < counte; p++)
+                                for (int p = 0; p < blockWidth; p++)
                                 {
                                     HSSFCell cell = (HSSFCell)cacHSSFRow_Data.CreateCell(blockStart + p);
                                     cell.SetCellValue(string.Empty);
                                     cell.CellStyle = cacCellStyleD28;
                                 }
                             }
-                            blockStart += counte;
+                            blockStart += blockWidth;
                         }
                     }
                 }

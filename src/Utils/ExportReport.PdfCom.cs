@@ -21,7 +21,7 @@ namespace LanroVel.Utils
         {
             //设置字体
             BaseFont baseFont;
-            var textFont = new Document(PageSize.A4, 5f, 5f, 30f, 30f);
+            var document = new Document(PageSize.A4, 5f, 5f, 30f, 30f);
             var typefaceFamily = "Arial";
             try
             {
@@ -47,16 +47,13 @@ namespace LanroVel.Utils
                 baseFont = BaseFont.CreateFont(BaseFont.HELVETICA, BaseFont.CP1252, BaseFont.NOT_EMBEDDED);
                 typefaceFamily = "Arial";
             }
-            // These names do not match their colours: titleRed is green (50,205,50) and titleGreen
-            // is red (255,0,0). The code below picks fonts by variable, so the colour values are
-            // what the reader sees.
-            var titleRed = new iTextSharp.text.Font(baseFont, fontSize, 0, new BaseColor(50, 205, 50));
-            var title1Gray = new iTextSharp.text.Font(baseFont, fontSize, 0, new BaseColor(155, 155, 155));
-            var titleGreen = new iTextSharp.text.Font(baseFont, fontSize, 0, new BaseColor(255, 0, 0));
-            var titleBlue = new iTextSharp.text.Font(baseFont, fontSize, 0, new BaseColor(0, 0, 255));//蓝色
-            var titleBlue1 = new iTextSharp.text.Font(baseFont, fontSize);
+            var titleGreen = new iTextSharp.text.Font(baseFont, fontSize, Font.NORMAL, new BaseColor(50, 205, 50));
+            var title1Gray = new iTextSharp.text.Font(baseFont, fontSize, Font.NORMAL, new BaseColor(155, 155, 155));
+            var titleRed = new iTextSharp.text.Font(baseFont, fontSize, Font.NORMAL, new BaseColor(255, 0, 0));
+            var titleBlue = new iTextSharp.text.Font(baseFont, fontSize, Font.NORMAL, new BaseColor(0, 0, 255));//蓝色
+            var titleBlack = new iTextSharp.text.Font(baseFont, fontSize);
             var titlePlayInfo = new iTextSharp.text.Font(baseFont, 7f);
-            var titlePlayInfo1 = new iTextSharp.text.Font(baseFont, 7f, 0, new BaseColor(155, 155, 155));
+            var titlePlayInfo1 = new iTextSharp.text.Font(baseFont, 7f, Font.NORMAL, new BaseColor(155, 155, 155));
             var dataTableTitleF = new iTextSharp.text.Font(baseFont, 10f);
             var pFont = new iTextSharp.text.Font(baseFont, 10f);
 
@@ -64,14 +61,14 @@ namespace LanroVel.Utils
 
             // FileMode.Create truncates an existing file at this path. The stream is not closed
             // here, so it stays open until Close() on the document finishes the write.
-            PdfWriter fs = PdfWriter.GetInstance(textFont, new FileStream(pdfFile, FileMode.Create));
+            PdfWriter writer = PdfWriter.GetInstance(document, new FileStream(pdfFile, FileMode.Create));
             // The header event takes the serial number and recording time from the first entry, so
             // every page header repeats them.
-            fs.PageEvent = new HeaderEvent(baseFont, ListPar[0].SerialNum, ListPar[0].RecordDT, Public.url);
-            textFont.Open();
+            writer.PageEvent = new HeaderEvent(baseFont, ListPar[0].SerialNum, ListPar[0].RecordDT, Public.url);
+            document.Open();
             // The header template must be created after Open() and before content is added,
             // because the page event draws into it while pages are being written.
-            HeaderEvent.tpl = fs.DirectContent.CreateTemplate(100f, 100f);
+            HeaderEvent.tpl = writer.DirectContent.CreateTemplate(100f, 100f);
             var tabSummarize = new PdfPTable(10);
             tabSummarize.DefaultCell.Border = 0;
             tabSummarize.DefaultCell.BorderWidth = 0.8f;
@@ -84,8 +81,6 @@ namespace LanroVel.Utils
             // exactly 10 per row or the row stays open.
             tabCoverPage.SetWidths(new int[] { 10, 10, 10, 10, 10, 10, 6, 0, 32, 2 });
             tabCoverPage.DefaultCell.Border = 0;
-            PdfPTable dataTableForLogList = new PdfPTable(18);
-            dataTableForLogList.SetWidths(new int[] { 6,5,5, 6, 5, 5, 6, 5, 5, 6, 5, 5, 6, 5, 5, 6, 5,5});
 
             PdfPCell cell;
 
@@ -93,7 +88,7 @@ namespace LanroVel.Utils
             Paragraph paraEmptyRow = new Paragraph(" ", new iTextSharp.text.Font(baseFont, 16));
             cell = new PdfPCell(paraEmptyRow);
             cell.Border = 0;
-            cell.HorizontalAlignment = 1; //0靠左   1居中  2靠右
+            cell.HorizontalAlignment = Element.ALIGN_CENTER; //0靠左   1居中  2靠右
             cell.Colspan = 7;
             tabCoverPage.AddCell(cell);
 
@@ -101,15 +96,15 @@ namespace LanroVel.Utils
             paraEmptyRow = new Paragraph("", new iTextSharp.text.Font(baseFont, 16));
             // All chunks are empty strings, so this three-row cell only reserves space on the
             // right of the cover.
-            paraEmptyRow.Add(new Chunk("", iTextSharp.text.FontFactory.GetFont("Arial", 32, 1, new BaseColor(0,112,165))));
-            paraEmptyRow.Add(new Chunk("", iTextSharp.text.FontFactory.GetFont("Arial", 32, 1, new BaseColor(0, 112, 165))));
-            paraEmptyRow.Add(new Chunk("", iTextSharp.text.FontFactory.GetFont("Arial", 32, 0, new BaseColor(0, 112, 165))));
-            paraEmptyRow.Add(new Chunk("", iTextSharp.text.FontFactory.GetFont("Arial", 32, 0, new BaseColor(0, 112, 165))));
+            paraEmptyRow.Add(new Chunk("", iTextSharp.text.FontFactory.GetFont("Arial", 32, Font.BOLD, new BaseColor(0,112,165))));
+            paraEmptyRow.Add(new Chunk("", iTextSharp.text.FontFactory.GetFont("Arial", 32, Font.BOLD, new BaseColor(0, 112, 165))));
+            paraEmptyRow.Add(new Chunk("", iTextSharp.text.FontFactory.GetFont("Arial", 32, Font.NORMAL, new BaseColor(0, 112, 165))));
+            paraEmptyRow.Add(new Chunk("", iTextSharp.text.FontFactory.GetFont("Arial", 32, Font.NORMAL, new BaseColor(0, 112, 165))));
 
             cell = new PdfPCell(paraEmptyRow);
             cell.Padding = 0;
             cell.Border = 0;
-            cell.HorizontalAlignment = 2; //0靠左   1居中  2靠右
+            cell.HorizontalAlignment = Element.ALIGN_RIGHT; //0靠左   1居中  2靠右
             cell.Colspan = 2;
             // Rowspan 3 also covers the two rows that follow, which is why later cover rows add
             // fewer columns than 10.
@@ -119,34 +114,34 @@ namespace LanroVel.Utils
             tabInner.DefaultCell.Border = 0;
 
 
-            cell = new PdfPCell(new Paragraph("", iTextSharp.text.FontFactory.GetFont("Arial", 12, 1, new BaseColor(0, 112, 165))));
+            cell = new PdfPCell(new Paragraph("", iTextSharp.text.FontFactory.GetFont("Arial", 12, Font.BOLD, new BaseColor(0, 112, 165))));
             cell.Padding = 0;
             cell.Border = 0;
             cell.Colspan = 1;
             cell.Rowspan = 1;
             tabInner.AddCell(cell);
 
-            PdfPCell cell7= new PdfPCell(new Paragraph("", iTextSharp.text.FontFactory.GetFont("Arial", 25, 1, new BaseColor(204, 0, 0))));
+            PdfPCell cell7= new PdfPCell(new Paragraph("", iTextSharp.text.FontFactory.GetFont("Arial", 25, Font.BOLD, new BaseColor(204, 0, 0))));
             cell7.Padding = 0;
             cell7.Border = 0;
             tabInner.AddCell(cell7);
             tabCoverPage.AddCell(tabInner);
 
-            Image noAlarm = Image.GetInstance(System.Windows.Forms.Application.StartupPath + "\\Resource\\noAlarm.png");
+            Image statusIcon = Image.GetInstance(System.Windows.Forms.Application.StartupPath + "\\Resource\\noAlarm.png");
 
             // A status value of exactly 1 shows the alarm icon. Any other value shows the OK icon,
             // so noAlarm.png is loaded first but never placed.
             if (ListPar[0].DeviceAlarmStatusValue == 1)
             {
-                noAlarm = Image.GetInstance(System.Windows.Forms.Application.StartupPath + "\\Resource\\alarm.png");
+                statusIcon = Image.GetInstance(System.Windows.Forms.Application.StartupPath + "\\Resource\\alarm.png");
             }
             else
             {
-                noAlarm = Image.GetInstance(System.Windows.Forms.Application.StartupPath + "\\Resource\\ok.png");
+                statusIcon = Image.GetInstance(System.Windows.Forms.Application.StartupPath + "\\Resource\\ok.png");
             }
             // The icon is forced to 30x30 points whatever the file's size, and may be stretched.
-            noAlarm.ScaleAbsolute(30, 30);
-            tabCoverPage.AddCell(noAlarm);
+            statusIcon.ScaleAbsolute(30, 30);
+            tabCoverPage.AddCell(statusIcon);
 
             paraEmptyRow = new Paragraph("\n", new iTextSharp.text.Font(baseFont, 12));
             paraEmptyRow.Add(new Chunk(T.@_("文件创建于:") + time + "\n", pFont));
@@ -155,15 +150,15 @@ namespace LanroVel.Utils
             // a single one.
             if (ListPar.Count > 1)
             {
-                paraEmptyRow.Add(new Chunk(T.@_("数据报告"), new iTextSharp.text.Font(baseFont, 24, 1)));//多
+                paraEmptyRow.Add(new Chunk(T.@_("数据报告"), new iTextSharp.text.Font(baseFont, 24, Font.BOLD)));//多
             }
             else
             {
-                paraEmptyRow.Add(new Chunk(T.@_("数据报告"), new iTextSharp.text.Font(baseFont, 24, 1)));
+                paraEmptyRow.Add(new Chunk(T.@_("数据报告"), new iTextSharp.text.Font(baseFont, 24, Font.BOLD)));
             }
             cell = new PdfPCell(paraEmptyRow);
             cell.Border = 0;
-            cell.HorizontalAlignment = 0; //0靠左   1居中  2靠右
+            cell.HorizontalAlignment = Element.ALIGN_LEFT; //0靠左   1居中  2靠右
             cell.Colspan = 5;
             cell.Rowspan = 1;
             tabCoverPage.AddCell(cell);
@@ -188,7 +183,7 @@ namespace LanroVel.Utils
             
             tabSummarize.DefaultCell.Colspan = 10;
             tabSummarize.DefaultCell.BackgroundColor = new BaseColor(155, 155, 155);
-            tabSummarize.DefaultCell.HorizontalAlignment = 0;//0靠左   1居中  2靠右
+            tabSummarize.DefaultCell.HorizontalAlignment = Element.ALIGN_LEFT;//0靠左   1居中  2靠右
             tabSummarize.AddCell(new Paragraph(T.@_("设备信息"), dataTableTitleF));
             // DefaultCell settings apply only to cells added after the change, so the grey header
             // row above keeps its background and the rows below are white.
@@ -310,8 +305,8 @@ namespace LanroVel.Utils
             // label is shown, with an empty status cell, so each row still adds 5+5 columns.
             if (ListPar[0].UpperLimitTempValue[0] == Public.UnsedUpperSensor1(ListPar[0]))
             {
-                tabSummarize.AddCell(new Paragraph(T.@_("高于1:"), titleBlue1));
-                tabSummarize.AddCell(new Paragraph(string.Empty, titleBlue1));
+                tabSummarize.AddCell(new Paragraph(T.@_("高于1:"), titleBlack));
+                tabSummarize.AddCell(new Paragraph(string.Empty, titleBlack));
             }
             else
             {
@@ -322,13 +317,13 @@ namespace LanroVel.Utils
                 // translation table.
                 if (ListPar[0].AlarmStatusUpTempDesc[0] == T.@_("正常"))
                 {
-                    paraMaxTemp = titleBlue1;
+                    paraMaxTemp = titleBlack;
                 }
                 else
                 {
-                    // An exceeded upper limit is shown in red (titleGreen holds 255,0,0), and an
+                    // An exceeded upper limit is shown in red (titleRed holds 255,0,0), and an
                     // exceeded lower limit in blue.
-                    paraMaxTemp = titleGreen;
+                    paraMaxTemp = titleRed;
                 }
 
                 tabSummarize.AddCell(new Paragraph(T.@_("高于1:") + "  " +
@@ -342,8 +337,8 @@ namespace LanroVel.Utils
 
             if (ListPar[0].LowerLimitTempValue[0] == Public.UnsedLowerSensor1(ListPar[0]))
             {
-                tabSummarize.AddCell(new Paragraph(T.@_("低于1:"), titleBlue1));
-                tabSummarize.AddCell(new Paragraph(string.Empty, titleBlue1));
+                tabSummarize.AddCell(new Paragraph(T.@_("低于1:"), titleBlack));
+                tabSummarize.AddCell(new Paragraph(string.Empty, titleBlack));
             }
             else
             {
@@ -351,7 +346,7 @@ namespace LanroVel.Utils
 
                 if (ListPar[0].AlarmStatusDownTempDesc[0] == T.@_("正常"))
                 {
-                    paraMinTemp = titleBlue1;
+                    paraMinTemp = titleBlack;
 
                 }
                 else
@@ -370,7 +365,7 @@ namespace LanroVel.Utils
             {
                 if (ListPar[0].UpperLimitHumiValue[0] == Public.UnsedUpperSensor2(ListPar[0]))
                 {
-                    var paraMaxHumi = titleBlue1;
+                    var paraMaxHumi = titleBlack;
                     tabSummarize.AddCell(new Paragraph(T.@_("高于:"), paraMaxHumi));
                     tabSummarize.AddCell(new Paragraph(string.Empty, paraMaxHumi));
                 }
@@ -379,11 +374,11 @@ namespace LanroVel.Utils
                     Font paraMaxHumi;
                     if (ListPar[0].AlarmStatusUpHumiDesc[0] == T.@_("正常"))
                     {
-                        paraMaxHumi = titleBlue1;
+                        paraMaxHumi = titleBlack;
                     }
                     else
                     {
-                        paraMaxHumi = titleGreen;
+                        paraMaxHumi = titleRed;
                     }
 
                     tabSummarize.AddCell(new Paragraph(T.@_("高于:") + "  " + ListPar[0].UpperLimitHumiValue[0].ToString(Default.OneDecimalPoint) + Public.Sensor2Unit, paraMaxHumi));
@@ -396,7 +391,7 @@ namespace LanroVel.Utils
 
                 if (ListPar[0].LowerLimitHumiValue[0] == Public.UnsedLowerSensor2(ListPar[0]))
                 {
-                    var paraMinHumi = titleBlue1;
+                    var paraMinHumi = titleBlack;
                     tabSummarize.AddCell(new Paragraph(T.@_("低于:"), paraMinHumi));
                     tabSummarize.AddCell(new Paragraph(string.Empty, paraMinHumi));
                 }
@@ -405,7 +400,7 @@ namespace LanroVel.Utils
                     Font paraMinHumi;
                     if (ListPar[0].AlarmStatusDownHumiDesc[0] == T.@_("正常"))
                     {
-                        paraMinHumi = titleBlue1;
+                        paraMinHumi = titleBlack;
 
                     }
                     else
@@ -443,9 +438,8 @@ namespace LanroVel.Utils
 
             tabSummarize.DefaultCell.Colspan = 3;
 
-            // Both sides of this check compare the same value, so it acts as one equality test.
             // ErrorValueSoftware marks a missing statistic and prints "--".
-            if (ListPar[0].MaxTemValue == Default.ErrorValueSoftware || ListPar[0].MaxTemValue== Default.ErrorValueSoftware)
+            if (ListPar[0].MaxTemValue == Default.ErrorValueSoftware)
             {
                 tabSummarize.AddCell(new Paragraph(T.@_("最大值") +"("+ Public.Sensor1Name +"): --", titlePlayInfo));
             }
@@ -455,7 +449,7 @@ namespace LanroVel.Utils
             }
             
             tabSummarize.DefaultCell.Colspan = 3;
-            if (ListPar[0].MinTemValue == Default.ErrorValueSoftware || ListPar[0].MinTemValue == Default.ErrorValueSoftware)
+            if (ListPar[0].MinTemValue == Default.ErrorValueSoftware)
             {
                 tabSummarize.AddCell(new Paragraph(T.@_("最小值") + "(" + Public.Sensor1Name + "): --", titlePlayInfo));
             }
@@ -465,7 +459,7 @@ namespace LanroVel.Utils
             }
 
             tabSummarize.DefaultCell.Colspan = 4;
-            if (ListPar[0].AverageTemValue == Default.ErrorValueSoftware || ListPar[0].AverageTemValue == Default.ErrorValueSoftware)
+            if (ListPar[0].AverageTemValue == Default.ErrorValueSoftware)
             {
                 tabSummarize.AddCell(new Paragraph(T.@_("平均值") + "(" + Public.Sensor1Name + "): --", titlePlayInfo));
             }
@@ -487,7 +481,7 @@ namespace LanroVel.Utils
             {
                 tabSummarize.AddCell(new Paragraph(T.@_("最大值") + "(" + Public.Sensor2Name + "): --", titlePlayInfo1));
             }
-            else if(ListPar[0].MaxHumiValue == Default.ErrorValueSoftware || ListPar[0].MaxHumiValue == Default.ErrorValueSoftware)
+            else if(ListPar[0].MaxHumiValue == Default.ErrorValueSoftware)
             {
                 tabSummarize.AddCell(new Paragraph(T.@_("最大值") + "(" + Public.Sensor2Name + "): --", titlePlayInfo));
             }
@@ -500,7 +494,7 @@ namespace LanroVel.Utils
             {
                 tabSummarize.AddCell(new Paragraph(T.@_("最小值") + "(" + Public.Sensor2Name + "): --", titlePlayInfo1));
             }
-            else if (ListPar[0].MinHumiValue == Default.ErrorValueSoftware || ListPar[0].MinHumiValue == Default.ErrorValueSoftware)
+            else if (ListPar[0].MinHumiValue == Default.ErrorValueSoftware)
             {
                 tabSummarize.AddCell(new Paragraph(T.@_("最小值") + "(" + Public.Sensor2Name + "): --", titlePlayInfo));
             }
@@ -513,7 +507,7 @@ namespace LanroVel.Utils
             {
                 tabSummarize.AddCell(new Paragraph(T.@_("平均值") + "(" + Public.Sensor2Name + "): --", titlePlayInfo1));
             }
-            else if (ListPar[0].AverageHumiValue == Default.ErrorValueSoftware || ListPar[0].AverageHumiValue == Default.ErrorValueSoftware)
+            else if (ListPar[0].AverageHumiValue == Default.ErrorValueSoftware)
             {
                 tabSummarize.AddCell(new Paragraph(T.@_("平均值") + "(" + Public.Sensor2Name + "): --", titlePlayInfo));
             }
@@ -538,41 +532,38 @@ namespace LanroVel.Utils
 
             // typefaceFamily is either the font file path or "Arial", and FontFactory resolves
             // that name itself, so this font is built separately from baseFont.
-            iTextSharp.text.Font titleRed5 = FontFactory.GetFont(typefaceFamily, 5f, 0, new BaseColor(255, 0, 0));
+            iTextSharp.text.Font titleRed5 = FontFactory.GetFont(typefaceFamily, 5f, Font.NORMAL, new BaseColor(255, 0, 0));
             // All tables are built before anything is added to the document, so the page order
             // below depends only on the Add/NewPage sequence.
-            dataTableForLogList = DataTablePDF(titleBlue1, title1Gray, titleGreen, titleBlue, titleRed, titleRed5, ListPar[0]);
+            PdfPTable dataTable = DataTablePDF(titleBlack, title1Gray, titleRed, titleBlue, titleGreen, titleRed5, ListPar[0]);
             PdfPTable tabsignTablePdf = signTablePdf(baseFont, ListPar[0]);
-            // This empty four-column table is replaced at once by the returned table; only the
-            // returned one is added.
-            PdfPTable tabrecentLogsTablePDF = new PdfPTable(4);
-            tabrecentLogsTablePDF = recentLogsTablePDF(baseFont, ListPar[0]);
+            PdfPTable tabrecentLogsTablePDF = recentLogsTablePDF(baseFont, ListPar[0]);
 
             // The logo is given a fixed size and a fixed position near the bottom of page one,
             // whatever size it had. It can therefore overlap the summary if that table runs long.
             logo.ScaleAbsolute(465, 300);
-            textFont.Add(tabCoverPage);
-            textFont.Add(tabSummarize);
+            document.Add(tabCoverPage);
+            document.Add(tabSummarize);
             logo.SetAbsolutePosition(65, 80);
-            textFont.Add(logo);
+            document.Add(logo);
             // The data table always begins on its own page after the cover and summary.
-            textFont.NewPage();
-            textFont.Add(dataTableForLogList);
+            document.NewPage();
+            document.Add(dataTable);
 
             // Signature and recent-log pages exist only in compliance mode. If EltType is true, a
             // blank final page is still created by the second NewPage.
             if (Public.EnableFDAModule)
             {
-                textFont.NewPage();
-                textFont.Add(tabsignTablePdf);
-                textFont.NewPage();
+                document.NewPage();
+                document.Add(tabsignTablePdf);
+                document.NewPage();
                 if (!ListPar[0].EltType)
                 {
-                    textFont.Add(tabrecentLogsTablePDF);
+                    document.Add(tabrecentLogsTablePDF);
                 }
             }
             
-            textFont.Close();
+            document.Close();
 
             return true;
         }
