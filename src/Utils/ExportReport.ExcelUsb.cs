@@ -259,8 +259,8 @@ namespace LanroVel.Utils
             deviceHX.HeightInPoints = 25;
             deviceHX.CreateCell(0).SetCellValue(T._("设备信息"));
             deviceHX.GetCell(0).CellStyle = styleDevice;
-            // Section headings merge A to F, the merge at 360 covers A to G, and most others cover
-            // A to E.
+            // Section headings merge A to F, the mark-time heading covers A to G, and most others
+            // cover A to E.
             sheet1.AddMergedRegion(new NPOI.SS.Util.Region(rowIndex, 0, rowIndex, 5));
 
             HSSFRow deviceD = (HSSFRow)sheet1.CreateRow(rowIndex += 1);
@@ -271,8 +271,8 @@ namespace LanroVel.Utils
             deviceD.CreateCell(3).SetCellValue(T._("传感器类型"));
             // The sensor cell lists only the first sensor in two cases: when the second sensor has
             // no alarm support, or when the model value is 53256 with the built-in sensor type.
-            // The same test decides whether humidity appears in the thresholds (596), in the
-            // statistics (850 to 922) and in the data headers (1021, 1051). Change all of them
+            // The same test decides whether humidity appears in the thresholds, in the statistics
+            // and in the column headers of both data sheets. Change all of them
             // together, or the report will show humidity in one place and not another.
             if (!LanroVelar.Sensor2AlarmAviable)
             {
@@ -1101,7 +1101,7 @@ namespace LanroVel.Utils
 
             #region 测点表
             // The reading table header goes at the current rowIndex, and readings start on the row
-            // after it. This is why rowIndex is advanced at 1029.
+            // after it. This is why rowIndex is advanced right after the header.
             HSSFRow row1 = (HSSFRow)sheet1.CreateRow(rowIndex);
             HSSFCellStyle titleStyle = (HSSFCellStyle)workbook.CreateCellStyle();
             HSSFFont titleFont = (HSSFFont)workbook.CreateFont();
@@ -1160,7 +1160,7 @@ namespace LanroVel.Utils
                         row12.CreateCell(2).SetCellValue(Consts.Public.Sensor1Name + Consts.Public.Sensor1Unit);
                         row12.GetCell(2).CellStyle = titleStyle2;
                         // This column header must use the same sensor test as the first sheet's
-                        // header at 1021. Otherwise the two data sheets would show different
+                        // header. Otherwise the two data sheets would show different
                         // column sets.
                         if (LanroVelar.Sensor2AlarmAviable)
                         {
@@ -1191,7 +1191,7 @@ namespace LanroVel.Utils
             #region 签名
             List<SignInfo> signInfos = getSignInfos(LanroVelar);
             // The signature sheet is added only when there is at least one signature. The audit
-            // sheet at 1084 follows the same rule, so a report may have neither.
+            // sheet below follows the same rule, so a report may have neither.
             if (signInfos.Count > 0)
             {
                 HSSFSheet SheetSign = (HSSFSheet)workbook.CreateSheet(T._("签名信息"));
